@@ -1,0 +1,22 @@
+using UnityEngine;
+
+class MeshUI : MonoBehaviour
+{
+
+	public MeshUI()
+	{
+	}
+
+	/// <summary>
+	/// Asks the SpriteCamera object, if one exists, to rescale this mesh's position and size to the
+	/// screen.
+	/// </summary>
+	public void Start()
+	{
+		global::UnityEngine.GameObject gameObject = global::UnityEngine.GameObject.Find("SpriteCamera");
+		if (gameObject)
+		{
+			gameObject.SendMessage("SetTransformGameObject", this);
+		}
+	}
+}

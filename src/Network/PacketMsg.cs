@@ -1,0 +1,265 @@
+using System;
+using System.Text;
+
+namespace Network
+{
+    public class PacketMsg
+    {
+        public ushort m_nRdOff;		// Read	offset
+        public ushort m_nWrOff;		// Write offset
+        public ushort m_nSize;		// size
+
+
+        public byte[] m_buf = new byte[4096];
+        public PacketMsg()
+        {
+            m_nRdOff = 0;
+            m_nWrOff = 0;
+            m_nSize = 10;
+        }
+
+        public PacketMsg(byte[] buf)
+        {
+            System.Buffer.BlockCopy(buf, 0, m_buf, 0, 4096);
+        }
+
+        public void Clear()
+        {
+            m_nRdOff = 0;
+            m_nWrOff = 0;
+            m_nSize = 10;
+        }
+
+        #region 기본정보 설정
+
+		public ushort GetSize()
+		{
+			ushort data = BitConverter.ToUInt16(m_buf, 0);
+			return (ushort)(data + 10);
+		}
+		
+        // ushort : 프로토콜 ID
+        public void SetID(ushort uID)
+        {
+			byte[] numArray = new byte[2];
+			numArray = BitConverter.GetBytes(uID);
+			System.Buffer.BlockCopy(numArray, 0, m_buf, 3, 2);
+        }
+
+        public ushort GetID()
+        {
+			ushort sID = BitConverter.ToUInt16(m_buf, 3);
+			return sID;
+        }
+
+        public byte IsEncryptMsg()
+        {
+			byte bEncrypt = (byte)BitConverter.ToChar(m_buf, 2);
+			return bEncrypt;
+        }
+
+        public void SetIsEncrypt(byte bEncrypt)
+        {
+			byte[] numArray = new byte[1];
+			numArray = BitConverter.GetBytes((UInt16)bEncrypt);
+			System.Buffer.BlockCopy(numArray, 0, m_buf, 2, 1);
+        }
+
+        #endregion
+
+		#region Write
+
+		public void Write(byte[] buf, ushort nSize)
+		{
+			System.Buffer.BlockCopy(buf, 0, m_buf, m_nWrOff + 10, nSize);
+            m_nWrOff += (ushort)nSize;
+
+			byte[] numArray = new byte[2];
+            numArray = BitConverter.GetBytes(m_nWrOff);
+            System.Buffer.BlockCopy(numArray, 0, m_buf, 0, 2);
+		}
+
+		public void Write(byte arg)
+		{
+			byte[] numArray = new byte[1];
+			numArray = BitConverter.GetBytes((UInt16)arg);
+			this.Write(numArray, (ushort)1);
+		}
+
+		public void Write(double arg)
+		{
+			byte[] numArray = new byte[8];
+			numArray = BitConverter.GetBytes(arg);
+			this.Write(numArray, (ushort)8);
+		}
+
+		public void Write(short arg)
+		{
+			byte[] numArray = new byte[2];
+			numArray = BitConverter.GetBytes(arg);
+			this.Write(numArray, (ushort)2);
+		}
+
+		public void Write(int arg)
+		{
+			byte[] numArray = new byte[4];
+			numArray = BitConverter.GetBytes(arg);
+			this.Write(numArray, (ushort)4);
+		}
+
+		public void Write(long arg)
+		{
+			byte[] numArray = new byte[8];
+			numArray = BitConverter.GetBytes(arg);
+			this.Write(numArray, (ushort)8);
+		}
+
+		public void Write(float arg)
+		{
+			byte[] numArray = new byte[4];
+			numArray = BitConverter.GetBytes(arg);
+			this.Write(numArray, (ushort)4);
+		}
+
+		public void Write(ushort arg)
+		{
+			byte[] numArray = new byte[2];
+			numArray = BitConverter.GetBytes(arg);
+			this.Write(numArray, (ushort)2);
+		}
+
+		public void Write(uint arg)
+		{
+			byte[] numArray = new byte[4];
+			numArray = BitConverter.GetBytes(arg);
+			this.Write(numArray, (ushort)4);
+		}
+
+		public void Write(ulong arg)
+		{
+			byte[] numArray = new byte[8];
+			numArray = BitConverter.GetBytes(arg);
+			this.Write(numArray, (ushort)8);
+		}
+
+		public void Write(String arg)
+		{
+			UnicodeEncoding encoding = new UnicodeEncoding();
+			byte[] inArray = encoding.GetBytes(arg);
+			ushort len = (ushort)(inArray.Length + 2);
+			byte[] numArray = new byte[len];
+
+			int i = 0;
+			foreach(byte bChar in inArray)
+			{
+				numArray[i++] = bChar;
+			}
+
+
+			numArray[len - 2] = 0;
+			numArray[len - 1] = 0;
+
+			this.Write(len);
+			this.Write(numArray, len);
+		}
+		#endregion
+
+		#region Read
+		public void Read(ref byte arg)
+		{
+			arg = (byte)BitConverter.ToChar(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)1;
+		}
+
+		public void Read(ref double arg)
+		{
+			arg = BitConverter.ToDouble(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)8;
+		}
+
+		public void Read(ref short arg)
+		{
+			arg = BitConverter.ToInt16(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)2;
+		}
+
+		public void Read(ref int arg)
+		{
+			arg = BitConverter.ToInt32(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)4;
+		}
+
+		public void Read(ref long arg)
+		{
+			arg = BitConverter.ToInt64(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)8;
+		}
+
+		public void Read(ref float arg)
+		{
+			arg = BitConverter.ToSingle(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)4;
+		}
+
+		public void Read(ref ushort arg)
+		{
+			arg = BitConverter.ToUInt16(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)2;
+		}
+
+		public void Read(ref uint arg)
+		{
+			arg = BitConverter.ToUInt32(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)4;
+		}
+
+		public void Read(ref ulong arg)
+		{
+			arg = BitConverter.ToUInt64(m_buf, m_nRdOff + 10);
+			m_nRdOff += (ushort)8;
+		}
+
+		public void Read(ref string arg)
+		{
+			ushort Len = 0;
+			Read(ref Len);
+
+			byte[] arr = new byte[Len];
+
+			System.Buffer.BlockCopy(m_buf, m_nRdOff + 10, arr, 0, Len);
+			m_nRdOff += Len;
+
+			UnicodeEncoding encoding = new UnicodeEncoding();
+			var str = encoding.GetString(arr);
+			var str1 = str.Replace("\0", String.Empty);
+			arg = str1;
+		}
+		#endregion
+
+
+		public void Encryption(byte bFirstKey, byte bSecondKey)
+		{
+			int nSize = GetSize() - 3;
+
+			for(int i = 0; i < nSize; i++)
+			{				
+				byte bEncryptKey = ((3 + i) % 2) == 1 ? bFirstKey : bSecondKey;
+	
+				m_buf[3 + i] += bEncryptKey;
+			}
+		}
+
+		public void Decryption(byte bFirstKey, byte bSecondKey)
+		{
+			int nSize = GetSize() - 3;
+
+			for(int i = 0; i < nSize; i++)
+			{
+				byte bEncryptKey = ((3 + i) % 2) == 1 ? bFirstKey : bSecondKey;
+
+				m_buf[3 + i] -= bEncryptKey;
+			}
+		}
+
+	}
+}

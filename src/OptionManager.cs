@@ -1,0 +1,344 @@
+/************************************************************
+ * FileName		: OptionManager.cs
+ * Description	: 옵션 메인관리 클래스
+ ************************************************************/
+
+using UnityEngine;
+using System;
+
+#region 옵션 메인관리 클래스
+/***********************************************************
+ * Description	: 옵션 메인관리 클래스
+ ***********************************************************/
+class OptionManager : MonoBehaviour
+{
+	public GameObject m_objGyroObject;
+	public SpriteText m_sptGyroExplain;
+	public GameObject m_objPhoneStatus;
+
+	CSoundManager m_csSoundManager;
+	LoadingManager m_csLoadingManager;
+	CInputManager m_csInputManager;
+
+	private void Start()
+	{
+		if(GameObject.Find("SoundManager"))
+			m_csSoundManager = GameObject.Find("SoundManager").GetComponent<CSoundManager>();
+
+		if (GameObject.Find("LoadingManager"))
+			m_csLoadingManager = GameObject.Find("LoadingManager").GetComponent<LoadingManager>();
+
+		if (GameObject.Find("InputManager"))
+		{
+			m_csInputManager = GameObject.Find("InputManager").GetComponent<CInputManager>();
+			m_csInputManager.SetUIList();
+		}
+
+		GUITexture[] comp = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
+
+		foreach(GUITexture dummy in comp)
+		{
+			if(dummy.name != "BackGround")
+				dummy.enabled = false;
+		}
+
+		CUIBase[] comp2 = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
+
+		foreach (CUIBase dummy in comp2)
+		{
+			if (dummy.name != "BackGround")
+				dummy.SetAlpha(0.0f);
+		}
+
+		COptionData optionData = CXMLManager.GetOptionData();
+
+		SpriteText[] comp3 = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+
+		foreach (SpriteText dummy in comp3)
+		{
+			if(dummy.name.Contains("BGM"))
+				dummy.SetAlphaText(0.0f, optionData.m_nBGM > 0 ? Define.STRING_ON : Define.STRING_OFF);
+			else if(dummy.name.Contains("Effect"))
+				dummy.SetAlphaText(0.0f, optionData.m_nEffect > 0 ? Define.STRING_ON : Define.STRING_OFF);
+			else if (dummy.name.Contains("Control"))
+			{
+				string strTemp = Define.STRING_BUTTON;
+
+				// The control mode ranges over 0 to 3: 0 means buttons and 1 to 3 are tilt angles.
+				// Any other value shows the button text.
+				switch (optionData.m_nControl)
+				{
+					case 0:
+						strTemp = Define.STRING_BUTTON;
+						break;
+					case 1:
+						strTemp = Define.STRING_ANGLE1;
+						break;
+					case 2: 
+						strTemp = Define.STRING_ANGLE2;
+						break;
+					case 3: 
+						strTemp = Define.STRING_ANGLE3;
+						break;
+				}
+				
+				dummy.SetAlphaText(0.0f, strTemp);
+			}
+			else if (dummy.name.Contains("Camera"))
+				dummy.SetAlphaText(0.0f, optionData.m_nCameraMode == 0 ? Define.STRING_CAMERAREAL : Define.STRING_CAMERAFOLLOW);
+			else if (dummy.name.Contains("Crash"))
+				dummy.SetAlphaText(0.0f, optionData.m_nVibrateMode == 0 ? Define.STRING_VIBRATION : Define.STRING_NONEVIBRATION);
+			else if (dummy.name.Contains("OKText"))
+				dummy.SetAlphaText(0.0f, Define.STRING_BACK);
+			else if (dummy.name.Contains("BackText"))
+				dummy.SetAlphaText(0.0f, Define.STRING_BACK);
+		}
+
+		EnableComponents();
+	}
+
+	private void EnableComponents()
+	{
+		if (null == GameObject.Find("UISet"))
+			return;
+
+		GUITexture[] comp = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
+
+		foreach (GUITexture dummy in comp)
+		{
+			dummy.enabled = true;
+		}
+
+		CUIBase[] comp2 = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
+
+		foreach (CUIBase dummy in comp2)
+		{
+			if (dummy.name != "BackGround")
+				dummy.FadeIn(1.0f);
+
+			// Every CUIBase whose name contains "Back" is moved to (400, 400), including elements
+			// such as BackGround.
+			if (dummy.name.Contains("Back"))
+				dummy.SetPosition(new Vector2(400.0f, 400.0f));
+		}
+
+		SpriteText[] comp3 = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+
+		foreach (SpriteText dummy in comp3)
+		{
+			// OKText stays hidden, so only the back label shows, even though both use STRING_BACK.
+			if (dummy.name.Contains("BackText"))
+				dummy.SetAlpha(1.0f);
+			else if (dummy.name.Contains("OKText"))
+				dummy.SetAlpha(0.0f);
+			else
+				dummy.SetAlpha(1.0f);
+		}
+
+		PhoneCheck();
+	}
+
+	void FixedUpdate()
+	{
+		COptionData optionData = CXMLManager.GetOptionData();
+
+		// The phone tilt preview updates each physics step only in a tilt mode; PhoneCheck hides
+		// it in button mode.
+		if(0 != optionData.m_nControl)
+			DisplayPhoneGyro();
+	}
+
+	private void BGMButton()
+	{
+		if (null != LoadingManager.m_LodingProcess)
+			return;
+
+		if (null != m_csSoundManager)
+			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
+
+		COptionData optionData = CXMLManager.GetOptionData();
+		// optionData is read before SetOptionData, and the label and sound below use its m_nBGM.
+		// This only shows the new state if GetOptionData returns the same instance that
+		// SetOptionData changes. The same holds for the other toggles.
+		CXMLManager.SetOptionData(1, 0 < optionData.m_nBGM ? (byte)0 : (byte)1);
+
+		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+
+		foreach (SpriteText dummy in comp)
+		{
+			if (dummy.name.Contains("BGM"))
+				dummy.SetText(optionData.m_nBGM > 0 ? Define.STRING_ON : Define.STRING_OFF);
+		}
+
+		if (m_csSoundManager)
+		{
+			if (optionData.m_nBGM > 0)
+				m_csSoundManager.BGM_On();
+			else
+				m_csSoundManager.BGM_Off();
+		}
+	}
+
+	private void SoundButton()
+	{
+		if (null != LoadingManager.m_LodingProcess)
+			return;
+
+		if (null != m_csSoundManager)
+			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
+
+		COptionData optionData = CXMLManager.GetOptionData();
+		CXMLManager.SetOptionData(2, 0 < optionData.m_nEffect ? (byte)0 : (byte)1);
+
+		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+
+		foreach (SpriteText dummy in comp)
+		{
+			if (dummy.name.Contains("Effect"))
+				dummy.SetText(optionData.m_nEffect > 0 ? Define.STRING_ON : Define.STRING_OFF);
+		}
+
+		if (m_csSoundManager)
+		{
+			if (optionData.m_nEffect > 0)
+				m_csSoundManager.Sound_On();
+			else
+				m_csSoundManager.Sound_Off();
+		}
+	}
+
+	private void ControlButton()
+	{
+		if (null != LoadingManager.m_LodingProcess)
+			return;
+
+		if (null != m_csSoundManager)
+			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
+
+		COptionData optionData = CXMLManager.GetOptionData();
+		// The mode cycles 0, 1, 2, 3, 0. It changes the fetched object directly before saving.
+		++(optionData.m_nControl);
+		if (3 < optionData.m_nControl)
+			optionData.m_nControl = 0;
+		CXMLManager.SetOptionData(3, optionData.m_nControl);
+
+		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+
+		foreach (SpriteText dummy in comp)
+		{
+			if (dummy.name.Contains("Control"))
+			{
+				string strTemp = Define.STRING_BUTTON;
+
+				switch (optionData.m_nControl)
+				{
+					case 0:
+						strTemp = Define.STRING_BUTTON;
+						break;
+					case 1:
+						strTemp = Define.STRING_ANGLE1;
+						break;
+					case 2:
+						strTemp = Define.STRING_ANGLE2;
+						break;
+					case 3:
+						strTemp = Define.STRING_ANGLE3;
+						break;
+				}
+				
+				dummy.SetText(strTemp);
+			}
+		}
+
+		PhoneCheck();
+	}
+
+	private void CameraButton()
+	{
+		if (null != LoadingManager.m_LodingProcess)
+			return;
+
+		if (null != m_csSoundManager)
+			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
+
+		COptionData optionData = CXMLManager.GetOptionData();
+		CXMLManager.SetOptionData(5, 0 < optionData.m_nCameraMode ? (byte)0 : (byte)1);
+
+		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+
+		foreach (SpriteText dummy in comp)
+		{
+			if (dummy.name.Contains("Camera"))
+				dummy.SetText(optionData.m_nCameraMode == 0 ? Define.STRING_CAMERAREAL : Define.STRING_CAMERAFOLLOW);
+		}
+	}
+
+	private void CrashButton()
+	{
+		if (null != LoadingManager.m_LodingProcess)
+			return;
+
+		if (null != m_csSoundManager)
+			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
+
+		COptionData optionData = CXMLManager.GetOptionData();
+		CXMLManager.SetOptionData(6, 0 < optionData.m_nVibrateMode ? (byte)0 : (byte)1);
+		// The device vibrates as a preview when vibration becomes on, judged by the same
+		// shared-instance rule. The editor is skipped because it has no handheld vibration.
+		if (!Application.isEditor && 0 == optionData.m_nVibrateMode)
+			Handheld.Vibrate();
+
+		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+
+		foreach (SpriteText dummy in comp)
+		{
+			if (dummy.name.Contains("Crash"))
+				dummy.SetText(optionData.m_nVibrateMode == 0 ? Define.STRING_VIBRATION : Define.STRING_NONEVIBRATION);
+		}
+	}
+
+	private void BackButton()
+	{
+		if (null != LoadingManager.m_LodingProcess)
+			return;
+
+		if (null != m_csSoundManager)
+			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
+
+		// Going back depends on the persistent LoadingManager from startup; if this scene runs
+		// alone, the app quits instead.
+		if (null != m_csLoadingManager)
+			m_csLoadingManager.GotoMainScene();
+		else
+			Application.Quit();
+	}
+
+	private void PhoneCheck()
+	{
+		COptionData optionData = CXMLManager.GetOptionData();
+
+		if (0 == optionData.m_nControl)
+			m_objGyroObject.SetActive(false);
+		else
+		{
+			Define.SetActiveRecursively(m_objGyroObject, true);
+			m_sptGyroExplain.SetText(Define.STRING_GYROEXPLAIN);
+		}
+	}
+
+	private void DisplayPhoneGyro()
+	{
+		if (Define.IsActive(m_objPhoneStatus))
+		{
+			float val = m_csInputManager.GetGyroValue();
+
+			// The gyro value maps linearly to pitch: -10 gives 0°, 0 gives 90° and 10 gives 180°.
+			// Values outside ±10 go beyond that range.
+			float y = 90.0f + (90.0f * (val / 10.0f));
+
+			Quaternion rot = Quaternion.Euler(y, 90.0f, 270.0f);
+			m_objPhoneStatus.transform.localRotation = rot;
+		}
+	}
+}
+#endregion
