@@ -323,36 +323,36 @@ class CXMLManager {
 
 		switch(bOptionType)
 		{
-		case (byte)GameDefine.OPTION_DATA_INDEX.CAMERA_MODE:
+		case Define.OPTIONTYPE_CAMERAMODE:
 			szValueType = "nCameraMode";
 			m_clsOptionData.m_nCameraMode = nValue;
 			break;
-		case (byte)GameDefine.OPTION_DATA_INDEX.LAST_COURSE_ID:
+		case Define.OPTIONTYPE_LASTCOURSEID:
 			szValueType = "nLastCourseID";
 			if( m_clsOptionData.m_nLastCourseID > nValue  ) return;
 			m_clsOptionData.m_nLastCourseID = nValue;
 			break;
-		case (byte)GameDefine.OPTION_DATA_INDEX.USE_COURSE_ID:
+		case Define.OPTIONTYPE_USECOURSEID:
 			szValueType = "nUseCourseID";
 			m_clsOptionData.m_nUseCourseID = nValue;
 			break;
-		case (byte)GameDefine.OPTION_DATA_INDEX.BGM_MODE:
+		case Define.OPTIONTYPE_BGM:
 			szValueType = "nBGM";
 			m_clsOptionData.m_nBGM = nValue;
 			break;
-		case (byte)GameDefine.OPTION_DATA_INDEX.EFFECT_MODE:
+		case Define.OPTIONTYPE_EFFECT:
 			szValueType = "nEffect";
 			m_clsOptionData.m_nEffect = nValue;
 			break;
-		case (byte)GameDefine.OPTION_DATA_INDEX.CONTROL_MODE:
+		case Define.OPTIONTYPE_CONTROL:
 			szValueType = "nControl";
 			m_clsOptionData.m_nControl = nValue;
 			break;
-		case (byte)GameDefine.OPTION_DATA_INDEX.VIBRATE_MODE:
+		case Define.OPTIONTYPE_VIBRATEMODE:
 			szValueType = "nVibrateMode";
 			m_clsOptionData.m_nVibrateMode = nValue;
 			break;
-		case (byte)GameDefine.OPTION_DATA_INDEX.TIP_PLAY_MODE:
+		case Define.OPTIONTYPE_TIPPLAY:
 			szValueType = "nTipPlay";
 			m_clsOptionData.m_nTipPlay = nValue;
 			break;

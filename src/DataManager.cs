@@ -88,7 +88,7 @@ internal class DataManager : MonoBehaviour
 		}
 		
 		// if reg failed, try again!
-		if (m_clsMyRank.m_bKind == (byte)Course_RecordRegType.REGED) {
+		if (m_clsMyRank.m_bKind == Define.MYRANK_REGREQ) {
 			CCourseRankData clsCourseRank = CXMLManager.GetCourseRankData ((int)m_clsMyRank.m_dwCourseID, 0);
 			
 			// Re-registration only happens for a local record above 10000.
@@ -107,14 +107,14 @@ internal class DataManager : MonoBehaviour
 		// leaves both lists untouched.
 		if (arrData.Count > 1) {
 			bRankKind = (byte)arrData [0];
-			if (bRankKind == (byte)Course_RankType.NATION) {
+			if (bRankKind == Define.RANKKIND_NATION) {
 				m_alRankNation.Clear ();
 				
 				ArrayList alNation = (ArrayList)arrData [1];
 				for (int i = 0; i < alNation.Count; i++) {
 					m_alRankNation.Add ((CServerRank)alNation [i]);
 				}
-			} else if (bRankKind == (byte)Course_RankType.WORLD) {
+			} else if (bRankKind == Define.RANKKIND_WORLD) {
 				m_alRankWorld.Clear ();
 				
 				ArrayList alWorld = (ArrayList)arrData [1];
@@ -153,7 +153,7 @@ internal class DataManager : MonoBehaviour
 	
 	public CServerRank GetServerRank (byte bRankKind, int nSelCourse, int nRank)
 	{
-		if (bRankKind == (byte)Course_RankType.NATION) {
+		if (bRankKind == Define.RANKKIND_NATION) {
 			// nRank is a zero-based index; a negative value throws.
 			if (nRank < m_alRankNation.Count) {
 				CServerRank stTemp = (CServerRank)m_alRankNation [nRank];
@@ -162,7 +162,7 @@ internal class DataManager : MonoBehaviour
 					return new CServerRank (stTemp);
 				}
 			}
-		} else if (bRankKind == (byte)Course_RankType.WORLD) {
+		} else if (bRankKind == Define.RANKKIND_WORLD) {
 			if (nRank < m_alRankWorld.Count) {
 				CServerRank stTemp = (CServerRank)m_alRankWorld [nRank];
 				

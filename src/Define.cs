@@ -307,6 +307,12 @@ class Define
 	/// Zone ids 0 to 13 stay below this cap.
 	/// </summary>
 	public const byte MAX_COLLIDERZONE =		20;
+
+	public const uint BTN_TIP_BREAK =			1;
+	public const uint BTN_TIP_CURVE =			2;
+	public const uint BTN_TIP_DOWN =			3;
+	public const uint BTN_TIP_LINE =			4;
+	public const int MAX_GAMETIP =				4;
 	public const int MAX_REPLAYLIST =			20;
 	/// <summary>
 	/// This is the cap on recorded replay entries.

@@ -442,7 +442,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		m_objMainChar.GetComponent<ObjAnimation>().Start( "StartReady", string.Empty, true, string.Empty, false );
-		for( int ii=0; ii<Define.STAR_MAX; ii++) {
+		for( int ii=0; ii<Define.MAX_STAR; ii++) {
 			m_objStar[ii].GetComponent<ObjAnimation>().Start( "Jump", string.Empty, true, string.Empty, false );
 		}
 
@@ -1371,7 +1371,7 @@ public class GameManager : MonoBehaviour
 			{
 				m_fTime = fTime;
 			}
-			CheckLapTime( Define.CHECK_FINISH );
+			CheckLapTime( Define.ZONE_FINISH );
 			Define.Log( "Finish Time = " + (int)(fTime*1000) );
 
 			m_clsUI.SetTimeText( Define.ParseTimeToString(fTime, true) );
@@ -1387,7 +1387,7 @@ public class GameManager : MonoBehaviour
 		}
 			
 		if( isSuccess ) {
-			for (int ii=0; ii<Define.STAR_MAX; ii++)
+			for (int ii=0; ii<Define.MAX_STAR; ii++)
 			{
 				if (m_objStarRender[ii].enabled == false)
 				{
@@ -1658,7 +1658,7 @@ public class GameManager : MonoBehaviour
 		else
 		{
 			// Server Recorecd NULL > local Record 검색
-			CCourseRankData cLocalList = CXMLManager.GetCourseRankData(m_nSelCourse, (int)Define.SERVER_TYPE_LOCAL);
+			CCourseRankData cLocalList = CXMLManager.GetCourseRankData(m_nSelCourse, (int)Define.RANKKIND_LOCAL);
 			m_isWorldTime = false;
 			if( cLocalList != null && cLocalList.m_nRecord > 0 ) {
 				switch( m_nCheckNo ) {
@@ -1901,19 +1901,19 @@ public class GameManager : MonoBehaviour
 		}
 		else if (strColliderName.Contains("1.Check"))	{			//체크포인트1//이수
 			if ((int)m_vecCollider[1] == 0) {
-	            CheckLapTime( Define.CHECK_1 );
+	            CheckLapTime( Define.ZONE_CHECK1 );
 				m_vecCollider[1] = 1;
 			}
 		}
 		else if (strColliderName.Contains("2.Check"))	{			//체크포인트2//이수
 			if ((int)m_vecCollider[2] == 0) {
-	            CheckLapTime( Define.CHECK_2 );
+	            CheckLapTime( Define.ZONE_CHECK2 );
 				m_vecCollider[2] = 1;
 			}
 		}
 		else if (strColliderName.Contains("3.Check"))	{			//체크포인트3//이수
 			if ((int)m_vecCollider[3] == 0) {
-	            CheckLapTime( Define.CHECK_3 );
+	            CheckLapTime( Define.ZONE_CHECK3 );
 				m_vecCollider[3] = 1;
 			}
 		}
@@ -2403,7 +2403,7 @@ public class GameManager : MonoBehaviour
 			m_trsMove.rigidbody.drag = 100f;
 			m_trsMove.rigidbody.Sleep();
 			
-			for (int ii = 0; ii < Define.STAR_MAX; ii++) {
+			for (int ii = 0; ii < Define.MAX_STAR; ii++) {
 				m_objStarRender[ii].enabled = true;
 			}
 			m_vecCollider[7] = 0;
@@ -2886,7 +2886,7 @@ public class GameManager : MonoBehaviour
 			m_vecCollider.Add( 0 );
 		}
 
-		for (int ii = 0; ii < Define.STAR_MAX; ii++) {
+		for (int ii = 0; ii < Define.MAX_STAR; ii++) {
 			m_objStarRender[ii].enabled = true;
 		}
 	}
@@ -2903,7 +2903,7 @@ public class GameManager : MonoBehaviour
 		m_clsUI.SetPosition( 0.0f );
 		m_clsUI.InitReplayGameState();
 
-		for (int ii = 0; ii < Define.STAR_MAX; ii++) {
+		for (int ii = 0; ii < Define.MAX_STAR; ii++) {
 			m_objStarRender[ii].enabled = true;
 		}
 		

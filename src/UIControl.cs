@@ -1356,8 +1356,8 @@ public class UIControl : MonoBehaviour {
 	}
 	
 	public void SetDefaultCameraMode(CAMERA_MODE camMode) {
-		// Only CM_NORMAL counts as real mode. Every other camera mode maps to false.
-		m_isRealMode = camMode == CAMERA_MODE.CM_NORMAL ? true : false;
+		// Only CAMERAMODE_REAL counts as real mode. Every other camera mode maps to false.
+		m_isRealMode = camMode == CAMERA_MODE.CAMERAMODE_REAL ? true : false;
 	}
 	
 	public bool IsCameraMode() {

@@ -503,7 +503,7 @@ public class UICourse : MonoBehaviour
 		m_sptCourseInfo[3].SetText(Define.BobInfo_Point[m_nSelCourseID]);
 		m_sptCourseInfo[4].SetText(Define.BobInfo_Caution[m_nSelCourseID]);
 		
-		m_ubMembership.SetButtonManualState((CXMLManager.IsMembership(m_nSelCourseID) ? TOUCH_STATE.TS_TEX1 : TOUCH_STATE.TS_TEX4));
+		m_ubMembership.SetButtonManualState((CXMLManager.IsMembership(m_nSelCourseID) ? TOUCH_STATE.TS_TEX1 : TOUCH_STATE.TS_TEX0));
 		
 		int nIndex = 0;
 		foreach(GameObject objPanel in m_objCoursePanel)
