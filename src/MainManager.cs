@@ -137,6 +137,9 @@ class MainManager : MonoBehaviour
 
 	private void Tutorial()
 	{
+		if (m_isDlg || null != LoadingManager.m_LodingProcess)
+			return;
+
 		if (m_csSoundManager)
 			m_csSoundManager.PlaySound(Define.SOUND_BUTTON);
 

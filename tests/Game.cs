@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using Host;
 using UnityEngine;
 using Xunit;
 
@@ -27,4 +28,26 @@ public static class Game
 	}
 
 	public static string File(string name) { return Path.Combine(Data, name); }
+
+	/// <summary>Starts the program on an empty data folder, frames unpaced.</summary>
+	public static GameHost Boot(string scene = "1_LoadingScene")
+	{
+		ClearData();
+		return Start(scene);
+	}
+
+	/// <summary>Starts the program again on the data that is there.</summary>
+	public static GameHost Start(string scene = "1_LoadingScene")
+	{
+		Player.Reset();
+		return new GameHost(new Settings { Data = Data, Fast = true, Scene = scene });
+	}
+
+	/// <summary>Boots and waits in the main menu until it has faded in.</summary>
+	public static GameHost MainMenu()
+	{
+		GameHost host = Boot();
+		host.Execute("wait 6.5");
+		return host;
+	}
 }

@@ -1,0 +1,86 @@
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Host
+{
+	/// <summary>
+	/// What a person sees: the scene, each visible GUITexture, SpriteText and GUIText from the top
+	/// of the screen down, the audio that is playing, and the device events since the last look.
+	/// </summary>
+	public static class ScreenText
+	{
+		/// <summary>The sprite camera's far clip: the game sets it to 1 to hide its sprite text.</summary>
+		public static Camera SpriteCamera;
+
+		class Item
+		{
+			public float x, y;
+			public string line;
+		}
+
+		public static GUIElement FindElement(string name)
+		{
+			foreach (GameObject go in Player.Objects)
+				if (go.name == name && go.activeInHierarchy)
+				{
+					GUITexture t = go.GetComponent<GUITexture>();
+					if (t != null && t.enabled)
+						return t;
+				}
+			return null;
+		}
+
+		static string Alpha(float a)
+		{
+			return a < 0.999f ? " alpha " + a.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty;
+		}
+
+		public static string Show()
+		{
+			List<Item> items = new List<Item>();
+			bool spritesVisible = SpriteCamera == null || !SpriteCamera || SpriteCamera.farClipPlane > 1f;
+			foreach (GameObject go in Player.Objects)
+			{
+				if (!go.activeInHierarchy)
+					continue;
+				GUITexture tex = go.GetComponent<GUITexture>();
+				if (tex != null && tex.enabled && tex.color.a > 0.001f)
+				{
+					Rect r = tex.GetScreenRect();
+					items.Add(new Item { x = r.x, y = r.y + r.height / 2f, line = go.name + " [" + (tex.texture != null ? tex.texture.name : "") + "]" });
+				}
+				GUIText text = go.GetComponent<GUIText>();
+				if (text != null && text.enabled && text.text.Length > 0)
+				{
+					Vector3 p = go.transform.position;
+					items.Add(new Item { x = p.x * Screen.width, y = p.y * Screen.height, line = go.name + " \"" + text.text + "\"" });
+				}
+				SpriteText sprite = go.GetComponent<SpriteText>();
+				if (spritesVisible && sprite != null && sprite.Color.a > 0.001f && sprite.Text.Length > 0)
+				{
+					Vector3 p = go.transform.position;
+					items.Add(new Item { x = p.x, y = p.y, line = go.name + " \"" + sprite.Text.Replace("\n", "\\n") + "\"" + Alpha(sprite.Color.a) });
+				}
+			}
+			StringBuilder sb = new StringBuilder();
+			sb.Append("scene ").Append(Application.loadedLevelName).Append('\n');
+			foreach (Item item in items.OrderByDescending(i => (int)i.y).ThenBy(i => i.x))
+				sb.Append("  ").Append(item.line).Append('\n');
+			foreach (GameObject go in Player.Objects)
+			{
+				AudioSource audio = go.GetComponent<AudioSource>();
+				if (audio != null && go.activeInHierarchy && audio.isPlaying)
+					sb.Append("audio ").Append(go.name).Append(": ").Append(audio.clip.name)
+						.Append(" volume ").Append(audio.volume.ToString("0.##", CultureInfo.InvariantCulture))
+						.Append(audio.loop ? " loop" : "").Append('\n');
+			}
+			foreach (string e in Device.Events)
+				sb.Append("device ").Append(e).Append('\n');
+			Device.Events.Clear();
+			return sb.ToString();
+		}
+	}
+}
