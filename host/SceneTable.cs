@@ -12,6 +12,7 @@ namespace Host
 		{
 			Player.Scenes["1_LoadingScene"] = LoadingScene;
 			Player.Scenes["2_MainScene"] = MainScene;
+			RaceScenes();
 		}
 
 		/// <summary>The sound clips, named after Define's SOUND_* and BGM_* ids.</summary>
@@ -37,6 +38,20 @@ namespace Host
 			Image("LoadingBG", loading, 400, 240, 800, 480).gameObject.transform.position = new Vector3(0.5f, 0.5f, -1f);
 			lm.m_texLoding = new Texture2D[] { Frame("m_texLoding[0]"), Frame("m_texLoding[1]"), Frame("m_texLoding[2]") };
 
+			GameObject[] kept = Managers();
+			lm.m_InputManager = kept[0];
+			lm.m_SoundManager = kept[1];
+			lm.m_NetManager = kept[2];
+			lm.m_MsgRouter = kept[3];
+			lm.m_DataManager = kept[4];
+			lm.m_objSpriteCam = kept[5];
+			lm.m_UIGame = kept[6];
+		}
+
+		/// <summary>The managers that the loading scene keeps for the whole run: InputManager,
+		/// SoundManager, NetManager, MsgRouter, DataManager, SpriteCamera and UIGame.</summary>
+		static GameObject[] Managers()
+		{
 			GameObject input = Obj("InputManager");
 			CInputManager im = Add<CInputManager>(input);
 			im.m_objFpsText = Obj("FpsText", input);
@@ -67,40 +82,13 @@ namespace Host
 			sc.m_trsPosition = spriteCam.transform;
 			ScreenText.SpriteCamera = sc.m_camParent;
 
-			GameObject uiGame = Obj("UIGame");
-			UIControl ui = Add<UIControl>(uiGame);
-			ui.m_stTextList = new SpriteText[39];
-			for (int i = 0; i < ui.m_stTextList.Length; i++)
-				ui.m_stTextList[i] = Label("Text" + i.ToString("00"), uiGame, 400, 240);
-			GameObject exitDlg = Obj("UIExitDlg", uiGame);
-			ui.m_objExitDlg = exitDlg;
-			Image("ExitBack", exitDlg, 400, 240, 400, 240);
-			Button("ExitCancel", exitDlg, 320, 300, 120, 50, uiGame, "ClearExitDlg", 5f);
-			Button("ExitOK", exitDlg, 480, 300, 120, 50, uiGame, "ExitOK", 5f);
-			Place(ui.m_stTextList[20], exitDlg, 400, 200);
-			Place(ui.m_stTextList[21], exitDlg, 320, 300);
-			Place(ui.m_stTextList[22], exitDlg, 480, 300);
-			exitDlg.SetActive(false);
+			return new[] { input, sound, net, router, data, spriteCam, UIGame() };
 
-			lm.m_InputManager = input;
-			lm.m_SoundManager = sound;
-			lm.m_NetManager = net;
-			lm.m_MsgRouter = router;
-			lm.m_UIGame = uiGame;
-			lm.m_DataManager = data;
-			lm.m_objSpriteCam = spriteCam;
 		}
 
 		static Texture2D Frame(string name)
 		{
 			return new Texture2D(64, 64) { name = name };
-		}
-
-		/// <summary>Moves a label under another parent, to the design pixel (x, y).</summary>
-		static void Place(SpriteText label, GameObject parent, float x, float y)
-		{
-			label.transform.parent = parent.transform;
-			label.transform.position = new Vector3(x, 480f - y, 0f);
 		}
 
 		/// <summary>2_MainScene: the main menu.</summary>

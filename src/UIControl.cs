@@ -2120,6 +2120,10 @@ public class UIControl : MonoBehaviour {
 		m_clsGameManager.ReStart();
 	}
 
+	void NextLevel() {
+		m_clsGameManager.NextLevel();
+	}
+
 	void Replay() {
 		m_clsGameManager.ReplayProcess();
 	}

@@ -70,7 +70,7 @@ namespace UnityEngine
 	public class Animation : Behaviour, IEnumerable
 	{
 		/// <summary>Every placeholder clip lasts this long.</summary>
-		public const float ClipLength = 1f;
+		public const float ClipLength = 0.1f;
 
 		readonly List<AnimationState> m_states = new List<AnimationState>();
 

@@ -89,6 +89,17 @@ namespace UnityEngine
 		public bool isTrigger;
 		public PhysicMaterial material = new PhysicMaterial();
 
+		internal Rigidbody attachedRigidbody
+		{
+			get
+			{
+				for (Transform t = transform; t != null; t = t.parent)
+					if (t.GetComponent<Rigidbody>() != null)
+						return t.GetComponent<Rigidbody>();
+				return null;
+			}
+		}
+
 		internal virtual void Bounds(out Vector3 min, out Vector3 max)
 		{
 			min = max = transform.position;
@@ -168,7 +179,7 @@ namespace UnityEngine
 					Collider a = colliders[i], b = colliders[j];
 					if (!(a.isTrigger || b.isTrigger) || a.gameObject == b.gameObject)
 						continue;
-					if (a.GetComponent<Rigidbody>() == null && b.GetComponent<Rigidbody>() == null)
+					if (a.attachedRigidbody == null && b.attachedRigidbody == null)
 						continue;
 					if (a.Overlaps(b))
 						now.Add((a, b));
