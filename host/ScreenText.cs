@@ -38,6 +38,21 @@ namespace Host
 			return a < 0.999f ? " alpha " + a.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty;
 		}
 
+		/// <summary>Which way a turned element faces (its forward axis); nothing for an unturned one.</summary>
+		static string Facing(Transform t)
+		{
+			Quaternion q = t.rotation;
+			if (Mathf.Abs(q.w) > 0.9999f)
+				return string.Empty;
+			Vector3 f = q * new Vector3(0f, 0f, 1f);
+			return string.Format(CultureInfo.InvariantCulture, " facing ({0}, {1}, {2})", Round(f.x), Round(f.y), Round(f.z));
+		}
+
+		static float Round(float v)
+		{
+			return (float)System.Math.Round(v, 2) + 0f;
+		}
+
 		public static string Show()
 		{
 			List<Item> items = new List<Item>();
@@ -50,7 +65,7 @@ namespace Host
 				if (tex != null && tex.enabled && tex.color.a > 0.001f)
 				{
 					Rect r = tex.GetScreenRect();
-					items.Add(new Item { x = r.x, y = r.y + r.height / 2f, line = go.name + " [" + (tex.texture != null ? tex.texture.name : "") + "]" });
+					items.Add(new Item { x = r.x, y = r.y + r.height / 2f, line = go.name + " [" + (tex.texture != null ? tex.texture.name : "") + "]" + Facing(go.transform) });
 				}
 				GUIText text = go.GetComponent<GUIText>();
 				if (text != null && text.enabled && text.text.Length > 0)
