@@ -33,9 +33,36 @@ namespace Host
 			return null;
 		}
 
+		/// <summary>The colour of a coloured text; nothing for black or white ones.</summary>
+		static string Colour(Color c)
+		{
+			foreach (string name in new[] { "red", "blue", "yellow", "green", "cyan" })
+			{
+				Color k = (Color)typeof(Color).GetProperty(name).GetValue(null);
+				if (Mathf.Abs(c.r - k.r) + Mathf.Abs(c.g - k.g) + Mathf.Abs(c.b - k.b) < 0.01f)
+					return " " + name;
+			}
+			return string.Empty;
+		}
+
 		static string Alpha(float a)
 		{
 			return a < 0.999f ? " alpha " + a.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty;
+		}
+
+		/// <summary>Which way a turned element faces (its forward axis); nothing for an unturned one.</summary>
+		static string Facing(Transform t)
+		{
+			Quaternion q = t.rotation;
+			if (Mathf.Abs(q.w) > 0.9999f)
+				return string.Empty;
+			Vector3 f = q * new Vector3(0f, 0f, 1f);
+			return string.Format(CultureInfo.InvariantCulture, " facing ({0}, {1}, {2})", Round(f.x), Round(f.y), Round(f.z));
+		}
+
+		static float Round(float v)
+		{
+			return (float)System.Math.Round(v, 2) + 0f;
 		}
 
 		public static string Show()
@@ -50,7 +77,7 @@ namespace Host
 				if (tex != null && tex.enabled && tex.color.a > 0.001f)
 				{
 					Rect r = tex.GetScreenRect();
-					items.Add(new Item { x = r.x, y = r.y + r.height / 2f, line = go.name + " [" + (tex.texture != null ? tex.texture.name : "") + "]" });
+					items.Add(new Item { x = r.x, y = r.y + r.height / 2f, line = go.name + " [" + (tex.texture != null ? tex.texture.name : "") + "]" + Facing(go.transform) });
 				}
 				GUIText text = go.GetComponent<GUIText>();
 				if (text != null && text.enabled && text.text.Length > 0)
@@ -62,7 +89,7 @@ namespace Host
 				if (spritesVisible && sprite != null && sprite.Color.a > 0.001f && sprite.Text.Length > 0)
 				{
 					Vector3 p = go.transform.position;
-					items.Add(new Item { x = p.x, y = p.y, line = go.name + " \"" + sprite.Text.Replace("\n", "\\n") + "\"" + Alpha(sprite.Color.a) });
+					items.Add(new Item { x = p.x, y = p.y, line = go.name + " \"" + sprite.Text.Replace("\n", "\\n") + "\"" + Colour(sprite.Color) + Alpha(sprite.Color.a) });
 				}
 			}
 			StringBuilder sb = new StringBuilder();
