@@ -1,6 +1,6 @@
 // Stand-in for the Unity player's own loop (no Unity type of this name is called by the game): it
 // keeps the live objects, runs the frame (Start, FixedUpdate, physics, Update, Invokes, coroutines,
-// LateUpdate, OnGUI), calls message methods by reflection and loads scenes from the host's table.
+// LateUpdate, OnGUI, then the coroutines that wait for the end of the frame), calls message methods by reflection and loads scenes from the host's table.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -31,7 +31,7 @@ namespace UnityEngine
 		static readonly List<Action> s_posted = new List<Action>();
 		static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
 		static bool s_building;
-		static bool s_inCoroutinePhase;
+		static bool s_inEndOfFrame;
 		static string s_pendingScene;
 		static AsyncOperation s_pendingOperation;
 
@@ -298,12 +298,13 @@ namespace UnityEngine
 			co.m_wait = wait;
 			if (wait is WaitForSeconds)
 				((WaitForSeconds)wait).m_until = Time.time + ((WaitForSeconds)wait).m_seconds;
-			co.m_frame = (wait is WaitForEndOfFrame && !s_inCoroutinePhase) ? Frame : Frame + 1;
+			// WaitForEndOfFrame resumes at the end of this frame, unless that is where it yields.
+			co.m_frame = (wait is WaitForEndOfFrame && !s_inEndOfFrame) ? Frame : Frame + 1;
 		}
 
 		static bool Ready(Coroutine co)
 		{
-			if (Frame < co.m_frame)
+			if (Frame < co.m_frame || (co.m_wait is WaitForEndOfFrame) != s_inEndOfFrame)
 				return false;
 			if (co.m_wait is WaitForSeconds)
 				return Time.time >= ((WaitForSeconds)co.m_wait).m_until - 0.0001f;
@@ -330,6 +331,14 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in LiveBehaviours())
 				if (!mb.m_destroyed && mb.enabled && mb.m_started && mb.gameObject.activeInHierarchy)
 					Call(mb, message, null);
+		}
+
+		static void ResumeCoroutines()
+		{
+			foreach (Coroutine co in s_coroutines.ToArray())
+				if (!co.m_done && co.m_owner && Ready(co))
+					Advance(co);
+			s_coroutines.RemoveAll(co => co.m_done || !co.m_owner);
 		}
 
 		/// <summary>Runs one frame of 0.02 s.</summary>
@@ -360,14 +369,12 @@ namespace UnityEngine
 				if (call.owner)
 					Call(call.owner, call.name, null);
 			}
-			s_inCoroutinePhase = true;
-			foreach (Coroutine co in s_coroutines.ToArray())
-				if (!co.m_done && co.m_owner && Ready(co))
-					Advance(co);
-			s_inCoroutinePhase = false;
-			s_coroutines.RemoveAll(co => co.m_done || !co.m_owner);
+			ResumeCoroutines();
 			Each("LateUpdate");
 			Each("OnGUI");
+			s_inEndOfFrame = true;
+			ResumeCoroutines();
+			s_inEndOfFrame = false;
 			Input.EndFrame();
 			if (s_pendingScene != null)
 				LoadPending();
