@@ -24,23 +24,26 @@ public static class Game
 		if (Directory.Exists(Data))
 			Directory.Delete(Data, true);
 		Directory.CreateDirectory(Data);
+		// A new option file takes the identity from here, as from a fresh process.
+		CXMLManager.m_clsOptionData = new COptionData();
 		Player.Reset();
 	}
 
 	public static string File(string name) { return Path.Combine(Data, name); }
 
-	/// <summary>Starts the program on an empty data folder, frames unpaced.</summary>
-	public static GameHost Boot(string scene = "1_LoadingScene")
+	/// <summary>Starts the program on an empty data folder, frames unpaced unless fast is false
+	/// (the server's replies arrive in wall-clock time).</summary>
+	public static GameHost Boot(string scene = "1_LoadingScene", bool fast = true)
 	{
 		ClearData();
-		return Start(scene);
+		return Start(scene, fast);
 	}
 
 	/// <summary>Starts the program again on the data that is there.</summary>
-	public static GameHost Start(string scene = "1_LoadingScene")
+	public static GameHost Start(string scene = "1_LoadingScene", bool fast = true)
 	{
 		Player.Reset();
-		return new GameHost(new Settings { Data = Data, Fast = true, Scene = scene });
+		return new GameHost(new Settings { Data = Data, Fast = fast, Scene = scene });
 	}
 
 	/// <summary>Boots and waits in the main menu until it has faded in.</summary>
