@@ -12,6 +12,7 @@ namespace Host
 		{
 			Player.Scenes["1_LoadingScene"] = LoadingScene;
 			Player.Scenes["2_MainScene"] = MainScene;
+			Player.Scenes["4_CourseScene"] = CourseScene;
 		}
 
 		/// <summary>The sound clips, named after Define's SOUND_* and BGM_* ids.</summary>

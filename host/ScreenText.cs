@@ -8,7 +8,8 @@ namespace Host
 {
 	/// <summary>
 	/// What a person sees: the scene, each visible GUITexture, SpriteText and GUIText from the top
-	/// of the screen down, the audio that is playing, and the device events since the last look.
+	/// of the screen down (a button the game has moved or resized also gives its place and size),
+	/// the audio that is playing, and the device events since the last look.
 	/// </summary>
 	public static class ScreenText
 	{
@@ -38,6 +39,14 @@ namespace Host
 			return a < 0.999f ? " alpha " + a.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty;
 		}
 
+		/// <summary>Where a button stands and how large it is (design pixels), once the game has moved or resized it.</summary>
+		static string Moved(CUIBase ui)
+		{
+			if (ui == null || (ui.m_v3Position.Equals(ui.GetBasePosition()) && ui.m_v3Scale.Equals(ui.GetBaseScale())))
+				return string.Empty;
+			return string.Format(CultureInfo.InvariantCulture, " at {0:0.#},{1:0.#} size {2:0.#}x{3:0.#}", ui.m_v3Position.x, ui.m_v3Position.y, ui.m_v3Scale.x, ui.m_v3Scale.y);
+		}
+
 		public static string Show()
 		{
 			List<Item> items = new List<Item>();
@@ -50,7 +59,7 @@ namespace Host
 				if (tex != null && tex.enabled && tex.color.a > 0.001f)
 				{
 					Rect r = tex.GetScreenRect();
-					items.Add(new Item { x = r.x, y = r.y + r.height / 2f, line = go.name + " [" + (tex.texture != null ? tex.texture.name : "") + "]" });
+					items.Add(new Item { x = r.x, y = r.y + r.height / 2f, line = go.name + " [" + (tex.texture != null ? tex.texture.name : "") + "]" + Moved(go.GetComponent<CUIBase>()) });
 				}
 				GUIText text = go.GetComponent<GUIText>();
 				if (text != null && text.enabled && text.text.Length > 0)

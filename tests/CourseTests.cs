@@ -1,0 +1,322 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class CourseTests
+{
+	/// <summary>Boots on fresh save data, lets setup change it, and goes from the menu to the course screen.</summary>
+	static GameHost Course(Action setup = null)
+	{
+		Game.ClearData();
+		// The wallet's fields are static and a fresh save file is written from them.
+		CXMLManager.m_nCoinValue = 100;
+		CXMLManager.m_nTicket = 5;
+		CXMLManager.m_nBobSelect = 0;
+		CXMLManager.m_strSlotBob = "05555";
+		CXMLManager.m_strMembership = "000000000000000";
+		CXMLManager.m_bAutoStartBuy = CXMLManager.m_bAutoStart = 0;
+		GameHost host = Game.Start();
+		setup?.Invoke();
+		host.Execute("wait 6.5");
+		host.Execute("tap Start");
+		host.Execute("wait 3");
+		return host;
+	}
+
+	/// <summary>The decrypted wallet file, _BobData.dat.</summary>
+	static string Wallet()
+	{
+		using DES des = DES.Create();
+		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
+		using FileStream file = File.OpenRead(Game.File("_BobData.dat"));
+		using CryptoStream plain = new CryptoStream(file, des.CreateDecryptor(), CryptoStreamMode.Read);
+		return new StreamReader(plain).ReadToEnd();
+	}
+
+	static string Line(string screen, string name)
+	{
+		foreach (string line in screen.Split('\n'))
+			if (line.StartsWith("  " + name + " "))
+				return line;
+		return null;
+	}
+
+	static string Tap(GameHost host, string name, float wait = 0.1f)
+	{
+		host.Execute("tap " + name);
+		host.Execute("wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		return host.Execute("show");
+	}
+
+	[Fact]
+	public void CourseListShowsLocksStarsBestRecordInfoAndScrolls()
+	{
+		GameHost host = Course(() =>
+		{
+			CCourseRankData best = new CCourseRankData { m_nCourseID = 0, m_szName = "Ann", m_nRecord = 83450, m_nGainStar = 2 };
+			best.m_vecTime.AddRange(new[] { 0, 0, 0 });
+			CXMLManager.SaveRank(best);
+			CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, 1);
+		});
+		string screen = host.Execute("show");
+		foreach (string line in new[] { "00Panel [00Panel.hover]", "01Panel [01Panel]", "02Panel [02Panel.armed]", "14Panel [14Panel.armed]",
+			"00StarGain [m_texStarGain[2]]", "01StarGain [m_texStarGain[4]]", "MyName \"Ann\"", "MyRecordTime \"01:23.45", "TopRecordNone [",
+			"CourseName \"Course 1\"", "CourseLength \"1358\"", "CourseGrade \"10.34\"", "Point \"100\"", "Admission \"Need\"", "Finish \"10\"",
+			"CoinShopText \"Package Shop\"", "ScrollUp [ScrollUp.nouse]" })
+			Assert.Contains(line, screen);
+		Assert.Contains("01Panel [01Panel] at 690,30 size 180x56", Tap(host, "ScrollDown", 0.5f));
+		Assert.Contains("01Panel [01Panel]\n", Tap(host, "ScrollUp", 0.5f));
+		string locked = Tap(host, "02Panel");
+		Assert.Contains("CourseName \"Course 3\"", locked);
+		Assert.Contains("StartNotice \"You can start after completing the previous course\"", locked);
+		Assert.Contains("Start [Start.nouse]", locked);
+		host.Execute("wait 10");
+		Assert.NotEqual(Line(locked, "Notice"), Line(host.Execute("show"), "Notice"));
+	}
+
+	[Fact]
+	public void OwnedSlotSelectsItsBobAndAnEmptySlotCannotBeChosen()
+	{
+		GameHost host = Course(() => CXMLManager.SetSlotBob(3));
+		string screen = Tap(host, "1BobSlot");
+		Assert.Contains("1BobSlot [m_texBobClick[3]]", screen);
+		Assert.Contains("0BobSlot [m_texBobNormal[0]]", screen);
+		Assert.Contains("GaugeBar0 [GaugeBar0] at 403.6,250 size 38.7x16", screen);
+		Assert.Contains("BobSelect=\"3\"", Wallet());
+		screen = Tap(host, "2BobSlot");
+		Assert.Contains("2BobSlot [2BobSlot.nouse]", screen);
+		Assert.Contains("1BobSlot [m_texBobClick[3]]", screen);
+		Assert.Contains("BobSelect=\"3\"", Wallet());
+	}
+
+	[Fact]
+	public void StartSpendsATicketAndCourseOneOpensTheGhostDialogWhoseSkipLoadsIt()
+	{
+		GameHost host = Course();
+		Assert.Contains("Ticket4 [Ticket4] at 555,440 size 5x6.5", Tap(host, "Start", 0.9f));
+		Assert.Contains("Ticket=\"4\"", Wallet());
+		host.Execute("wait 0.2");
+		string ghost = host.Execute("show");
+		Assert.Contains("GhostSkip [GhostSkip]", ghost);
+		Assert.DoesNotContain("Start [", ghost);
+		host.Execute("tap GhostSkip");
+		host.Execute("wait 3");
+		Assert.Contains("scene GameScene_00", host.Execute("show"));
+	}
+
+	[Fact]
+	public void CourseSixLoadsItsRaceSceneOneSecondAfterStart()
+	{
+		GameHost host = Course(() => CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, 5));
+		host.Execute("tap 05Panel");
+		Assert.Contains("scene 4_CourseScene", Tap(host, "Start", 0.9f));
+		host.Execute("wait 3");
+		Assert.Contains("scene GameScene_05", host.Execute("show"));
+	}
+
+	[Fact]
+	public void WithoutTicketsStartIsOffAndALockedCourseSaysSoFirst()
+	{
+		GameHost host = Course(() => CXMLManager.SetTicketValue(-5));
+		string screen = host.Execute("show");
+		Assert.Contains("StartNotice \"You do not have a ticket\"", screen);
+		Assert.Contains("Start [Start.nouse]", screen);
+		host.Execute("tap Start");
+		host.Execute("wait 2");
+		Assert.Contains("scene 4_CourseScene", host.Execute("show"));
+		Assert.Contains("Ticket=\"0\"", Wallet());
+		Assert.Contains("StartNotice \"You can start after completing the previous course\"", Tap(host, "01Panel"));
+	}
+
+	[Fact]
+	public void AMembershipOpensItsLockedCourseWithoutTickets()
+	{
+		GameHost host = Course(() => { CXMLManager.SetTicketValue(-5); CXMLManager.SetMembership(6); });
+		string screen = Tap(host, "06Panel");
+		foreach (string line in new[] { "06Panel [06Panel.hover]", "05Panel [05Panel.armed]", "Membership [Membership.hover]", "Admission \"Free\"", "Start [Start]" })
+			Assert.Contains(line, screen);
+		host.Execute("tap Start");
+		host.Execute("wait 4");
+		Assert.Contains("scene GameScene_06", host.Execute("show"));
+		Assert.Contains("Ticket=\"0\"", Wallet());
+	}
+
+	[Fact]
+	public void BelowFiveATicketIsAddedEveryEightMinutesUntilFive()
+	{
+		GameHost host = Course(() => CXMLManager.SetTicketValue(-1));
+		Assert.Contains("TicketTime \"7:51\"", host.Execute("show"));
+		host.Execute("wait 470.5");
+		string added = host.Execute("show");
+		Assert.Contains("Ticket4 [Ticket4.hover]", added);
+		Assert.Contains(": SOUND_COINGAIN", added);
+		Assert.Contains("Ticket=\"5\"", Wallet());
+		host.Execute("wait 2");
+		Assert.Contains("TicketTime \"FULL\"", host.Execute("show"));
+		host.Execute("wait 480");
+		Assert.Contains("Ticket=\"5\"", Wallet());
+	}
+
+	[Fact]
+	public void BootCatchesUpTicketsFromTheSavedEndTime()
+	{
+		Course(() => CXMLManager.SetTicketValue(-3)).End();
+		CXMLManager.m_xmlOptionDoc2.GetElementsByTagName("ImportData")[0].Attributes["EndTime"].Value = DateTime.Now.AddSeconds(-1000).ToOADate().ToString();
+		CXMLManager.SetCoin(0);
+		GameHost host = Game.Start();
+		Assert.Contains("Ticket=\"4\"", Wallet());
+		host.Execute("wait 6.5");
+		host.Execute("tap Start");
+		host.Execute("wait 3");
+		Assert.Contains("TicketTime \"7:11\"", host.Execute("show"));
+	}
+
+	[Fact]
+	public void CoinPackageAsksTheStoreAndAnUnpaidAnswerGrantsNothing()
+	{
+		GameHost host = Course();
+		Assert.Contains("20000_Package [", Tap(host, "CoinShop"));
+		string answer = Tap(host, "1000_Package");
+		Assert.Contains("device buyPoint 20000", answer);
+		Assert.Contains("NoticeText \"Buy Package has not been approved\"", answer);
+		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"05555\" Membership=\"000000000000000\" Ticket=\"5\"", Wallet());
+	}
+
+	[Fact]
+	public void AnApprovedPackageAGrantsTicketsCoinsAndTwoBobs()
+	{
+		GameHost host = Course();
+		Tap(host, "CoinShop");
+		Device.ApproveNextPurchaseForTest();
+		Assert.Contains("NoticeText \"the Package A  has been buy\"", Tap(host, "1000_Package"));
+		Assert.Contains("Point=\"10100\" BobSelect=\"0\" BobSlot=\"01355\" Membership=\"000000000000000\" Ticket=\"105\"", Wallet());
+		host.Execute("wait 3");
+		string screen = host.Execute("show");
+		Assert.Contains("Point \"10100\"", screen);
+		Assert.Contains("2BobSlot [m_texBobNormal[3]]", screen);
+	}
+
+	[Fact]
+	public void BobIsBoughtWithCoins()
+	{
+		GameHost host = Course(() => CXMLManager.SetCoin(1000));
+		Tap(host, "BobShop");
+		string bought = Tap(host, "1_BuyBob");
+		Assert.Contains("NoticeText \"the Blue-Bobsleigh has been buy\"", bought);
+		Assert.Contains("1_BuyBob [1_BuyBob.nouse]", bought);
+		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"01555\"", Wallet());
+		string back = Tap(host, "BobShopExit");
+		Assert.Contains("1BobSlot [m_texBobNormal[1]]", back);
+		Assert.Contains("Point \"100\"", back);
+	}
+
+	[Fact]
+	public void TooFewCoinsLeadToTheCoinShopAndAnOwnedBobIsRefused()
+	{
+		GameHost host = Course();
+		Tap(host, "BobShop");
+		Assert.Contains("NoticeText \"You do not have enough coins for a buy\"", Tap(host, "2_BuyBob"));
+		host.Execute("wait 4");
+		string shop = host.Execute("show");
+		Assert.Contains("1000_Package [", shop);
+		Assert.DoesNotContain("2_BuyBob", shop);
+		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"05555\"", Wallet());
+		// An owned bob's button is off; behind it the handler refuses too.
+		CXMLManager.SetCoin(5000);
+		CXMLManager.SetSlotBob(1);
+		GameObject.Find("CourseManager").SendMessage("BuyBob", "1_BuyBob (CUIBase)");
+		host.Execute("wait 0.1");
+		Assert.Contains("NoticeText \"Already purchased this item\"", host.Execute("show"));
+		Assert.Contains("Point=\"5100\" BobSelect=\"0\" BobSlot=\"01555\"", Wallet());
+	}
+
+	[Fact]
+	public void MembershipBoughtWithCoinsOpensTheCourseWithoutATicket()
+	{
+		GameHost host = Course(() => CXMLManager.SetCoin(6900));
+		Tap(host, "02Panel");
+		string dialog = Tap(host, "FreePass");
+		Assert.Contains("FreePassCourse [m_texFreePassCourse[2]]", dialog);
+		Assert.Contains("FreePassPrice \"7000\"", dialog);
+		Assert.Contains("NoticeText \"the Course 3 was issued a lifetime free membership\"", Tap(host, "BuyFreePass"));
+		Assert.Contains("Point=\"0\" BobSelect=\"0\" BobSlot=\"05555\" Membership=\"001000000000000\"", Wallet());
+		host.Execute("wait 3");
+		string open = host.Execute("show");
+		foreach (string line in new[] { "02Panel [02Panel.hover]", "Admission \"Free\"", "Start [Start]" })
+			Assert.Contains(line, open);
+		host.Execute("tap Start");
+		Assert.Contains("Ticket=\"5\"", Wallet());
+	}
+
+	[Fact]
+	public void TicketPackIsBoughtWithCoins()
+	{
+		GameHost host = Course(() => CXMLManager.SetCoin(4900));
+		Tap(host, "TicketShop");
+		Assert.Contains("NoticeText \"10 tickets has been buy\"", Tap(host, "10_Tickets"));
+		Assert.Contains("Point=\"0\"", Wallet());
+		Assert.Contains("Ticket=\"15\"", Wallet());
+		host.Execute("wait 3");
+		Assert.Contains("Point \"0\"", host.Execute("show"));
+	}
+
+	[Fact]
+	public void AutoStartOpensTheCoinShopUntilBoughtThenToggles()
+	{
+		GameHost host = Course();
+		Assert.Contains("AutoStartNotice [AutoStartNotice.hover]", Tap(host, "AutoStart", 0.6f));
+		Device.ApproveNextPurchaseForTest();
+		Assert.Contains("NoticeText \"the Package F  has been buy\"", Tap(host, "20000_Package"));
+		Assert.Contains("AutoStartBuy=\"1\" AutoStart=\"1\"", Wallet());
+		host.Execute("wait 3");
+		Assert.Contains("AutoStart [AutoStart.armed]", host.Execute("show"));
+		Assert.Contains("AutoStart [AutoStart]\n", Tap(host, "AutoStart"));
+		Assert.Contains("AutoStartBuy=\"1\" AutoStart=\"0\"", Wallet());
+	}
+
+	[Fact]
+	public void CoinHelpOpensFromTheNoticeAndClosesWithOkOrEscape()
+	{
+		GameHost host = Course();
+		string help = Tap(host, "PointSystem");
+		Assert.Contains("OKText \"OK\"", help);
+		Assert.DoesNotContain("Start [", help);
+		Assert.Contains("Start [", Tap(host, "PointOK"));
+		Tap(host, "PointSystem");
+		host.Execute("key Escape");
+		host.Execute("wait 3");
+		string back = host.Execute("show");
+		Assert.Contains("scene 4_CourseScene", back);
+		Assert.Contains("Start [", back);
+		Assert.DoesNotContain("OKText", back);
+	}
+
+	[Fact]
+	public void BackOrEscapeReturnsToTheMainMenu()
+	{
+		GameHost host = Course();
+		host.Execute("tap Exit");
+		host.Execute("wait 3");
+		Assert.Contains("scene 2_MainScene", host.Execute("show"));
+		host.Execute("tap Start");
+		host.Execute("wait 3");
+		host.Execute("key Escape");
+		host.Execute("wait 3");
+		Assert.Contains("scene 2_MainScene", host.Execute("show"));
+	}
+
+	[Fact]
+	public void CoinsAndTicketsNeverGoBelowZero()
+	{
+		Game.Boot();
+		CXMLManager.SetCoin(-CXMLManager.GetCoin() - 500);
+		CXMLManager.SetTicketValue(-99);
+		Assert.Equal(0, CXMLManager.GetCoin());
+		Assert.Contains("Point=\"0\"", Wallet());
+		Assert.Contains("Ticket=\"0\"", Wallet());
+	}
+}
