@@ -11,15 +11,7 @@ public class CourseTests
 	/// <summary>Boots on fresh save data, lets setup change it, and goes from the menu to the course screen.</summary>
 	static GameHost Course(Action setup = null)
 	{
-		Game.ClearData();
-		// The wallet's fields are static and a fresh save file is written from them.
-		CXMLManager.m_nCoinValue = 100;
-		CXMLManager.m_nTicket = 5;
-		CXMLManager.m_nBobSelect = 0;
-		CXMLManager.m_strSlotBob = "05555";
-		CXMLManager.m_strMembership = "000000000000000";
-		CXMLManager.m_bAutoStartBuy = CXMLManager.m_bAutoStart = 0;
-		GameHost host = Game.Start();
+		GameHost host = Game.Boot();
 		setup?.Invoke();
 		host.Execute("wait 6.5");
 		host.Execute("tap Start");
@@ -64,7 +56,7 @@ public class CourseTests
 		});
 		string screen = host.Execute("show");
 		foreach (string line in new[] { "00Panel [00Panel.hover]", "01Panel [01Panel]", "02Panel [02Panel.armed]", "14Panel [14Panel.armed]",
-			"00StarGain [m_texStarGain[2]]", "01StarGain [m_texStarGain[4]]", "MyName \"Ann\"", "MyRecordTime \"01:23.45", "TopRecordNone [",
+			"00StarGain [m_texStarGain[2]]", "01StarGain [m_texStarGain[4]]", "MyName \"Ann\"", "MyRecordTime \"01:23.450\"", "TopRecordNone [",
 			"CourseName \"Course 1\"", "CourseLength \"1358\"", "CourseGrade \"10.34\"", "Point \"100\"", "Admission \"Need\"", "Finish \"10\"",
 			"CoinShopText \"Package Shop\"", "ScrollUp [ScrollUp.nouse]" })
 			Assert.Contains(line, screen);

@@ -8,7 +8,8 @@ using Xunit;
 
 /// <summary>
 /// The game keeps its save paths in static fields set on first use, so the whole test process
-/// uses one data folder, emptied before each test.
+/// uses one data folder, emptied before each test, and the wallet's static fields go back to a new
+/// player's.
 /// </summary>
 public static class Game
 {
@@ -25,6 +26,13 @@ public static class Game
 			Directory.Delete(Data, true);
 		Directory.CreateDirectory(Data);
 		Player.Reset();
+		// The wallet's fields are static, and a missing save file is written anew from them.
+		CXMLManager.m_nCoinValue = 100;
+		CXMLManager.m_nTicket = 5;
+		CXMLManager.m_nBobSelect = 0;
+		CXMLManager.m_strSlotBob = "05555";
+		CXMLManager.m_strMembership = "000000000000000";
+		CXMLManager.m_bAutoStartBuy = CXMLManager.m_bAutoStart = 0;
 	}
 
 	public static string File(string name) { return Path.Combine(Data, name); }
