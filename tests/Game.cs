@@ -35,6 +35,7 @@ public static class Game
 		CXMLManager.m_strSlotBob = "05555";
 		CXMLManager.m_strMembership = "000000000000000";
 		CXMLManager.m_bAutoStartBuy = CXMLManager.m_bAutoStart = 0;
+		CXMLManager.m_strServerMsg = string.Empty;
 	}
 
 	public static string File(string name) { return Path.Combine(Data, name); }
