@@ -66,6 +66,10 @@ public class ServerTests
 			CServerRank top = Data.GetServerTopData(2);
 			Assert.Equal("Ace 41000 10000 20000 30000 8 3 3 0", string.Join(" ", top.m_szRegName, top.m_dwRecord, top.m_dwChkTime1,
 				top.m_dwChkTime2, top.m_dwChkTime3, top.m_dwNationCode, top.m_dwStarGain, top.m_bBobKind, top.m_bDeviceKind));
+			online.Host.Execute("tap Start");
+			online.Host.Execute("wait 3");
+			online.Host.Execute("tap 02Panel");
+			Assert.Contains("TopName \"Ace\"", online.Host.Execute("show"));
 		}
 	}
 
@@ -83,6 +87,14 @@ public class ServerTests
 			Assert.Equal("01234", CXMLManager.m_strSlotBob);
 			Assert.Equal("111000000000000", CXMLManager.m_strMembership);
 			Assert.Equal("Thanks", CXMLManager.m_strServerMsg);
+			online.Host.Execute("tap Start");
+			online.Host.Execute("wait 1.8");
+			Assert.DoesNotContain("ServerText", online.Host.Execute("show"));
+			online.Host.Execute("wait 0.4");
+			Assert.Contains("ServerText \"Thanks\"", online.Host.Execute("show"));
+			online.Host.Execute("tap ServerMsgOK");
+			online.Host.Execute("wait 0.2");
+			Assert.DoesNotContain("ServerText", online.Host.Execute("show"));
 			CXMLManager.m_nCoinValue = CXMLManager.m_nTicket = 0;
 			CXMLManager.Init();
 			Assert.Equal(coins + 500, CXMLManager.GetCoin());
