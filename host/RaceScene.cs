@@ -24,16 +24,19 @@ namespace Host
 			("2.Check", 320f),
 			("GameTip_03", 360f),
 			("3.Star", 420f),
-			("2.Continue", 460f),
 			("3.Check", 560f),
 			("GameTip_04", 620f),
-			("01.Start", 800f),
-			("FinishZone", 850f),
-			("01.End", 880f),
-			("StopZone", 1000f),
+			("2.Continue", 900f),
+			("01.Start", 1200f),
+			("FinishZone", 1300f),
+			("01.End", 1340f),
+			("StopZone", 1450f),
 		};
 
-		public const float CourseLength = 850f;
+		public const float CourseLength = 1300f;
+
+		/// <summary>Wide enough that steering never takes the sled off the course.</summary>
+		const float CourseWidth = 4000f;
 
 		static void RaceScenes()
 		{
@@ -64,7 +67,7 @@ namespace Host
 		static void RaceSceneManagers()
 		{
 			ReplayManager replay = Add<ReplayManager>(Obj("ReplayManager"));
-			replay.m_v3CameraPos = new[] { new Vector3(0f, -10f, -30f), new Vector3(0f, -800f, -30f) };
+			replay.m_v3CameraPos = new[] { new Vector3(0f, -10f, -30f), new Vector3(0f, -1200f, -30f) };
 			replay.m_v3CameraRot = new[] { Vector3.zero, Vector3.zero };
 			replay.m_isFollowCam = new[] { false, true };
 			foreach (ReplayTrigger t in Triggers<ReplayTrigger>(".Start", ".End"))
@@ -174,7 +177,7 @@ namespace Host
 			GameObject track = Obj("Track");
 			track.transform.position = new Vector3(0f, -Depth("StopZone") / 2f, 0f);
 			BoxCollider ice = Add<BoxCollider>(track);
-			ice.size = new Vector3(4f, Depth("StopZone") + 20f, 4f);
+			ice.size = new Vector3(CourseWidth, Depth("StopZone") + 20f, CourseWidth);
 			ice.isTrigger = true;
 
 			foreach ((string name, float depth) in Course)
@@ -183,7 +186,7 @@ namespace Host
 				zone.transform.position = new Vector3(0f, -depth, 0f);
 				BoxCollider box = Add<BoxCollider>(zone);
 				// Thick enough that a fast sled can't step over one between two frames.
-				box.size = new Vector3(40f, name == "StartZone" ? 0.5f : 6f, 40f);
+				box.size = new Vector3(CourseWidth, name == "StartZone" ? 0.5f : 6f, CourseWidth);
 				box.isTrigger = true;
 				if (name.StartsWith("GameTip"))
 					Add<TipTrigger>(zone).m_objGameManager = gm;

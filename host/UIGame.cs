@@ -76,6 +76,9 @@ namespace Host
 			ui.m_ubHandBreak = Button("HandBreak", control, 700, 400, 120, 120, null, null, 2f);
 			ui.m_ubArrowLeft = Button("ArrowLeft", control, 80, 400, 120, 120, null, null, 2f);
 			ui.m_ubArrowRight = Button("ArrowRight", control, 240, 400, 120, 120, null, null, 2f);
+			ui.m_ubHandBreak.m_Textures.nouse = Art("HandBreak.off");
+			ui.m_ubArrowLeft.m_Textures.armed = Art("ArrowLeft.down");
+			ui.m_ubArrowRight.m_Textures.armed = Art("ArrowRight.down");
 			ui.m_ubPauseBtn = Button("PauseBtn", control, 760, 30, 60, 50, null, null, 2f);
 			ui.m_ubCameraMode = Button("CameraMode", control, 690, 30, 60, 50, null, null, 2f);
 			ui.m_objPhoneGyro = Image("PhoneGyro", control, 400, 420, 60, 60).gameObject;
@@ -189,7 +192,7 @@ namespace Host
 			// Replay: the fade, the blinking replay mark and the skip button.
 			ui.m_objChangeScreen = Obj("ChangeScreen", uiGame);
 			ui.m_ubChangeScreen = Button("ChangeScreenFade", ui.m_objChangeScreen, 400, 240, 800, 480, null, null, 6f);
-			ui.m_objReplayDisplay = Button("ReplayDisplay", uiGame, 80, 440, 100, 40, null, null, 1f).gameObject;
+			ui.m_objReplayDisplay = Button("ReplayDisplay", uiGame, 400, 110, 100, 40, null, null, 1f).gameObject;
 			ui.m_objExitMode = Obj("ExitModeSet", uiGame);
 			ui.m_ubExitMode = Button("ExitMode", ui.m_objExitMode, 740, 440, 100, 50, uiGame, "ExitMode", 5f);
 
