@@ -34,6 +34,18 @@ namespace Host
 			return null;
 		}
 
+		/// <summary>The colour of a coloured text; nothing for black or white ones.</summary>
+		static string Colour(Color c)
+		{
+			foreach (string name in new[] { "red", "blue", "yellow", "green", "cyan" })
+			{
+				Color k = (Color)typeof(Color).GetProperty(name).GetValue(null);
+				if (Mathf.Abs(c.r - k.r) + Mathf.Abs(c.g - k.g) + Mathf.Abs(c.b - k.b) < 0.01f)
+					return " " + name;
+			}
+			return string.Empty;
+		}
+
 		static string Alpha(float a)
 		{
 			return a < 0.999f ? " alpha " + a.ToString("0.##", CultureInfo.InvariantCulture) : string.Empty;
@@ -86,7 +98,7 @@ namespace Host
 				if (spritesVisible && sprite != null && sprite.Color.a > 0.001f && sprite.Text.Length > 0)
 				{
 					Vector3 p = go.transform.position;
-					items.Add(new Item { x = p.x, y = p.y, line = go.name + " \"" + sprite.Text.Replace("\n", "\\n") + "\"" + Alpha(sprite.Color.a) });
+					items.Add(new Item { x = p.x, y = p.y, line = go.name + " \"" + sprite.Text.Replace("\n", "\\n") + "\"" + Colour(sprite.Color) + Alpha(sprite.Color.a) });
 				}
 			}
 			StringBuilder sb = new StringBuilder();
