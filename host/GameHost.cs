@@ -14,6 +14,8 @@ namespace Host
 		public string Server = "127.0.0.1";
 		public string Scene = "1_LoadingScene";
 		public bool Fast;
+		/// <summary>The developer's set-up: the race scenes carry the game's recorders.</summary>
+		public bool Develop;
 	}
 
 	/// <summary>
@@ -32,6 +34,7 @@ namespace Host
 			if (settings.Data != null)
 				Application.PersistentDataFolder = settings.Data;
 			System.IO.Directory.CreateDirectory(Application.PersistentDataFolder);
+			SceneTable.Develop = settings.Develop;
 			SceneTable.Register();
 			Player.LoadScene(settings.Scene);
 			// The game's own server list names a fixed address; the setting points it at this machine.

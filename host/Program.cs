@@ -5,7 +5,7 @@ namespace Host
 {
 	/// <summary>
 	/// The start: dotnet run --project host -- [--data DIR] [--server ADDRESS] [--script FILE]
-	/// [--scene NAME] [--fast]. Commands come one a line from stdin or the script.
+	/// [--scene NAME] [--fast] [--develop]. Commands come one a line from stdin or the script.
 	/// </summary>
 	public static class Program
 	{
@@ -22,6 +22,7 @@ namespace Host
 				case "--script": script = args[++i]; break;
 				case "--scene": settings.Scene = args[++i]; break;
 				case "--fast": settings.Fast = true; break;
+				case "--develop": settings.Develop = true; break;
 				default:
 					Console.Error.WriteLine("unknown option " + args[i]);
 					return 2;

@@ -8,6 +8,10 @@ namespace Host
 	/// <summary>One builder per scene name. A scene with no builder loads empty.</summary>
 	public static partial class SceneTable
 	{
+		/// <summary>The host's --develop setting: race scenes get the developer's recorders, as a
+		/// TestScene always does. Normal runs never have them.</summary>
+		public static bool Develop;
+
 		public static void Register()
 		{
 			Player.Scenes["1_LoadingScene"] = LoadingScene;
