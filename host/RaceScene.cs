@@ -46,7 +46,8 @@ namespace Host
 		}
 
 		/// <summary>The developer's TestScene: the kept managers with TestInit, which sets up the
-		/// save data, adds its coins and connects, and a race on course m_nTestCourseID.</summary>
+		/// save data, adds its coins and connects, and a race on course m_nTestCourseID, with the
+		/// ghost recorder on.</summary>
 		static void TestScene()
 		{
 			Managers();
@@ -54,14 +55,52 @@ namespace Host
 			init.m_nAddCoin = 1000;
 			Race(2);
 			RaceSceneManagers();
+			Racing(true);
 		}
 
 		/// <summary>GameScene_NN: GameManager&lt;N&gt; racing on the placeholder course.</summary>
 		static void RaceScene()
 		{
 			string scene = Application.loadedLevelName;
-			Race(int.Parse(scene.Substring(scene.Length - 2)));
+			int course = int.Parse(scene.Substring(scene.Length - 2));
+			Race(course);
 			RaceSceneManagers();
+			if (course < 5)
+				Racing(Develop);
+		}
+
+		/// <summary>RacingManager, on courses 0-4: the ghost sled that a recorded run moves, in the
+		/// ghost's colour. With record set (the developer's set-up), RacingControl records the
+		/// player's run instead, into persistentDataPath/Resources, a folder the developer makes.</summary>
+		static void Racing(bool record)
+		{
+			GameObject racing = Obj("RacingManager");
+			RacingManager rm = Add<RacingManager>(racing);
+			rm.m_clsRacingControl = Add<RacingControl>(racing);
+			rm.m_isSaveDevelop = record;
+			if (record)
+				System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Resources");
+			rm.m_matBobsleigh = new Material[5];
+			for (int i = 0; i < 5; i++)
+				rm.m_matBobsleigh[i] = new Material { name = "m_matBobsleigh[" + i + "]" };
+
+			GameObject ghost = rm.m_objRacer = Obj("GhostSleigh");
+			Add<MeshRenderer>(ghost);
+			rm.m_trsMove = ghost.transform;
+			rm.m_objMainChar = rm.m_objChar = Obj("GhostChar", ghost);
+			Add<MeshRenderer>(rm.m_objChar);
+			Animation clips = Add<Animation>(rm.m_objMainChar);
+			foreach (string clip in SledClips)
+				clips.AddClip(clip);
+			Add<ObjAnimation>(rm.m_objMainChar);
+			EffectRender effect = rm.m_clsEffect = Add<EffectRender>(ghost);
+			effect.m_partCenterRearLeft = Particles("GhostCenterRearLeft", ghost);
+			effect.m_partCenterRearRight = Particles("GhostCenterRearRight", ghost);
+			effect.m_partLeftCrash = Particles("GhostLeftCrash", ghost);
+			effect.m_partRightCrash = Particles("GhostRightCrash", ghost);
+			effect.m_partTopCrash = Particles("GhostTopCrash", ghost);
+			effect.m_trailLeft = Add<TrailRenderer>(Obj("GhostTrailLeft", ghost));
+			effect.m_trailRight = Add<TrailRenderer>(Obj("GhostTrailRight", ghost));
 		}
 
 		static void RaceSceneManagers()
@@ -102,9 +141,7 @@ namespace Host
 			gm.m_trsMove = sled.transform;
 			gm.m_objMainChar = Obj("MainChar", sled);
 			Animation clips = Add<Animation>(gm.m_objMainChar);
-			foreach (string clip in new[] { "StartReady", "StartIdle", "StartRun", "RideBob", "RideIdle", "DangerIdle",
-				"ArrowLeft", "ArrowRight", "MidRideLeft", "MidRideRight", "CenterRearLeft", "CenterRearRight",
-				"RearDownLeft", "RearDownRight", "RearDown", "MidRide", "CenterRear" })
+			foreach (string clip in SledClips)
 				clips.AddClip(clip);
 			Add<ObjAnimation>(gm.m_objMainChar);
 			// The skates ride the ice: each has a trail trigger that touches the track below.
@@ -199,6 +236,11 @@ namespace Host
 			}
 			return gm;
 		}
+
+		/// <summary>The rider's clips, on the sled and on the ghost's.</summary>
+		static readonly string[] SledClips = { "StartReady", "StartIdle", "StartRun", "RideBob", "RideIdle", "DangerIdle",
+			"ArrowLeft", "ArrowRight", "MidRideLeft", "MidRideRight", "CenterRearLeft", "CenterRearRight",
+			"RearDownLeft", "RearDownRight", "RearDown", "MidRide", "CenterRear" };
 
 		static float Depth(string zone)
 		{

@@ -1,0 +1,223 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using GameServer;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J11, the ghost racer on courses 1-5, and J35, the developer's ghost recorder. The shipped ghost
+/// runs were recorded with each ghost's own bob, so the player's bob 4 (the fastest) outruns ghosts
+/// 0-3 unless the player brakes. Seed makes the pick ghost 1, the blue one.
+/// </summary>
+public class GhostTests
+{
+	const int Seed = 7;
+
+	/// <summary>Boots on new save data with bob 4 owned and selected and the tips seen, and presses
+	/// Start on course 1 (index 0), which opens the ghost dialog. A paced set-up runs paced until the
+	/// loading screen has logged in, then unpaced.</summary>
+	static GameHost Dialog(Settings settings)
+	{
+		Game.ClearData();
+		settings.Data = Game.Data;
+		GameHost host = new GameHost(settings);
+		if (!settings.Fast)
+		{
+			host.Execute("wait 5.3");
+			Assert.True(NetManager._IsNetworkOK());
+			settings.Fast = true;
+		}
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
+		CXMLManager.m_strSlotBob = "01234";
+		CXMLManager.SetSelectBob(4);
+		host.Execute("wait 6.5");
+		host.Execute("tap Start");
+		host.Execute("wait 3");
+		host.Execute("tap Start");
+		host.Execute("wait 1.5");
+		return host;
+	}
+
+	/// <summary>Accepts the challenge and waits until the course has loaded.</summary>
+	static void Accept(GameHost host)
+	{
+		UnityEngine.Random.seed = Seed;
+		host.Execute("tap GhostAccept");
+		host.Execute("wait 4.6");
+		Assert.Contains("scene GameScene_00", host.Execute("show"));
+	}
+
+	static GAME_STATE State { get { return GameObject.Find("GameManager0").GetComponent<GameManager>().m_eGameState; } }
+
+	/// <summary>Runs frames until the race reaches state, at most 60 s; returns the frames run.</summary>
+	static int Until(GameHost host, GAME_STATE state)
+	{
+		int frames = 0;
+		for (; frames < 3000 && State != state; frames++)
+			host.Run(1);
+		Assert.Equal(state, State);
+		return frames;
+	}
+
+	static string Line(GameHost host, string name)
+	{
+		return host.Execute("show").Split('\n').FirstOrDefault(line => line.Trim().StartsWith(name + " "));
+	}
+
+	[Fact]
+	public void AcceptPicksAGhostThatRacesAlongAndFinishingFirstPaysItsReward()
+	{
+		GameHost host = Dialog(new Settings { Fast = true });
+		Assert.Contains("GhostSkip [GhostSkip]", host.Execute("show"));
+		UnityEngine.Random.seed = Seed;
+		host.Execute("tap GhostAccept");
+		host.Execute("wait 0.1");
+		string picking = host.Execute("show");
+		Assert.Contains("GhostText \"the random selection...\"", picking);
+		Assert.Matches("Ghost[0-4] \\[Ghost[0-4].hover\\]", picking);
+		Assert.Contains("GhostAccept [GhostAccept.nouse]", picking);
+		host.Execute("wait 3");
+		Assert.Contains("GhostText \"the Blue-Ghost has been selected as the challenger\" blue", host.Execute("show"));
+		host.Execute("wait 1.5");
+		Assert.Contains("scene GameScene_00", host.Execute("show"));
+
+		Until(host, GAME_STATE.PLAY);
+		host.Execute("wait 1");
+		Transform ghost = GameObject.Find("GhostSleigh").transform;
+		string recorded = File.ReadAllText(Path.Combine(Application.ResourcesFolder, "_Racing_0_1.xml"));
+		Assert.Contains("PositionY=\"" + ghost.position.y + "\"", recorded);
+		Assert.Contains("[m_texShadowPos[1]]", Line(host, "ShadowPosition"));
+		host.Execute("key P");
+		float y = ghost.position.y;
+		string marker = Line(host, "ShadowPosition");
+		host.Execute("wait 1");
+		Assert.Equal(y, ghost.position.y);
+		Assert.Equal(marker, Line(host, "ShadowPosition"));
+		host.Execute("tap PauseContinue");
+		host.Execute("wait 0.2");
+		Assert.True(ghost.position.y < y - 10f);
+		Assert.NotEqual(marker, Line(host, "ShadowPosition"));
+
+		Until(host, GAME_STATE.FINISH);
+		int coins = CXMLManager.GetCoin();
+		host.Run(1);
+		Assert.Equal(coins + Define.GHOSTWIN_COIN[1], CXMLManager.GetCoin());
+		string won = host.Execute("show");
+		Assert.Contains("Text28 \"Racing Win +500 coins\"", won);
+		Assert.DoesNotContain("ShadowPosition", won);
+	}
+
+	[Fact]
+	public void BrakingLetsTheGhostFinishFirstAndEitherResultReachesTheServerAsPaid400()
+	{
+		RankingServer server = new RankingServer();
+		List<string> log = new List<string>();
+		server.Log = line => { lock (log) log.Add(line); };
+		server.Start();
+		Settings settings = new Settings();
+		GameHost host = null;
+		try
+		{
+			host = Dialog(settings);
+			Accept(host);
+			Until(host, GAME_STATE.PLAY);
+			host.Execute("wait 2.1");
+			host.Execute("hold HandBreak 0.5");
+			Until(host, GAME_STATE.FINISH);
+			int coins = CXMLManager.GetCoin();
+			host.Run(1);
+			Assert.Equal(coins, CXMLManager.GetCoin());
+			Assert.DoesNotContain("Racing Win", host.Execute("show"));
+
+			Until(host, GAME_STATE.REPLAY);
+			Until(host, GAME_STATE.FINISH);
+			host.Execute("wait 0.1");
+			host.Execute("tap Restart");
+			host.Execute("wait 3");
+			Until(host, GAME_STATE.FINISH);
+			host.Run(1);
+			Assert.Contains("Racing Win", host.Execute("show"));
+			settings.Fast = false;
+			host.Execute("wait 0.5");
+			lock (log)
+			{
+				Assert.Contains(log, line => line.StartsWith("paid event 400 result 1 coins 0 \"User Racing Loss User = 4 Ghost = 1 Course = 0\""));
+				Assert.Contains(log, line => line.StartsWith("paid event 400 result 0 coins 500 \"User Racing Win User = 4 Ghost = 1 Course = 0\""));
+			}
+		}
+		finally
+		{
+			if (host != null)
+				host.End();
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void SkipRacesAlone()
+	{
+		GameHost host = Dialog(new Settings { Fast = true });
+		host.Execute("tap GhostSkip");
+		host.Execute("wait 3");
+		Assert.Equal(-1, CXMLManager.m_nRacingID);
+		Until(host, GAME_STATE.PLAY);
+		host.Execute("wait 1");
+		Assert.DoesNotContain("ShadowPosition", host.Execute("show"));
+		Until(host, GAME_STATE.FINISH);
+		host.Run(1);
+		Assert.DoesNotContain("Racing Win", host.Execute("show"));
+	}
+
+	[Fact]
+	public void TheGhostIsPickedWithWeightsThatDependOnThePlayersBob()
+	{
+		GameHost host = Dialog(new Settings { Fast = true });
+		GameObject manager = GameObject.Find("CourseManager");
+		// Per cent per ghost 0-4 for each bob. For bob 3 the code's thresholds after the first
+		// (30, 20, 20, 20) leave only ghosts 0 and 4.
+		int[][] weights = { new[] { 60, 20, 15, 3, 2 }, new[] { 50, 30, 12, 5, 3 }, new[] { 30, 25, 30, 10, 5 },
+			new[] { 30, 0, 0, 0, 70 }, new[] { 20, 20, 20, 20, 20 } };
+		UnityEngine.Random.seed = Seed;
+		for (int bob = 0; bob < 5; bob++)
+		{
+			CXMLManager.m_nBobSelect = bob;
+			int[] picks = new int[5];
+			for (int i = 0; i < 2000; i++)
+			{
+				manager.SendMessage("GhostAccept", null);
+				picks[CXMLManager.m_nRacingID]++;
+			}
+			for (int ghost = 0; ghost < 5; ghost++)
+				Assert.InRange(picks[ghost], weights[bob][ghost] * 20 - 60, weights[bob][ghost] * 20 + 60);
+		}
+	}
+
+	[Fact]
+	public void DeveloperRunAgainstAGhostRecordsItsPlayAndFinishFramesInANewFileEachTime()
+	{
+		GameHost host = Dialog(new Settings { Fast = true, Develop = true });
+		Accept(host);
+		Until(host, GAME_STATE.PLAY);
+		// The frame on which the race turns to PLAY is recorded too.
+		int frames = Until(host, GAME_STATE.FINISH);
+		Assert.DoesNotContain("ShadowPosition", host.Execute("show"));
+		host.Run(1);
+		string file = Game.File("Resources/_Racing_0_4_0.xml");
+		string run = File.ReadAllText(file);
+		string[] states = File.ReadAllLines(file).Where(line => line.Contains("GameState")).Select(line => line.Split("GameState=\"")[1].Substring(0, 1)).ToArray();
+		Assert.Contains("<RacingData Count=\"" + states.Length + "\">", run);
+		Assert.Equal(Enumerable.Repeat("3", frames + 1).Append("4"), states);
+
+		Until(host, GAME_STATE.REPLAY);
+		Until(host, GAME_STATE.FINISH);
+		host.Execute("wait 0.1");
+		host.Execute("tap Restart");
+		host.Execute("wait 3");
+		Until(host, GAME_STATE.FINISH);
+		host.Run(1);
+		Assert.True(File.Exists(Game.File("Resources/_Racing_0_4_1.xml")));
+		Assert.Equal(run, File.ReadAllText(file));
+	}
+}
