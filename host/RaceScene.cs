@@ -54,6 +54,7 @@ namespace Host
 			init.m_nAddCoin = 1000;
 			Race(2);
 			RaceSceneManagers();
+			Recorder();
 		}
 
 		/// <summary>GameScene_NN: GameManager&lt;N&gt; racing on the placeholder course.</summary>
@@ -62,6 +63,8 @@ namespace Host
 			string scene = Application.loadedLevelName;
 			Race(int.Parse(scene.Substring(scene.Length - 2)));
 			RaceSceneManagers();
+			if (Develop)
+				Recorder();
 		}
 
 		static void RaceSceneManagers()
@@ -75,8 +78,9 @@ namespace Host
 		}
 
 		/// <summary>GameManager&lt;N&gt; with its sled, cameras, stars and effects, and the course's
-		/// triggers; the scene-specific managers are added by each scene.</summary>
-		static GameManager Race(int course)
+		/// triggers (the replay zones only where a ReplayManager is); the scene-specific managers
+		/// are added by each scene.</summary>
+		static GameManager Race(int course, bool replayZones = true)
 		{
 			GameManager gm = Add<GameManager>(Obj("GameManager" + course));
 			gm.m_nTestCourseID = course;
@@ -182,6 +186,8 @@ namespace Host
 
 			foreach ((string name, float depth) in Course)
 			{
+				if (!replayZones && (name.EndsWith(".Start") || name.EndsWith(".End")))
+					continue;
 				GameObject zone = Obj(name);
 				zone.transform.position = new Vector3(0f, -depth, 0f);
 				BoxCollider box = Add<BoxCollider>(zone);

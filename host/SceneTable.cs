@@ -19,6 +19,7 @@ namespace Host
 			Player.Scenes["3_OptionScene"] = OptionScene;
 			Player.Scenes["4_CourseScene"] = CourseScene;
 			RaceScenes();
+			TutorialScenes();
 		}
 
 		/// <summary>The sound clips, named after Define's SOUND_* and BGM_* ids.</summary>
