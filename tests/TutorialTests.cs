@@ -145,8 +145,10 @@ public class TutorialTests
 		host.Execute("wait 2.8");
 		Assert.True(sled.position.y < -20f);
 		Assert.Contains("ExitMode [ExitMode]", host.Execute("show"));
-		host.Execute("wait 3.5");
-		Assert.Contains("scene 6_ReviewScene", host.Execute("show"));
+		host.Execute("wait 9");
+		string back = host.Execute("show");
+		Assert.Contains("scene 6_ReviewScene", back);
+		Assert.DoesNotContain("SOUND_BOBRUN", back);
 
 		host.Execute("tap 5_Review");
 		host.Execute("wait 5.5");
