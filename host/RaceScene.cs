@@ -56,6 +56,7 @@ namespace Host
 			Race(2);
 			RaceSceneManagers();
 			Racing(true);
+			Recorder();
 		}
 
 		/// <summary>GameScene_NN: GameManager&lt;N&gt; racing on the placeholder course.</summary>
@@ -67,6 +68,8 @@ namespace Host
 			RaceSceneManagers();
 			if (course < 5)
 				Racing(Develop);
+			if (Develop)
+				Recorder();
 		}
 
 		/// <summary>RacingManager, on courses 0-4: the ghost sled that a recorded run moves, in the
@@ -114,8 +117,9 @@ namespace Host
 		}
 
 		/// <summary>GameManager&lt;N&gt; with its sled, cameras, stars and effects, and the course's
-		/// triggers; the scene-specific managers are added by each scene.</summary>
-		static GameManager Race(int course)
+		/// triggers (the replay zones only where a ReplayManager is); the scene-specific managers
+		/// are added by each scene.</summary>
+		static GameManager Race(int course, bool replayZones = true)
 		{
 			GameManager gm = Add<GameManager>(Obj("GameManager" + course));
 			gm.m_nTestCourseID = course;
@@ -219,6 +223,8 @@ namespace Host
 
 			foreach ((string name, float depth) in Course)
 			{
+				if (!replayZones && (name.EndsWith(".Start") || name.EndsWith(".End")))
+					continue;
 				GameObject zone = Obj(name);
 				zone.transform.position = new Vector3(0f, -depth, 0f);
 				BoxCollider box = Add<BoxCollider>(zone);
