@@ -204,7 +204,8 @@ public class GhostTests
 		int frames = Until(host, GAME_STATE.FINISH);
 		Assert.DoesNotContain("ShadowPosition", host.Execute("show"));
 		host.Run(1);
-		string file = Game.File("Resources/_Racing_0_4_0.xml");
+		// The bob in the name is the race's: with the run recorder also on, the inspector's.
+		string file = Directory.GetFiles(Game.File("Resources"), "_Racing_0_?_0.xml").Single();
 		string run = File.ReadAllText(file);
 		string[] states = File.ReadAllLines(file).Where(line => line.Contains("GameState")).Select(line => line.Split("GameState=\"")[1].Substring(0, 1)).ToArray();
 		Assert.Contains("<RacingData Count=\"" + states.Length + "\">", run);
@@ -217,7 +218,7 @@ public class GhostTests
 		host.Execute("wait 3");
 		Until(host, GAME_STATE.FINISH);
 		host.Run(1);
-		Assert.True(File.Exists(Game.File("Resources/_Racing_0_4_1.xml")));
+		Assert.True(File.Exists(file.Replace("_0.xml", "_1.xml")));
 		Assert.Equal(run, File.ReadAllText(file));
 	}
 }
