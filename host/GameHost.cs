@@ -60,6 +60,9 @@ namespace Host
 					return Press(rest, 0);
 				case "hold":
 					string[] parts = rest.Split(' ');
+					KeyCode held;
+					if (ScreenText.FindElement(parts[0]) == null && Enum.TryParse(parts[0], true, out held) && !char.IsDigit(parts[0][0]))
+						return HoldKey(held, Seconds(parts[1]));
 					return Press(parts[0], Seconds(parts[1]));
 				case "key":
 					KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), rest, true);
@@ -109,6 +112,16 @@ namespace Host
 				Run(1);
 			}
 			Input.Release();
+			Run(1);
+			return string.Empty;
+		}
+
+		/// <summary>Keeps a key down for the frames, then lets it go.</summary>
+		string HoldKey(KeyCode key, int frames)
+		{
+			Input.PressKey(key);
+			Run(Math.Max(frames, 1));
+			Input.ReleaseKey(key);
 			Run(1);
 			return string.Empty;
 		}

@@ -54,6 +54,7 @@ namespace Host
 			init.m_nAddCoin = 1000;
 			Race(2);
 			RaceSceneManagers();
+			CoinRecorder();
 		}
 
 		/// <summary>GameScene_NN: GameManager&lt;N&gt; racing on the placeholder course.</summary>
@@ -62,6 +63,8 @@ namespace Host
 			string scene = Application.loadedLevelName;
 			Race(int.Parse(scene.Substring(scene.Length - 2)));
 			RaceSceneManagers();
+			if (Develop)
+				CoinRecorder();
 		}
 
 		static void RaceSceneManagers()
@@ -72,6 +75,35 @@ namespace Host
 			replay.m_isFollowCam = new[] { false, true };
 			foreach (ReplayTrigger t in Triggers<ReplayTrigger>(".Start", ".End"))
 				t.m_objReplayManager = replay;
+			Coins();
+		}
+
+		/// <summary>CoinControl and its coin template, which it copies to each place in the
+		/// course's _Coin_ data: a coin with its shadow, a trigger as thick as the course's zones,
+		/// and the Fly clip it plays when taken.</summary>
+		static void Coins()
+		{
+			GameObject control = Obj("CoinControl");
+			CoinControl coins = Add<CoinControl>(control);
+			GameObject coin = coins.m_objCoinData = Obj("Coin", control);
+			CoinTrigger trigger = Add<CoinTrigger>(coin);
+			trigger.m_meshRender = Add<MeshRenderer>(coin);
+			trigger.m_meshRenderShadow = Add<MeshRenderer>(Obj("CoinShadow", coin));
+			BoxCollider box = Add<BoxCollider>(coin);
+			box.size = new Vector3(4f, 6f, 4f);
+			box.isTrigger = true;
+			trigger.m_clsCollider = box;
+			Add<Animation>(coin).AddClip("Fly");
+			trigger.m_clsAni = Add<ObjAnimation>(coin);
+			coin.SetActive(false);
+		}
+
+		/// <summary>The developer's coin recorder (J34). It writes into Resources/ under the save
+		/// folder, which the developer makes on the device.</summary>
+		static void CoinRecorder()
+		{
+			Add<SaveCoinZone>(Obj("SaveCoinZone"));
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.persistentDataPath, "Resources"));
 		}
 
 		/// <summary>GameManager&lt;N&gt; with its sled, cameras, stars and effects, and the course's

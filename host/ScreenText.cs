@@ -7,9 +7,10 @@ using UnityEngine;
 namespace Host
 {
 	/// <summary>
-	/// What a person sees: the scene, each visible GUITexture, SpriteText and GUIText from the top
-	/// of the screen down (a button the game has moved or resized also gives its place and size),
-	/// the audio that is playing, and the device events since the last look.
+	/// What a person sees: the scene, each visible GUITexture, SpriteText and GUIText, and the
+	/// text field drawn with GUI.TextArea, from the top of the screen down (a button the game has
+	/// moved or resized also gives its place and size), the audio that is playing, and the device
+	/// events since the last look.
 	/// </summary>
 	public static class ScreenText
 	{
@@ -101,6 +102,9 @@ namespace Host
 					items.Add(new Item { x = p.x, y = p.y, line = go.name + " \"" + sprite.Text.Replace("\n", "\\n") + "\"" + Colour(sprite.Color) + Alpha(sprite.Color.a) });
 				}
 			}
+			// The text field the game drew with GUI.TextArea in the last frame (IMGUI: y down).
+			if (GUI.DrawnFrame == Player.Frame && GUI.DrawnText != null)
+				items.Add(new Item { x = GUI.DrawnRect.x, y = Screen.height - GUI.DrawnRect.y - GUI.DrawnRect.height / 2f, line = "TextArea \"" + GUI.DrawnText + "\"" });
 			StringBuilder sb = new StringBuilder();
 			sb.Append("scene ").Append(Application.loadedLevelName).Append('\n');
 			foreach (Item item in items.OrderByDescending(i => (int)i.y).ThenBy(i => i.x))

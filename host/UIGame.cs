@@ -133,23 +133,24 @@ namespace Host
 			ui.m_ubCourseFail.m_Textures.armed = Art("CourseFail.stop");
 			ui.m_ubExitBtn = Button("SceneExit", finish, 60, 440, 90, 50, uiGame, "SceneExit", 1f);
 			Text(ui, 12, finish, 60, 440);
-			ui.m_ubRegButton = Button("RegRecord", finish, 160, 440, 90, 50, uiGame, "RegRecord", 1f);
+			ui.m_ubRegButton = ButtonWithStates("RegRecord", finish, 160, 440, 90, 50, uiGame, "RegRecord", 1f);
 			Text(ui, 15, finish, 160, 440);
 			ui.m_ubReplayBtn = Button("Replay", finish, 260, 440, 90, 50, uiGame, "Replay", 1f);
 			Text(ui, 32, finish, 260, 440);
 			ui.m_objRestartBtn = Obj("RestartBtn", finish);
-			ui.m_ubRestartBtn = Button("Restart", ui.m_objRestartBtn, 360, 440, 90, 50, uiGame, "Restart", 1f);
+			ui.m_ubRestartBtn = ButtonWithStates("Restart", ui.m_objRestartBtn, 360, 440, 90, 50, uiGame, "Restart", 1f);
 			Text(ui, 26, finish, 360, 440);
 			Button("NextLevel", finish, 460, 440, 90, 50, uiGame, "NextLevel", 1f);
-			ui.m_ubLocalRankBtn = Button("LocalRankBtn", finish, 330, 40, 100, 40, uiGame, "LocalRankBtn", 1f);
-			ui.m_ubWorldRankBtn = Button("ServerRankBtn", finish, 440, 40, 100, 40, uiGame, "ServerRankBtn", 1f);
+			ui.m_ubLocalRankBtn = ButtonWithStates("LocalRankBtn", finish, 330, 40, 100, 40, uiGame, "LocalRankBtn", 1f);
+			ui.m_ubWorldRankBtn = ButtonWithStates("ServerRankBtn", finish, 440, 40, 100, 40, uiGame, "ServerRankBtn", 1f);
 			ui.m_ubRankKind = new CUIBase[6];
 			for (int i = 0; i < 6; i++)
-				ui.m_ubRankKind[i] = Button(i + "_BobKind", finish, 530 + i * 45, 40, 40, 40, uiGame, "BobKindSelect", 1f);
-			ui.m_ubRankUpBtn = Button("RankUpBtn", finish, 760, 100, 40, 40, uiGame, "RankUpBtn", 1f);
-			ui.m_ubRankDownBtn = Button("RankDownBtn", finish, 760, 380, 40, 40, uiGame, "RankDownBtn", 1f);
+				ui.m_ubRankKind[i] = ButtonWithStates(i + "_BobKind", finish, 530 + i * 45, 40, 40, 40, uiGame, "BobKindSelect", 1f);
+			ui.m_ubRankUpBtn = ButtonWithStates("RankUpBtn", finish, 760, 100, 40, 40, uiGame, "RankUpBtn", 1f);
+			ui.m_ubRankDownBtn = ButtonWithStates("RankDownBtn", finish, 760, 380, 40, 40, uiGame, "RankDownBtn", 1f);
 			ui.m_ubRankLoading = Button("RankLoading", finish, 540, 240, 60, 60, null, null, 1.2f);
 			ui.m_ubRankLoading.m_Textures.armed = Art("RankLoading.wait");
+			ui.m_ubRankLoading.m_Textures.nouse = Art("RankLoading.off");
 			ui.m_oaRankData = new GameObject[8];
 			for (int i = 0; i < 8; i++)
 			{

@@ -2043,11 +2043,11 @@ public class UIControl : MonoBehaviour {
 
 	void PointOK() {
 		if(m_csSoundManager) m_csSoundManager.PlaySound(Define.SOUND_BUTTON);
+		m_clsGameManager.m_eGameState = GAME_STATE.FINISH;
+		SetUIActive(m_clsGameManager.m_eGameState);
 		// If the course was not finished, the dialog falls back to the failed-result screen with
 		// zero points.
 		if(!m_clsGameManager.IsCourseFinish()) {
-			m_clsGameManager.m_eGameState = GAME_STATE.FINISH;
-			SetUIActive(m_clsGameManager.m_eGameState);
 			SetFinishData(false, 0, string.Empty, string.Empty, 0);
 		} else {
 			Define.SetActiveRecursively(m_objResultSuccess, true);

@@ -98,7 +98,8 @@ public class RaceTests
 		string split = host.Execute("show");
 		Assert.Matches("Text29 \"-[0-9.]+\" red", split);
 		Until(host, GAME_STATE.REPLAY);
-		Assert.Equal(coins + 3 * 60 + Define.Finish_Point[5], CXMLManager.GetCoin());
+		// The stars, the finish and the track's first coin (the turn takes the sled off the others).
+		Assert.Equal(coins + 3 * 60 + Define.Finish_Point[5] + 1, CXMLManager.GetCoin());
 		Assert.Equal(6, CXMLManager.GetOptionData().m_nLastCourseID);
 		Results(host);
 		string result = host.Execute("show");

@@ -124,6 +124,11 @@ namespace UnityEngine
 		public static Matrix4x4 matrix { get; set; }
 		public static int depth { get; set; }
 
+		/// <summary>The text field drawn in the frame DrawnFrame, for the host's show: its place and text.</summary>
+		public static Rect DrawnRect;
+		public static string DrawnText;
+		public static int DrawnFrame = -1;
+
 		public static string TextArea(Rect position, string text, int maxLength, GUIStyle style)
 		{
 			if (TypedText != null)
@@ -131,7 +136,11 @@ namespace UnityEngine
 				text = TypedText;
 				TypedText = null;
 			}
-			return text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text;
+			text = text != null && text.Length > maxLength ? text.Substring(0, maxLength) : text;
+			DrawnRect = position;
+			DrawnText = text;
+			DrawnFrame = Player.Frame;
+			return text;
 		}
 	}
 }

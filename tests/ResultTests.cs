@@ -1,0 +1,296 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using GameServer;
+using Host;
+using UnityEngine;
+using Xunit;
+
+/// <summary>J22 coins on the track, J26 results and rankings, J27 record registration, J34 the
+/// coin recorder, and the local rank list's rules.</summary>
+public class ResultTests
+{
+	/// <summary>Boots with tips seen and courses up to c open, lets setUp change the save data, and
+	/// starts course c from the course screen.</summary>
+	static GameHost Race(int course = 5, Action setUp = null)
+	{
+		GameHost host = Game.Boot();
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, course);
+		if (setUp != null)
+			setUp();
+		host.Execute("wait 6.5");
+		host.Execute("tap Start");
+		host.Execute("wait 3");
+		host.Execute("tap " + course.ToString("00") + "Panel");
+		host.Execute("tap Start");
+		host.Execute("wait 3.5");
+		return host;
+	}
+
+	static GameManager Manager(int course = 5)
+	{
+		return GameObject.Find("GameManager" + course).GetComponent<GameManager>();
+	}
+
+	/// <summary>Runs frames (unpaced) until the race reaches state, at most 60 s.</summary>
+	static void Until(GameHost host, GAME_STATE state, int course = 5)
+	{
+		for (int i = 0; i < 3000 && Manager(course).m_eGameState != state; i++)
+			host.Run(1);
+		Assert.Equal(state, Manager(course).m_eGameState);
+	}
+
+	/// <summary>Runs the race through the finish and the replay to the results.</summary>
+	static string Results(GameHost host, int course = 5)
+	{
+		Until(host, GAME_STATE.REPLAY, course);
+		Until(host, GAME_STATE.FINISH, course);
+		return host.Execute("wait 0.1") + host.Execute("show");
+	}
+
+	static void SaveRank(int course, string name, int record, byte bob)
+	{
+		CCourseRankData rank = new CCourseRankData { m_nCourseID = course, m_szName = name, m_nRecord = record, m_bBobKind = bob };
+		rank.m_vecTime.AddRange(new[] { 1, 2, 3 });
+		CXMLManager.SaveRank(rank);
+	}
+
+	static string Names(int course, byte bob)
+	{
+		return string.Join(" ", CXMLManager.GetCourseRankGroup(course, bob).Cast<CCourseRankData>().Select(r => r.m_szName + ":" + r.m_nRecord));
+	}
+
+	static string Wallet()
+	{
+		using DES des = DES.Create();
+		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
+		using FileStream file = File.OpenRead(Game.File("_BobData.dat"));
+		using CryptoStream plain = new CryptoStream(file, des.CreateDecryptor(), CryptoStreamMode.Read);
+		return new StreamReader(plain).ReadToEnd();
+	}
+
+	static string RankFile { get { return File.ReadAllText(Game.File("_BobsleighXSaveData.xml")); } }
+
+	[Fact]
+	public void CoinsOnTheTrackPayOneEachFlyAwayHideAfterASecondAndGoAtTheFinish()
+	{
+		GameHost host = Race();
+		Assert.Null(GameObject.Find("SaveCoinZone"));
+		GameObject control = GameObject.Find("CoinControl");
+		CoinTrigger[] coins = control.GetComponentsInChildren<CoinTrigger>().OrderByDescending(c => c.transform.position.y).ToArray();
+		Assert.Equal(4, coins.Length);
+		Assert.All(coins, c => Assert.InRange(c.transform.position.y, -SceneTable.CourseLength, 0f));
+		Until(host, GAME_STATE.PLAY);
+		int wallet = CXMLManager.GetCoin();
+		CoinTrigger first = coins[0];
+		for (int i = 0; i < 500 && first.m_clsAni.m_szCurAniName != "Fly"; i++)
+			host.Run(1);
+		string taken = host.Execute("show");
+		Assert.Contains("Text27 \"" + (wallet + 1) + "\"", taken);
+		Assert.Contains("SOUND_COINGAIN", taken);
+		Assert.Contains("Point=\"" + (wallet + 1) + "\"", Wallet());
+		Assert.True(first.m_meshRender.enabled);
+		Assert.False(first.m_meshRenderShadow.enabled);
+		host.Execute("wait 0.96");
+		Assert.True(first.m_meshRender.enabled);
+		host.Execute("wait 0.04");
+		Assert.False(first.m_meshRender.enabled || first.m_clsCollider.enabled);
+		Until(host, GAME_STATE.FINISH);
+		Assert.Equal("Coin", Assert.Single(control.GetComponentsInChildren<CoinTrigger>(true)).name);
+		Assert.Equal(wallet + 4 + 3 * 60 + Define.Finish_Point[5], CXMLManager.GetCoin());
+	}
+
+	[Fact]
+	public void ResultsPageTheLocalRanksEightARowFilterThemByBobAndOfferRestartOnlyWithATicket()
+	{
+		GameHost host = Race(setUp: () =>
+		{
+			for (int i = 0; i < 10; i++)
+				SaveRank(5, "P" + i, 10000 + i * 1000, (byte)(i % 2));
+			CXMLManager.SetTicketValue(-4);
+		});
+		string page1 = Results(host);
+		Assert.Contains("Text08 \"1\"", page1);
+		Assert.Contains("Text10 \"----\"", page1);
+		Assert.Contains("Rank0 \"1\"", page1);
+		Assert.Contains("Name0 \"P0\"", page1);
+		Assert.Contains("Result0 \"00:10.000\"", page1);
+		Assert.Contains("Name7 \"P7\"", page1);
+		Assert.Contains("LocalRankBtn [LocalRankBtn.armed]", page1);
+		Assert.Contains("ServerRankBtn [ServerRankBtn.nouse]", page1);
+		Assert.Contains("5_BobKind [5_BobKind.armed]", page1);
+		Assert.Contains("RankUpBtn [RankUpBtn.nouse]", page1);
+		Assert.Contains("RankDownBtn [RankDownBtn]", page1);
+		Assert.Contains("Restart [Restart.nouse]", page1);
+
+		host.Execute("tap RankDownBtn");
+		string page2 = host.Execute("wait 0.1") + host.Execute("show");
+		Assert.Contains("Rank0 \"9\"", page2);
+		Assert.Contains("Name1 \"P9\"", page2);
+		Assert.DoesNotContain("Name2 ", page2);
+		Assert.Contains("RankDownBtn [RankDownBtn.nouse]", page2);
+		host.Execute("wait 0.1");
+		host.Execute("tap RankUpBtn");
+		Assert.Contains("Name7 \"P7\"", host.Execute("show"));
+
+		host.Execute("wait 0.1");
+		host.Execute("tap 1_BobKind");
+		string bob1 = host.Execute("wait 0.1") + host.Execute("show");
+		Assert.Contains("1_BobKind [1_BobKind.armed]", bob1);
+		Assert.Contains("Name0 \"P1\"", bob1);
+		Assert.Contains("Rank4 \"5\"", bob1);
+		Assert.Contains("Name4 \"P9\"", bob1);
+		Assert.DoesNotContain("Name5 ", bob1);
+
+		CXMLManager.SetTicketValue(1);
+		host.Execute("tap PointInfoBtn");
+		Assert.Contains("PointOK [PointOK]", host.Execute("show"));
+		host.Execute("tap PointOK");
+		string back = host.Execute("wait 0.1") + host.Execute("show");
+		Assert.DoesNotContain("PointOK", back);
+		Assert.Contains("Name0 \"P0\"", back);
+		Assert.Contains("Restart [Restart]", back);
+	}
+
+	[Fact]
+	public void RegTakesATypedNameWithoutSpacesSavesTheRecordAndTheNameCancelSavesNothing()
+	{
+		GameHost host = Race(setUp: () => SaveRank(5, "Old", 2000, 0));
+		string result = Results(host);
+		Assert.Contains("Text08 \"2\"", result);
+		string time = result.Split('\n').First(l => l.Contains("Text06 ")).Split('"')[1];
+		host.Execute("tap RegRecord");
+		host.Execute("wait 0.1");
+		string dialog = host.Execute("show");
+		Assert.Contains("TextArea \"User\"", dialog);
+		Assert.Contains("RankRegOK [RankRegOK]", dialog);
+		host.Execute("tap RankRegCancle");
+		Assert.DoesNotContain("RankRegOK", host.Execute("show"));
+		Assert.Equal("Old:2000", Names(5, 5));
+
+		host.Execute("wait 0.1");
+		host.Execute("tap RegRecord");
+		host.Execute("type Ann Lee Smithers");
+		host.Execute("wait 0.1");
+		Assert.Contains("TextArea \"AnnLeeSm\"", host.Execute("show"));
+		host.Execute("tap RankRegOK");
+		string saved = host.Execute("show");
+		Assert.Contains("Name1 \"AnnLeeSm\"", saved);
+		Assert.Contains("Result1 \"" + time + "\"", saved);
+		Assert.Contains("RegRecord [RegRecord.nouse]", saved);
+		Assert.Contains("szName=\"AnnLeeSm\"", RankFile);
+		Assert.Contains("szLastInputName=\"AnnLeeSm\"", File.ReadAllText(Game.File("_BobsleighXOptionData.xml")));
+
+		host.Execute("tap Restart");
+		Results(host);
+		host.Execute("tap RegRecord");
+		host.Execute("wait 0.1");
+		Assert.Contains("TextArea \"AnnLeeSm\"", host.Execute("show"));
+	}
+
+	[Fact]
+	public void OnlineResultsShowMyRanksAndTheBonusAndRegistrationUploadsTheRecordAndCreditsIt()
+	{
+		RankingServer server = new RankingServer();
+		server.Start();
+		Game.ClearData();
+		GameHost host = Game.Start("TestScene", fast: false);
+		try
+		{
+			CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
+			host.Execute("wait 3");
+			Assert.True(NetManager._IsNetworkOK());
+			Until(host, GAME_STATE.FINISH, 2);
+			host.Execute("wait 0.5");
+			Until(host, GAME_STATE.REPLAY, 2);
+			host.Execute("wait 4.5");
+			host.Execute("key Escape");
+			string result = Results(host, 2);
+			Assert.Contains("Text09 \"1\"", result);
+			Assert.Contains("Text10 \"1\"", result);
+			Assert.Contains("Text14 \"" + Define.Rank_Point[0] + "\" blue", result);
+			int wallet = CXMLManager.GetCoin();
+
+			host.Execute("tap ServerRankBtn");
+			string loading = host.Execute("show");
+			Assert.Contains("RankLoading [RankLoading.wait]", loading);
+			Assert.Contains("ServerRankBtn [ServerRankBtn.armed]", loading);
+			host.Execute("wait 0.2");
+			string empty = host.Execute("show");
+			Assert.Contains("RankLoading [RankLoading.off]", empty);
+			Assert.DoesNotContain("Name0 ", empty);
+
+			host.Execute("tap RegRecord");
+			host.Execute("tap RankRegCancle");
+			host.Execute("wait 0.1");
+			Assert.Equal(wallet, CXMLManager.GetCoin());
+			host.Execute("tap RegRecord");
+			host.Execute("type Ace");
+			host.Execute("wait 0.1");
+			host.Execute("tap RankRegOK");
+			host.Execute("wait 0.2");
+			string listed = host.Execute("show");
+			Assert.Contains("Name0 \"Ace\"", listed);
+			Assert.Contains("Text16 \"" + (wallet + Define.Rank_Point[0]) + "\"", listed);
+			Assert.Contains("Text14 \"0\"", listed);
+			Assert.Equal(wallet + Define.Rank_Point[0], CXMLManager.GetCoin());
+		}
+		finally
+		{
+			host.End();
+			server.Stop();
+		}
+	}
+
+	[Fact]
+	public void HoldingSpaceInPlayRecordsACoinEveryHalfSecondWrittenAtTheFinish()
+	{
+		Game.ClearData();
+		GameHost host = Game.Start("TestScene");
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
+		Until(host, GAME_STATE.PLAY, 2);
+		host.Execute("hold Space 1.1");
+		string file = Path.Combine(Game.Data, "Resources", "_Coin_2_0.xml");
+		Assert.False(File.Exists(file));
+		Until(host, GAME_STATE.FINISH, 2);
+		host.Execute("wait 0.1");
+		string coins = File.ReadAllText(file);
+		Assert.Contains("<ReplayData Count=\"3\">", coins);
+		Assert.Contains("<Data_2 PositionX=", coins);
+	}
+
+	[Fact]
+	public void SaveRankInsertsInTimeOrderBeforeAnEqualTimeAndKeepsAHundredRows()
+	{
+		Game.ClearData();
+		CXMLManager.Init();
+		SaveRank(3, "C", 3000, 0);
+		SaveRank(3, "A", 1000, 0);
+		SaveRank(3, "B", 2000, 0);
+		SaveRank(3, "D", 2000, 0);
+		Assert.Equal("A:1000 D:2000 B:2000 C:3000", Names(3, 5));
+		for (int i = 0; i < 97; i++)
+			SaveRank(3, "Z", 9000, 0);
+		SaveRank(3, "E", 500, 0);
+		Assert.Equal(100, CXMLManager.GetCourseRankGroup(3, 5).Count);
+		Assert.StartsWith("E:500 A:1000 D:2000 B:2000 C:3000 Z:9000", Names(3, 5));
+		Assert.Equal(1500, RankFile.Split("<Level_").Length - 1);
+	}
+
+	[Fact]
+	public void TheBobFilterKeepsOneKindInRankOrderAndFiveKeepsAll()
+	{
+		Game.ClearData();
+		CXMLManager.Init();
+		SaveRank(7, "A", 1000, 2);
+		SaveRank(7, "B", 2000, 4);
+		SaveRank(7, "C", 3000, 2);
+		Assert.Equal("A:1000 C:3000", Names(7, 2));
+		Assert.Equal("B:2000", Names(7, 4));
+		Assert.Equal("", Names(7, 0));
+		Assert.Equal("A:1000 B:2000 C:3000", Names(7, 5));
+	}
+}
