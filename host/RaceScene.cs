@@ -56,7 +56,7 @@ namespace Host
 			Race(2);
 			RaceSceneManagers();
 			Racing(true);
-			Recorder();
+			Recorders();
 		}
 
 		/// <summary>GameScene_NN: GameManager&lt;N&gt; racing on the placeholder course.</summary>
@@ -69,20 +69,18 @@ namespace Host
 			if (course < 5)
 				Racing(Develop);
 			if (Develop)
-				Recorder();
+				Recorders();
 		}
 
 		/// <summary>RacingManager, on courses 0-4: the ghost sled that a recorded run moves, in the
-		/// ghost's colour. With record set (the developer's set-up), RacingControl records the
-		/// player's run instead, into persistentDataPath/Resources, a folder the developer makes.</summary>
+		/// ghost's colour. With record set (the developer's set-up, with its Recorders), RacingControl
+		/// records the player's run instead.</summary>
 		static void Racing(bool record)
 		{
 			GameObject racing = Obj("RacingManager");
 			RacingManager rm = Add<RacingManager>(racing);
 			rm.m_clsRacingControl = Add<RacingControl>(racing);
 			rm.m_isSaveDevelop = record;
-			if (record)
-				System.IO.Directory.CreateDirectory(Application.persistentDataPath + "/Resources");
 			rm.m_matBobsleigh = new Material[5];
 			for (int i = 0; i < 5; i++)
 				rm.m_matBobsleigh[i] = new Material { name = "m_matBobsleigh[" + i + "]" };
@@ -114,6 +112,37 @@ namespace Host
 			replay.m_isFollowCam = new[] { false, true };
 			foreach (ReplayTrigger t in Triggers<ReplayTrigger>(".Start", ".End"))
 				t.m_objReplayManager = replay;
+			Coins();
+		}
+
+		/// <summary>CoinControl and its coin template, which it copies to each place in the
+		/// course's _Coin_ data: a coin with its shadow, a trigger as thick as the course's zones,
+		/// and the Fly clip it plays when taken.</summary>
+		static void Coins()
+		{
+			GameObject control = Obj("CoinControl");
+			CoinControl coins = Add<CoinControl>(control);
+			GameObject coin = coins.m_objCoinData = Obj("Coin", control);
+			CoinTrigger trigger = Add<CoinTrigger>(coin);
+			trigger.m_meshRender = Add<MeshRenderer>(coin);
+			trigger.m_meshRenderShadow = Add<MeshRenderer>(Obj("CoinShadow", coin));
+			BoxCollider box = Add<BoxCollider>(coin);
+			box.size = new Vector3(4f, 6f, 4f);
+			box.isTrigger = true;
+			trigger.m_clsCollider = box;
+			Add<Animation>(coin).AddClip("Fly");
+			trigger.m_clsAni = Add<ObjAnimation>(coin);
+			coin.SetActive(false);
+		}
+
+		/// <summary>The developer's recorders: runs (F5/F6 full, F7/F8 partial) and coins (hold
+		/// Space). They write into Resources/ under the save folder, which the developer's device
+		/// has and the game never makes.</summary>
+		static void Recorders()
+		{
+			System.IO.Directory.CreateDirectory(System.IO.Path.Combine(Application.persistentDataPath, "Resources"));
+			Add<SavePlayControl>(Obj("SavePlayControl"));
+			Add<SaveCoinZone>(Obj("SaveCoinZone"));
 		}
 
 		/// <summary>GameManager&lt;N&gt; with its sled, cameras, stars and effects, and the course's

@@ -29,14 +29,6 @@ namespace Host
 				Player.Scenes["ReviewScene_0" + c] = ReviewCourseScene;
 		}
 
-		/// <summary>The developer's run recorder (F5/F6 full, F7/F8 partial). It writes into
-		/// persistentDataPath/Resources, which the developer's device has and the game never makes.</summary>
-		static void Recorder()
-		{
-			Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "Resources"));
-			Add<SavePlayControl>(Obj("SavePlayControl"));
-		}
-
 		/// <summary>5_TutorialScene: course 0 played from the lesson files, under the lesson menu
 		/// (UIInit) and the lesson overlay (UIPart) of UITutorial.</summary>
 		static void TutorialScene()
