@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using static Host.Build;
 
