@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -17,24 +15,6 @@ public class CourseTests
 		host.Execute("tap Start");
 		host.Execute("wait 3");
 		return host;
-	}
-
-	/// <summary>The decrypted wallet file, _BobData.dat.</summary>
-	static string Wallet()
-	{
-		using DES des = DES.Create();
-		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
-		using FileStream file = File.OpenRead(Game.File("_BobData.dat"));
-		using CryptoStream plain = new CryptoStream(file, des.CreateDecryptor(), CryptoStreamMode.Read);
-		return new StreamReader(plain).ReadToEnd();
-	}
-
-	static string Line(string screen, string name)
-	{
-		foreach (string line in screen.Split('\n'))
-			if (line.StartsWith("  " + name + " "))
-				return line;
-		return null;
 	}
 
 	static string Tap(GameHost host, string name, float wait = 0.1f)
@@ -67,7 +47,7 @@ public class CourseTests
 		Assert.Contains("StartNotice \"You can start after completing the previous course\"", locked);
 		Assert.Contains("Start [Start.nouse]", locked);
 		host.Execute("wait 10");
-		Assert.NotEqual(Line(locked, "Notice"), Line(host.Execute("show"), "Notice"));
+		Assert.NotEqual(Game.Line(locked, "Notice"), Game.Line(host.Execute("show"), "Notice"));
 	}
 
 	[Fact]
@@ -78,11 +58,11 @@ public class CourseTests
 		Assert.Contains("1BobSlot [m_texBobClick[3]]", screen);
 		Assert.Contains("0BobSlot [m_texBobNormal[0]]", screen);
 		Assert.Contains("GaugeBar0 [GaugeBar0] at 403.6,250 size 38.7x16", screen);
-		Assert.Contains("BobSelect=\"3\"", Wallet());
+		Assert.Contains("BobSelect=\"3\"", Game.Wallet());
 		screen = Tap(host, "2BobSlot");
 		Assert.Contains("2BobSlot [2BobSlot.nouse]", screen);
 		Assert.Contains("1BobSlot [m_texBobClick[3]]", screen);
-		Assert.Contains("BobSelect=\"3\"", Wallet());
+		Assert.Contains("BobSelect=\"3\"", Game.Wallet());
 	}
 
 	[Fact]
@@ -90,7 +70,7 @@ public class CourseTests
 	{
 		GameHost host = Course();
 		Assert.Contains("Ticket4 [Ticket4] at 555,440 size 5x6.5", Tap(host, "Start", 0.9f));
-		Assert.Contains("Ticket=\"4\"", Wallet());
+		Assert.Contains("Ticket=\"4\"", Game.Wallet());
 		host.Execute("wait 0.2");
 		string ghost = host.Execute("show");
 		Assert.Contains("GhostSkip [GhostSkip]", ghost);
@@ -120,7 +100,7 @@ public class CourseTests
 		host.Execute("tap Start");
 		host.Execute("wait 2");
 		Assert.Contains("scene 4_CourseScene", host.Execute("show"));
-		Assert.Contains("Ticket=\"0\"", Wallet());
+		Assert.Contains("Ticket=\"0\"", Game.Wallet());
 		Assert.Contains("StartNotice \"You can start after completing the previous course\"", Tap(host, "01Panel"));
 	}
 
@@ -134,7 +114,7 @@ public class CourseTests
 		host.Execute("tap Start");
 		host.Execute("wait 4");
 		Assert.Contains("scene GameScene_06", host.Execute("show"));
-		Assert.Contains("Ticket=\"0\"", Wallet());
+		Assert.Contains("Ticket=\"0\"", Game.Wallet());
 	}
 
 	[Fact]
@@ -146,11 +126,11 @@ public class CourseTests
 		string added = host.Execute("show");
 		Assert.Contains("Ticket4 [Ticket4.hover]", added);
 		Assert.Contains(": SOUND_COINGAIN", added);
-		Assert.Contains("Ticket=\"5\"", Wallet());
+		Assert.Contains("Ticket=\"5\"", Game.Wallet());
 		host.Execute("wait 2");
 		Assert.Contains("TicketTime \"FULL\"", host.Execute("show"));
 		host.Execute("wait 480");
-		Assert.Contains("Ticket=\"5\"", Wallet());
+		Assert.Contains("Ticket=\"5\"", Game.Wallet());
 	}
 
 	[Fact]
@@ -160,7 +140,7 @@ public class CourseTests
 		CXMLManager.m_xmlOptionDoc2.GetElementsByTagName("ImportData")[0].Attributes["EndTime"].Value = DateTime.Now.AddSeconds(-1000).ToOADate().ToString();
 		CXMLManager.SetCoin(0);
 		GameHost host = Game.Start();
-		Assert.Contains("Ticket=\"4\"", Wallet());
+		Assert.Contains("Ticket=\"4\"", Game.Wallet());
 		host.Execute("wait 6.5");
 		host.Execute("tap Start");
 		host.Execute("wait 3");
@@ -175,7 +155,7 @@ public class CourseTests
 		string answer = Tap(host, "1000_Package");
 		Assert.Contains("device buyPoint 20000", answer);
 		Assert.Contains("NoticeText \"Buy Package has not been approved\"", answer);
-		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"05555\" Membership=\"000000000000000\" Ticket=\"5\"", Wallet());
+		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"05555\" Membership=\"000000000000000\" Ticket=\"5\"", Game.Wallet());
 	}
 
 	[Fact]
@@ -185,7 +165,7 @@ public class CourseTests
 		Tap(host, "CoinShop");
 		Device.ApproveNextPurchaseForTest();
 		Assert.Contains("NoticeText \"the Package A  has been buy\"", Tap(host, "1000_Package"));
-		Assert.Contains("Point=\"10100\" BobSelect=\"0\" BobSlot=\"01355\" Membership=\"000000000000000\" Ticket=\"105\"", Wallet());
+		Assert.Contains("Point=\"10100\" BobSelect=\"0\" BobSlot=\"01355\" Membership=\"000000000000000\" Ticket=\"105\"", Game.Wallet());
 		host.Execute("wait 3");
 		string screen = host.Execute("show");
 		Assert.Contains("Point \"10100\"", screen);
@@ -200,7 +180,7 @@ public class CourseTests
 		string bought = Tap(host, "1_BuyBob");
 		Assert.Contains("NoticeText \"the Blue-Bobsleigh has been buy\"", bought);
 		Assert.Contains("1_BuyBob [1_BuyBob.nouse]", bought);
-		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"01555\"", Wallet());
+		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"01555\"", Game.Wallet());
 		string back = Tap(host, "BobShopExit");
 		Assert.Contains("1BobSlot [m_texBobNormal[1]]", back);
 		Assert.Contains("Point \"100\"", back);
@@ -216,14 +196,14 @@ public class CourseTests
 		string shop = host.Execute("show");
 		Assert.Contains("1000_Package [", shop);
 		Assert.DoesNotContain("2_BuyBob", shop);
-		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"05555\"", Wallet());
+		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"05555\"", Game.Wallet());
 		// An owned bob's button is off; behind it the handler refuses too.
 		CXMLManager.SetCoin(5000);
 		CXMLManager.SetSlotBob(1);
 		GameObject.Find("CourseManager").SendMessage("BuyBob", "1_BuyBob (CUIBase)");
 		host.Execute("wait 0.1");
 		Assert.Contains("NoticeText \"Already purchased this item\"", host.Execute("show"));
-		Assert.Contains("Point=\"5100\" BobSelect=\"0\" BobSlot=\"01555\"", Wallet());
+		Assert.Contains("Point=\"5100\" BobSelect=\"0\" BobSlot=\"01555\"", Game.Wallet());
 	}
 
 	[Fact]
@@ -235,13 +215,13 @@ public class CourseTests
 		Assert.Contains("FreePassCourse [m_texFreePassCourse[2]]", dialog);
 		Assert.Contains("FreePassPrice \"7000\"", dialog);
 		Assert.Contains("NoticeText \"the Course 3 was issued a lifetime free membership\"", Tap(host, "BuyFreePass"));
-		Assert.Contains("Point=\"0\" BobSelect=\"0\" BobSlot=\"05555\" Membership=\"001000000000000\"", Wallet());
+		Assert.Contains("Point=\"0\" BobSelect=\"0\" BobSlot=\"05555\" Membership=\"001000000000000\"", Game.Wallet());
 		host.Execute("wait 3");
 		string open = host.Execute("show");
 		foreach (string line in new[] { "02Panel [02Panel.hover]", "Admission \"Free\"", "Start [Start]" })
 			Assert.Contains(line, open);
 		host.Execute("tap Start");
-		Assert.Contains("Ticket=\"5\"", Wallet());
+		Assert.Contains("Ticket=\"5\"", Game.Wallet());
 	}
 
 	[Fact]
@@ -250,8 +230,8 @@ public class CourseTests
 		GameHost host = Course(() => CXMLManager.SetCoin(4900));
 		Tap(host, "TicketShop");
 		Assert.Contains("NoticeText \"10 tickets has been buy\"", Tap(host, "10_Tickets"));
-		Assert.Contains("Point=\"0\"", Wallet());
-		Assert.Contains("Ticket=\"15\"", Wallet());
+		Assert.Contains("Point=\"0\"", Game.Wallet());
+		Assert.Contains("Ticket=\"15\"", Game.Wallet());
 		host.Execute("wait 3");
 		Assert.Contains("Point \"0\"", host.Execute("show"));
 	}
@@ -263,11 +243,11 @@ public class CourseTests
 		Assert.Contains("AutoStartNotice [AutoStartNotice.hover]", Tap(host, "AutoStart", 0.6f));
 		Device.ApproveNextPurchaseForTest();
 		Assert.Contains("NoticeText \"the Package F  has been buy\"", Tap(host, "20000_Package"));
-		Assert.Contains("AutoStartBuy=\"1\" AutoStart=\"1\"", Wallet());
+		Assert.Contains("AutoStartBuy=\"1\" AutoStart=\"1\"", Game.Wallet());
 		host.Execute("wait 3");
 		Assert.Contains("AutoStart [AutoStart.armed]", host.Execute("show"));
 		Assert.Contains("AutoStart [AutoStart]\n", Tap(host, "AutoStart"));
-		Assert.Contains("AutoStartBuy=\"1\" AutoStart=\"0\"", Wallet());
+		Assert.Contains("AutoStartBuy=\"1\" AutoStart=\"0\"", Game.Wallet());
 	}
 
 	[Fact]
@@ -308,7 +288,7 @@ public class CourseTests
 		CXMLManager.SetCoin(-CXMLManager.GetCoin() - 500);
 		CXMLManager.SetTicketValue(-99);
 		Assert.Equal(0, CXMLManager.GetCoin());
-		Assert.Contains("Point=\"0\"", Wallet());
-		Assert.Contains("Ticket=\"0\"", Wallet());
+		Assert.Contains("Point=\"0\"", Game.Wallet());
+		Assert.Contains("Ticket=\"0\"", Game.Wallet());
 	}
 }

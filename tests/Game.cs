@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Security.Cryptography;
+using System.Text;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -61,5 +63,66 @@ public static class Game
 		GameHost host = Boot();
 		host.Execute("wait 6.5");
 		return host;
+	}
+
+	/// <summary>Boots on new save data, which setUp may change, with courses up to c open and
+	/// tipsSeen tips already seen, and starts course c (0-based) from the course screen.</summary>
+	public static GameHost Race(int course = 5, int tipsSeen = 4, Action setUp = null)
+	{
+		GameHost host = Boot();
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, tipsSeen);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, course);
+		if (setUp != null)
+			setUp();
+		host.Execute("wait 6.5");
+		host.Execute("tap Start");
+		host.Execute("wait 3");
+		host.Execute("tap " + course.ToString("00") + "Panel");
+		host.Execute("tap Start");
+		host.Execute("wait 3.5");
+		Assert.Contains("scene GameScene_" + course.ToString("00"), host.Execute("show"));
+		return host;
+	}
+
+	public static GameManager Manager(int course = 5)
+	{
+		return GameObject.Find("GameManager" + course).GetComponent<GameManager>();
+	}
+
+	/// <summary>Runs frames until the race reaches state, at most 60 s; returns the frames run.</summary>
+	public static int Until(GameHost host, GAME_STATE state, int course = 5)
+	{
+		int frames = 0;
+		for (; frames < 3000 && Manager(course).m_eGameState != state; frames++)
+			host.Run(1);
+		Assert.Equal(state, Manager(course).m_eGameState);
+		return frames;
+	}
+
+	/// <summary>Runs the race to its end, through the replay, until the results show them.</summary>
+	public static string Results(GameHost host, int course = 5)
+	{
+		Until(host, GAME_STATE.REPLAY, course);
+		Until(host, GAME_STATE.FINISH, course);
+		return host.Execute("wait 0.1") + host.Execute("show");
+	}
+
+	/// <summary>The screen line of the element name.</summary>
+	public static string Line(string screen, string name)
+	{
+		foreach (string line in screen.Split('\n'))
+			if (line.Trim().StartsWith(name + " "))
+				return line;
+		return null;
+	}
+
+	/// <summary>The decrypted wallet file, _BobData.dat.</summary>
+	public static string Wallet()
+	{
+		using DES des = DES.Create();
+		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
+		using FileStream file = System.IO.File.OpenRead(File("_BobData.dat"));
+		using CryptoStream plain = new CryptoStream(file, des.CreateDecryptor(), CryptoStreamMode.Read);
+		return new StreamReader(plain).ReadToEnd();
 	}
 }

@@ -49,23 +49,6 @@ public class GhostTests
 		Assert.Contains("scene GameScene_00", host.Execute("show"));
 	}
 
-	static GAME_STATE State { get { return GameObject.Find("GameManager0").GetComponent<GameManager>().m_eGameState; } }
-
-	/// <summary>Runs frames until the race reaches state, at most 60 s; returns the frames run.</summary>
-	static int Until(GameHost host, GAME_STATE state)
-	{
-		int frames = 0;
-		for (; frames < 3000 && State != state; frames++)
-			host.Run(1);
-		Assert.Equal(state, State);
-		return frames;
-	}
-
-	static string Line(GameHost host, string name)
-	{
-		return host.Execute("show").Split('\n').FirstOrDefault(line => line.Trim().StartsWith(name + " "));
-	}
-
 	[Fact]
 	public void AcceptPicksAGhostThatRacesAlongAndFinishingFirstPaysItsReward()
 	{
@@ -83,24 +66,24 @@ public class GhostTests
 		host.Execute("wait 1.5");
 		Assert.Contains("scene GameScene_00", host.Execute("show"));
 
-		Until(host, GAME_STATE.PLAY);
+		Game.Until(host, GAME_STATE.PLAY, 0);
 		host.Execute("wait 1");
 		Transform ghost = GameObject.Find("GhostSleigh").transform;
 		string recorded = File.ReadAllText(Path.Combine(Application.ResourcesFolder, "_Racing_0_1.xml"));
 		Assert.Contains("PositionY=\"" + ghost.position.y + "\"", recorded);
-		Assert.Contains("[m_texShadowPos[1]]", Line(host, "ShadowPosition"));
+		Assert.Contains("[m_texShadowPos[1]]", Game.Line(host.Execute("show"), "ShadowPosition"));
 		host.Execute("key P");
 		float y = ghost.position.y;
-		string marker = Line(host, "ShadowPosition");
+		string marker = Game.Line(host.Execute("show"), "ShadowPosition");
 		host.Execute("wait 1");
 		Assert.Equal(y, ghost.position.y);
-		Assert.Equal(marker, Line(host, "ShadowPosition"));
+		Assert.Equal(marker, Game.Line(host.Execute("show"), "ShadowPosition"));
 		host.Execute("tap PauseContinue");
 		host.Execute("wait 0.2");
 		Assert.True(ghost.position.y < y - 10f);
-		Assert.NotEqual(marker, Line(host, "ShadowPosition"));
+		Assert.NotEqual(marker, Game.Line(host.Execute("show"), "ShadowPosition"));
 
-		Until(host, GAME_STATE.FINISH);
+		Game.Until(host, GAME_STATE.FINISH, 0);
 		int coins = CXMLManager.GetCoin();
 		host.Run(1);
 		Assert.Equal(coins + Define.GHOSTWIN_COIN[1], CXMLManager.GetCoin());
@@ -122,21 +105,21 @@ public class GhostTests
 		{
 			host = Dialog(settings);
 			Accept(host);
-			Until(host, GAME_STATE.PLAY);
+			Game.Until(host, GAME_STATE.PLAY, 0);
 			host.Execute("wait 2.1");
 			host.Execute("hold HandBreak 0.5");
-			Until(host, GAME_STATE.FINISH);
+			Game.Until(host, GAME_STATE.FINISH, 0);
 			int coins = CXMLManager.GetCoin();
 			host.Run(1);
 			Assert.Equal(coins, CXMLManager.GetCoin());
 			Assert.DoesNotContain("Racing Win", host.Execute("show"));
 
-			Until(host, GAME_STATE.REPLAY);
-			Until(host, GAME_STATE.FINISH);
+			Game.Until(host, GAME_STATE.REPLAY, 0);
+			Game.Until(host, GAME_STATE.FINISH, 0);
 			host.Execute("wait 0.1");
 			host.Execute("tap Restart");
 			host.Execute("wait 3");
-			Until(host, GAME_STATE.FINISH);
+			Game.Until(host, GAME_STATE.FINISH, 0);
 			host.Run(1);
 			Assert.Contains("Racing Win", host.Execute("show"));
 			settings.Fast = false;
@@ -162,10 +145,10 @@ public class GhostTests
 		host.Execute("tap GhostSkip");
 		host.Execute("wait 3");
 		Assert.Equal(-1, CXMLManager.m_nRacingID);
-		Until(host, GAME_STATE.PLAY);
+		Game.Until(host, GAME_STATE.PLAY, 0);
 		host.Execute("wait 1");
 		Assert.DoesNotContain("ShadowPosition", host.Execute("show"));
-		Until(host, GAME_STATE.FINISH);
+		Game.Until(host, GAME_STATE.FINISH, 0);
 		host.Run(1);
 		Assert.DoesNotContain("Racing Win", host.Execute("show"));
 	}
@@ -199,9 +182,9 @@ public class GhostTests
 	{
 		GameHost host = Dialog(new Settings { Fast = true, Develop = true });
 		Accept(host);
-		Until(host, GAME_STATE.PLAY);
+		Game.Until(host, GAME_STATE.PLAY, 0);
 		// The frame on which the race turns to PLAY is recorded too.
-		int frames = Until(host, GAME_STATE.FINISH);
+		int frames = Game.Until(host, GAME_STATE.FINISH, 0);
 		Assert.DoesNotContain("ShadowPosition", host.Execute("show"));
 		host.Run(1);
 		// The bob in the name is the race's: with the run recorder also on, the inspector's.
@@ -211,12 +194,12 @@ public class GhostTests
 		Assert.Contains("<RacingData Count=\"" + states.Length + "\">", run);
 		Assert.Equal(Enumerable.Repeat("3", frames + 1).Append("4"), states);
 
-		Until(host, GAME_STATE.REPLAY);
-		Until(host, GAME_STATE.FINISH);
+		Game.Until(host, GAME_STATE.REPLAY, 0);
+		Game.Until(host, GAME_STATE.FINISH, 0);
 		host.Execute("wait 0.1");
 		host.Execute("tap Restart");
 		host.Execute("wait 3");
-		Until(host, GAME_STATE.FINISH);
+		Game.Until(host, GAME_STATE.FINISH, 0);
 		host.Run(1);
 		Assert.True(File.Exists(file.Replace("_0.xml", "_1.xml")));
 		Assert.Equal(run, File.ReadAllText(file));

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Security.Cryptography;
-using System.Text;
 using GameServer;
 using Host;
 using UnityEngine;
@@ -12,45 +10,6 @@ using Xunit;
 /// coin recorder, and the local rank list's rules.</summary>
 public class ResultTests
 {
-	/// <summary>Boots with tips seen and courses up to c open, lets setUp change the save data, and
-	/// starts course c from the course screen.</summary>
-	static GameHost Race(int course = 5, Action setUp = null)
-	{
-		GameHost host = Game.Boot();
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, course);
-		if (setUp != null)
-			setUp();
-		host.Execute("wait 6.5");
-		host.Execute("tap Start");
-		host.Execute("wait 3");
-		host.Execute("tap " + course.ToString("00") + "Panel");
-		host.Execute("tap Start");
-		host.Execute("wait 3.5");
-		return host;
-	}
-
-	static GameManager Manager(int course = 5)
-	{
-		return GameObject.Find("GameManager" + course).GetComponent<GameManager>();
-	}
-
-	/// <summary>Runs frames (unpaced) until the race reaches state, at most 60 s.</summary>
-	static void Until(GameHost host, GAME_STATE state, int course = 5)
-	{
-		for (int i = 0; i < 3000 && Manager(course).m_eGameState != state; i++)
-			host.Run(1);
-		Assert.Equal(state, Manager(course).m_eGameState);
-	}
-
-	/// <summary>Runs the race through the finish and the replay to the results.</summary>
-	static string Results(GameHost host, int course = 5)
-	{
-		Until(host, GAME_STATE.REPLAY, course);
-		Until(host, GAME_STATE.FINISH, course);
-		return host.Execute("wait 0.1") + host.Execute("show");
-	}
-
 	static void SaveRank(int course, string name, int record, byte bob)
 	{
 		CCourseRankData rank = new CCourseRankData { m_nCourseID = course, m_szName = name, m_nRecord = record, m_bBobKind = bob };
@@ -63,27 +22,18 @@ public class ResultTests
 		return string.Join(" ", CXMLManager.GetCourseRankGroup(course, bob).Cast<CCourseRankData>().Select(r => r.m_szName + ":" + r.m_nRecord));
 	}
 
-	static string Wallet()
-	{
-		using DES des = DES.Create();
-		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
-		using FileStream file = File.OpenRead(Game.File("_BobData.dat"));
-		using CryptoStream plain = new CryptoStream(file, des.CreateDecryptor(), CryptoStreamMode.Read);
-		return new StreamReader(plain).ReadToEnd();
-	}
-
 	static string RankFile { get { return File.ReadAllText(Game.File("_BobsleighXSaveData.xml")); } }
 
 	[Fact]
 	public void CoinsOnTheTrackPayOneEachFlyAwayHideAfterASecondAndGoAtTheFinish()
 	{
-		GameHost host = Race();
+		GameHost host = Game.Race();
 		Assert.Null(GameObject.Find("SaveCoinZone"));
 		GameObject control = GameObject.Find("CoinControl");
 		CoinTrigger[] coins = control.GetComponentsInChildren<CoinTrigger>().OrderByDescending(c => c.transform.position.y).ToArray();
 		Assert.Equal(4, coins.Length);
 		Assert.All(coins, c => Assert.InRange(c.transform.position.y, -SceneTable.CourseLength, 0f));
-		Until(host, GAME_STATE.PLAY);
+		Game.Until(host, GAME_STATE.PLAY);
 		int wallet = CXMLManager.GetCoin();
 		CoinTrigger first = coins[0];
 		for (int i = 0; i < 500 && first.m_clsAni.m_szCurAniName != "Fly"; i++)
@@ -91,14 +41,14 @@ public class ResultTests
 		string taken = host.Execute("show");
 		Assert.Contains("Text27 \"" + (wallet + 1) + "\"", taken);
 		Assert.Contains("SOUND_COINGAIN", taken);
-		Assert.Contains("Point=\"" + (wallet + 1) + "\"", Wallet());
+		Assert.Contains("Point=\"" + (wallet + 1) + "\"", Game.Wallet());
 		Assert.True(first.m_meshRender.enabled);
 		Assert.False(first.m_meshRenderShadow.enabled);
 		host.Execute("wait 0.96");
 		Assert.True(first.m_meshRender.enabled);
 		host.Execute("wait 0.04");
 		Assert.False(first.m_meshRender.enabled || first.m_clsCollider.enabled);
-		Until(host, GAME_STATE.FINISH);
+		Game.Until(host, GAME_STATE.FINISH);
 		Assert.Equal("Coin", Assert.Single(control.GetComponentsInChildren<CoinTrigger>(true)).name);
 		Assert.Equal(wallet + 4 + 3 * 60 + Define.Finish_Point[5], CXMLManager.GetCoin());
 	}
@@ -106,13 +56,13 @@ public class ResultTests
 	[Fact]
 	public void ResultsPageTheLocalRanksEightARowFilterThemByBobAndOfferRestartOnlyWithATicket()
 	{
-		GameHost host = Race(setUp: () =>
+		GameHost host = Game.Race(setUp: () =>
 		{
 			for (int i = 0; i < 10; i++)
 				SaveRank(5, "P" + i, 10000 + i * 1000, (byte)(i % 2));
 			CXMLManager.SetTicketValue(-4);
 		});
-		string page1 = Results(host);
+		string page1 = Game.Results(host);
 		Assert.Contains("Text08 \"1\"", page1);
 		Assert.Contains("Text10 \"----\"", page1);
 		Assert.Contains("Rank0 \"1\"", page1);
@@ -158,8 +108,8 @@ public class ResultTests
 	[Fact]
 	public void RegTakesATypedNameWithoutSpacesSavesTheRecordAndTheNameCancelSavesNothing()
 	{
-		GameHost host = Race(setUp: () => SaveRank(5, "Old", 2000, 0));
-		string result = Results(host);
+		GameHost host = Game.Race(setUp: () => SaveRank(5, "Old", 2000, 0));
+		string result = Game.Results(host);
 		Assert.Contains("Text08 \"2\"", result);
 		string time = result.Split('\n').First(l => l.Contains("Text06 ")).Split('"')[1];
 		host.Execute("tap RegRecord");
@@ -185,7 +135,7 @@ public class ResultTests
 		Assert.Contains("szLastInputName=\"AnnLeeSm\"", File.ReadAllText(Game.File("_BobsleighXOptionData.xml")));
 
 		host.Execute("tap Restart");
-		Results(host);
+		Game.Results(host);
 		host.Execute("tap RegRecord");
 		host.Execute("wait 0.1");
 		Assert.Contains("TextArea \"AnnLeeSm\"", host.Execute("show"));
@@ -203,12 +153,12 @@ public class ResultTests
 			CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
 			host.Execute("wait 3");
 			Assert.True(NetManager._IsNetworkOK());
-			Until(host, GAME_STATE.FINISH, 2);
+			Game.Until(host, GAME_STATE.FINISH, 2);
 			host.Execute("wait 0.5");
-			Until(host, GAME_STATE.REPLAY, 2);
+			Game.Until(host, GAME_STATE.REPLAY, 2);
 			host.Execute("wait 4.5");
 			host.Execute("key Escape");
-			string result = Results(host, 2);
+			string result = Game.Results(host, 2);
 			Assert.Contains("Text09 \"1\"", result);
 			Assert.Contains("Text10 \"1\"", result);
 			Assert.Contains("Text14 \"" + Define.Rank_Point[0] + "\" blue", result);
@@ -251,11 +201,11 @@ public class ResultTests
 		Game.ClearData();
 		GameHost host = Game.Start("TestScene");
 		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
-		Until(host, GAME_STATE.PLAY, 2);
+		Game.Until(host, GAME_STATE.PLAY, 2);
 		host.Execute("hold Space 1.1");
 		string file = Path.Combine(Game.Data, "Resources", "_Coin_2_0.xml");
 		Assert.False(File.Exists(file));
-		Until(host, GAME_STATE.FINISH, 2);
+		Game.Until(host, GAME_STATE.FINISH, 2);
 		host.Execute("wait 0.1");
 		string coins = File.ReadAllText(file);
 		Assert.Contains("<ReplayData Count=\"3\">", coins);
