@@ -42,6 +42,13 @@ public static class Game
 
 	public static string File(string name) { return Path.Combine(Data, name); }
 
+	/// <summary>The save file whose name ends so: OptionData.xml (options) or SaveData.xml (ranks).</summary>
+	public static string Saved(string ending)
+	{
+		string[] files = Directory.GetFiles(Data, "*" + ending);
+		return files.Length == 1 ? files[0] : null;
+	}
+
 	/// <summary>Starts the program on an empty data folder, frames unpaced unless fast is false
 	/// (the server's replies arrive in wall-clock time).</summary>
 	public static GameHost Boot(string scene = "1_LoadingScene", bool fast = true)

@@ -23,7 +23,7 @@ public class OptionTests
 
 	static string Option(string attribute)
 	{
-		string xml = File.ReadAllText(Game.File("_BobsleighXOptionData.xml"));
+		string xml = File.ReadAllText(Game.Saved("OptionData.xml"));
 		int at = xml.IndexOf(attribute + "=\"") + attribute.Length + 2;
 		return xml.Substring(at, xml.IndexOf('"', at) - at);
 	}

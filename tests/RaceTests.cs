@@ -128,7 +128,7 @@ public class RaceTests
 		host.Execute("wait 0.6");
 		host.Execute("tap CameraMode");
 		Assert.Equal(1 - mode, CXMLManager.GetOptionData().m_nCameraMode);
-		Assert.Contains("nCameraMode=\"" + (1 - mode) + "\"", File.ReadAllText(Game.File("_BobsleighXOptionData.xml")));
+		Assert.Contains("nCameraMode=\"" + (1 - mode) + "\"", File.ReadAllText(Game.Saved("OptionData.xml")));
 	}
 
 	[Fact]

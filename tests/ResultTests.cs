@@ -22,7 +22,7 @@ public class ResultTests
 		return string.Join(" ", CXMLManager.GetCourseRankGroup(course, bob).Cast<CCourseRankData>().Select(r => r.m_szName + ":" + r.m_nRecord));
 	}
 
-	static string RankFile { get { return File.ReadAllText(Game.File("_BobsleighXSaveData.xml")); } }
+	static string RankFile { get { return File.ReadAllText(Game.Saved("SaveData.xml")); } }
 
 	[Fact]
 	public void CoinsOnTheTrackPayOneEachFlyAwayHideAfterASecondAndGoAtTheFinish()
@@ -132,7 +132,7 @@ public class ResultTests
 		Assert.Contains("Result1 \"" + time + "\"", saved);
 		Assert.Contains("RegRecord [RegRecord.nouse]", saved);
 		Assert.Contains("szName=\"AnnLeeSm\"", RankFile);
-		Assert.Contains("szLastInputName=\"AnnLeeSm\"", File.ReadAllText(Game.File("_BobsleighXOptionData.xml")));
+		Assert.Contains("szLastInputName=\"AnnLeeSm\"", File.ReadAllText(Game.Saved("OptionData.xml")));
 
 		host.Execute("tap Restart");
 		Game.Results(host);

@@ -8,8 +8,8 @@ public class SaveDataTests
 	{
 		Game.ClearData();
 		CXMLManager.Init();
-		Assert.True(File.Exists(Game.File("_BobsleighXOptionData.xml")));
-		Assert.True(File.Exists(Game.File("_BobsleighXSaveData.xml")));
+		Assert.NotNull(Game.Saved("OptionData.xml"));
+		Assert.NotNull(Game.Saved("SaveData.xml"));
 		Assert.True(File.Exists(Game.File("_BobData.dat")));
 
 		CXMLManager.m_nCoinValue = 0;

@@ -41,7 +41,7 @@ public class ServerTests
 
 	static DataManager Data { get { return GameObject.Find("DataManager").GetComponent<DataManager>(); } }
 
-	static string OptionFile { get { return File.ReadAllText(Game.File("_BobsleighXOptionData.xml")); } }
+	static string OptionFile { get { return File.ReadAllText(Game.Saved("OptionData.xml")); } }
 
 	[Fact]
 	public void LoginSavesTheIssuedIdentitySendsItAgainGetsTopRecordsAndKeepsAlive()

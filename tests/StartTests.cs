@@ -9,7 +9,7 @@ public class StartTests
 	public void BootCreatesSaveFilesAndReachesTheMainMenuWithLobbyMusic()
 	{
 		GameHost host = Game.Boot();
-		Assert.True(File.Exists(Game.File("_BobsleighXOptionData.xml")));
+		Assert.NotNull(Game.Saved("OptionData.xml"));
 		Assert.True(File.Exists(Game.File("_BobData.dat")));
 		Assert.Contains("scene 1_LoadingScene", host.Execute("show"));
 		host.Execute("wait 2.9");
