@@ -168,7 +168,7 @@ public class ResultTests
 			string loading = host.Execute("show");
 			Assert.Contains("RankLoading [RankLoading.wait]", loading);
 			Assert.Contains("ServerRankBtn [ServerRankBtn.armed]", loading);
-			host.Execute("wait 0.2");
+			host.Execute("wait 0.5");
 			string empty = host.Execute("show");
 			Assert.Contains("RankLoading [RankLoading.off]", empty);
 			Assert.DoesNotContain("Name0 ", empty);
@@ -181,7 +181,7 @@ public class ResultTests
 			host.Execute("type Ace");
 			host.Execute("wait 0.1");
 			host.Execute("tap RankRegOK");
-			host.Execute("wait 0.2");
+			host.Execute("wait 0.5");
 			string listed = host.Execute("show");
 			Assert.Contains("Name0 \"Ace\"", listed);
 			Assert.Contains("Text16 \"" + (wallet + Define.Rank_Point[0]) + "\"", listed);

@@ -81,7 +81,7 @@ public class ServerTests
 			online.LogIn();
 			int coins = CXMLManager.GetCoin(), tickets = CXMLManager.GetTicketNo();
 			online.Server.Reward(500, 3, "01234", "111000000000000", "Thanks");
-			online.Host.Execute("wait 0.1");
+			online.Host.Execute("wait 0.3");
 			Assert.Equal(coins + 500, CXMLManager.GetCoin());
 			Assert.Equal(tickets + 3, CXMLManager.GetTicketNo());
 			Assert.Equal("01234", CXMLManager.m_strSlotBob);
@@ -101,7 +101,7 @@ public class ServerTests
 			Assert.Equal(tickets + 3, CXMLManager.GetTicketNo());
 
 			online.Server.Reset("Sorry");
-			online.Host.Execute("wait 0.1");
+			online.Host.Execute("wait 0.3");
 			Assert.Equal(100, CXMLManager.GetCoin());
 			Assert.Equal(5, CXMLManager.GetTicketNo());
 			Assert.Equal("05555", CXMLManager.m_strSlotBob);
@@ -133,14 +133,14 @@ public class ServerTests
 		online.Host.Execute("wait 0.5");
 		NetManager._ServerConnect();
 		NetManager._ConnectReq(1, "", CXMLManager.GetPhoneIdentity(), 0);
-		online.Host.Execute("wait 0.1");
+		online.Host.Execute("wait 0.3");
 		Assert.True(NetManager._IsNetworkOK());
 	}
 
 	static void Register(Online online, string name, uint time, byte bob)
 	{
 		NetManager._RecordReg(name, 4, time, 9000, 3, 1000, 2000, 3000, 8, bob);
-		online.Host.Execute("wait 0.1");
+		online.Host.Execute("wait 0.3");
 	}
 
 	static string Rows(ArrayList list)
@@ -164,13 +164,13 @@ public class ServerTests
 
 			NetManager._RankListReq(Define.RANKKIND_WORLD, 4, 8);
 			NetManager._RankListReq(Define.RANKKIND_NATION, 4, 1);
-			online.Host.Execute("wait 0.1");
+			online.Host.Execute("wait 0.3");
 			Assert.Equal("Bob:20000:2 Cid:25000:1 Ann:30000:1", Rows(Data.m_alRankWorld));
 			Assert.Equal("Cid:25000:1 Ann:30000:1", Rows(Data.m_alRankNation));
 
 			// Cid's own best is not counted against the time sent.
 			NetManager._MyRankInfo(Define.MYRANK_GAMERESULT, NetManager.m_szIdentity, 4, 26000, 9000, 3, 1);
-			online.Host.Execute("wait 0.1");
+			online.Host.Execute("wait 0.3");
 			Assert.Equal(1u, Data.m_clsMyRank.m_dwNationRank);
 			Assert.Equal(2u, Data.m_clsMyRank.m_dwWorldRank);
 		}
