@@ -26,6 +26,15 @@ namespace Host
 			return Texture.Placeholder(name);
 		}
 
+		/// <summary>A field's array of blank placeholders, named field[i].</summary>
+		public static Texture[] Arts(string field, int count)
+		{
+			Texture[] arts = new Texture[count];
+			for (int i = 0; i < count; i++)
+				arts[i] = Art(field + "[" + i + "]");
+			return arts;
+		}
+
 		/// <summary>A still image: a GUITexture placed like a CUIBase would place it.</summary>
 		public static GUITexture Image(string name, GameObject parent, float x, float y, float w, float h)
 		{

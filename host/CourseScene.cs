@@ -45,7 +45,7 @@ namespace Host
 			ButtonWithStates("BobShopExit", cm.m_objBuyBob, 700, 60, 60, 60, manager, "DlgBobShopExit", 5f);
 
 			cm.m_objFreePass = Obj("DlgFreePass");
-			cm.m_texFreePassCourse = ArtArray("m_texFreePassCourse", 15);
+			cm.m_texFreePassCourse = Arts("m_texFreePassCourse", 15);
 			cm.m_ubFreePassCourse = ButtonWithStates("FreePassCourse", cm.m_objFreePass, 400, 200, 200, 120, null, null, 5f);
 			cm.m_sptFreePassPrice = Label("FreePassPrice", cm.m_objFreePass, 400, 290);
 			cm.m_ubBuyFreePass = ButtonWithStates("BuyFreePass", cm.m_objFreePass, 400, 360, 140, 50, manager, "BuyFreePass", 5f);
@@ -79,8 +79,8 @@ namespace Host
 		/// <summary>The right-hand list: a panel and its star icon per course, and the scroll buttons.</summary>
 		static void CourseList(UICourse uc, GameObject course)
 		{
-			uc.m_texCourseImage = ArtArray("m_texCourseImage", 15);
-			uc.m_texStarGain = ArtArray("m_texStarGain", 5);
+			uc.m_texCourseImage = Arts("m_texCourseImage", 15);
+			uc.m_texStarGain = Arts("m_texStarGain", 5);
 			uc.m_objCoursePanel = new GameObject[15];
 			for (int i = 0; i < 15; i++)
 			{
@@ -106,8 +106,8 @@ namespace Host
 			for (int i = 0; i < 5; i++)
 				uc.m_sptCourseInfo[i] = Label(info[i], course, 470, 60 + 20 * i);
 
-			uc.m_texBobIcon = ArtArray("m_texBobIcon", 5);
-			uc.m_texDevice = ArtArray("m_texDevice", 2);
+			uc.m_texBobIcon = Arts("m_texBobIcon", 5);
+			uc.m_texDevice = Arts("m_texDevice", 2);
 			uc.m_objRecord = new GameObject[4];
 			string[] who = { "Top", "My" };
 			for (int i = 0; i < 2; i++)
@@ -122,8 +122,8 @@ namespace Host
 				uc.m_objRecord[i + 2] = Image(who[i] + "RecordNone", course, 330, y, 260, 36).gameObject;
 			}
 
-			uc.m_texBobNormal = ArtArray("m_texBobNormal", 5);
-			uc.m_texBobClick = ArtArray("m_texBobClick", 5);
+			uc.m_texBobNormal = Arts("m_texBobNormal", 5);
+			uc.m_texBobClick = Arts("m_texBobClick", 5);
 			uc.m_ubBobSelect = new CUIBase[5];
 			for (int i = 0; i < 5; i++)
 				uc.m_ubBobSelect[i] = ButtonWithStates(i + "BobSlot", course, 230 + 50 * i, 200, 46, 46, course, "BobSelect");
@@ -159,14 +159,6 @@ namespace Host
 			ui.m_Textures.armed = Art(name + ".armed");
 			ui.m_Textures.nouse = Art(name + ".nouse");
 			return ui;
-		}
-
-		static Texture[] ArtArray(string field, int count)
-		{
-			Texture[] arts = new Texture[count];
-			for (int i = 0; i < count; i++)
-				arts[i] = Art(field + "[" + i + "]");
-			return arts;
 		}
 	}
 }

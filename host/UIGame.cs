@@ -232,13 +232,5 @@ namespace Host
 			stars.m_Textures.armed = Art("Star2");
 			stars.m_Textures.nouse = Art("Star3");
 		}
-
-		static Texture[] Arts(string field, int count)
-		{
-			Texture[] arts = new Texture[count];
-			for (int i = 0; i < count; i++)
-				arts[i] = Art(field + "[" + i + "]");
-			return arts;
-		}
 	}
 }
