@@ -1,3 +1,4 @@
+// Part of the host, the start: helpers with which the scene builders stand in for Unity scene files.
 using UnityEngine;
 
 namespace Host

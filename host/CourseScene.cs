@@ -1,3 +1,4 @@
+// Part of the host, the start: stands in for the Unity scene file of 4_CourseScene.
 using UnityEngine;
 using static Host.Build;
 

@@ -1,3 +1,5 @@
+// The host, the start: stands in for the Unity player on the device, running its loop and taking
+// the typed commands.
 using System;
 using System.Diagnostics;
 using System.Globalization;

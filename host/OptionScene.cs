@@ -1,3 +1,4 @@
+// Part of the host, the start: stands in for the Unity scene file of 3_OptionScene.
 using UnityEngine;
 using static Host.Build;
 

@@ -1,3 +1,4 @@
+// The host, the start: the program that stands in for the Unity player (see GameHost.cs).
 using System;
 using System.IO;
 

@@ -1,3 +1,5 @@
+// Part of the host, the start: stands in for the Unity scene files of the races (GameScene_NN and
+// the developer's TestScene), all on one placeholder course.
 using UnityEngine;
 using static Host.Build;
 

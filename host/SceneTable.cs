@@ -1,3 +1,5 @@
+// Part of the host, the start: stands in for the Unity scene files, one builder per scene name
+// (the loading scene with its kept managers, and the main menu here).
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

@@ -1,3 +1,4 @@
+// Part of the host, the start: stands in for the device's screen, printed as text by `show`.
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;

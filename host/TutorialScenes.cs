@@ -1,3 +1,5 @@
+// Part of the host, the start: stands in for the Unity scene files of the tutorial, the preview list
+// and the previews.
 using UnityEngine;
 using static Host.Build;
 

@@ -1,3 +1,5 @@
+// Part of the host, the start: stands in for the part of the loading scene's file that holds
+// UIGame, the race's kept interface.
 using UnityEngine;
 using static Host.Build;
 
