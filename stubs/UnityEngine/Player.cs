@@ -18,9 +18,6 @@ namespace UnityEngine
 		/// <summary>Errors thrown by the game's scripts; like Unity, the frame goes on after them.</summary>
 		public static readonly List<Exception> Errors = new List<Exception>();
 
-		public static TextWriterLog LogOutput = Console.Error.WriteLine;
-		public delegate void TextWriterLog(string line);
-
 		public static int Frame { get; private set; }
 		public static bool QuitRequested { get; internal set; }
 
@@ -44,8 +41,7 @@ namespace UnityEngine
 
 		public static void Log(string line)
 		{
-			if (LogOutput != null)
-				LogOutput(line);
+			Console.Error.WriteLine(line);
 		}
 
 		/// <summary>Clears every object, timer and scene state; the host's scene table stays.</summary>
