@@ -761,17 +761,14 @@ class Define
 			strTemp1 += "0" + iSec2.ToString() + ".";
 		}
 
-		// In this branch only the first two characters of the millisecond text are kept, and a
-		// third digit is appended. Random.Range with int arguments excludes the upper bound, so
-		// that digit is always 0 to 8.
+		// In this branch the milliseconds are padded to three digits, only the first two are kept,
+		// and a third digit is appended. Random.Range with int arguments excludes the upper bound,
+		// so that digit is always 0 to 8.
 		if(!isTrue){
-			if(strTemp2.Length > 2){
-				strTemp2 = strTemp2.Remove(2);
-			}else if(strTemp2.Length < 2){
-				while(strTemp2.Length < 2){
-					strTemp2 = "0" + strTemp2;
-				}
+			while(strTemp2.Length < 3){
+				strTemp2 = "0" + strTemp2;
 			}
+			strTemp2 = strTemp2.Remove(2);
 			strTemp2 = strTemp2 + UnityEngine.Random.Range(0, 9).ToString();
 		}
 		else{

@@ -633,6 +633,7 @@ public class GameManager : MonoBehaviour
 				}
 			
 				m_clsUI.SetExitMode(false);
+				m_clsUI.Clear();
 				m_isCoursePause = true;
 				Invoke("PauseInit", 3.0f);
 			}
@@ -1526,6 +1527,16 @@ public class GameManager : MonoBehaviour
 		
 	public void NextLevel()
 	{
+		int nNextCourse = m_nSelCourse + 1;
+		if( null != LoadingManager.m_LodingProcess || !IsCourseFinish() || nNextCourse >= Define.MAX_COURSE ) {
+			return;
+		}
+		if (!CXMLManager.IsMembership(nNextCourse))
+		{
+			if( !CXMLManager.IsTicket() ) return;
+			CXMLManager.SetTicketValue(-1);
+		}
+		CXMLManager.m_nSelCourseID = nNextCourse;
 		m_clsUI.StartGameUI();
 
 		string strLoadLevelName = string.Empty;
@@ -1600,9 +1611,9 @@ public class GameManager : MonoBehaviour
 				m_fMaxSpeed = fSpeed;
 			}
 		
+			float fTime = Time.time - m_fStartTime;
+			m_fTime = fTime;
 			if( m_isCheckTime == false ) {
-				float fTime = Time.time - m_fStartTime;
-				m_fTime = fTime;
 				m_clsUI.SetTimeText( Define.ParseTimeToString(fTime, false) );
 			}
 		

@@ -53,10 +53,11 @@ public class RacingManager : MonoBehaviour
 		// update.
 		if(m_isInit == false || (bool)m_clsGameManager == false ) return;
 				
-		// With m_isSaveDevelop set, no state is tracked, so start, pause and finish are never
-		// handled.
+		// With m_isSaveDevelop set, start, pause and finish are never handled; the state is still
+		// kept, so the finish that ends the recording isn't taken for a race's end.
 		if(m_isSaveDevelop == true )
 		{
+			m_eOldMainGameState = m_clsGameManager.m_eGameState;
 			return;
 		}	
 		

@@ -193,6 +193,9 @@ public class UIControl : MonoBehaviour {
 	
 	public void Clear() {
 		m_nSelCourse = -1;
+		// A countdown still running belongs to the scene being left.
+		StopCoroutine("CountUI");
+		m_isCountDown = false;
 
 		SetActiveUI(m_objPlayInit, false, true);
 		SetActiveUI(m_objDistance, false, true);

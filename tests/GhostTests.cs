@@ -178,7 +178,7 @@ public class GhostTests
 	}
 
 	[Fact]
-	public void DeveloperRunAgainstAGhostRecordsItsPlayAndFinishFramesInANewFileEachTime()
+	public void DeveloperRunAgainstAGhostRecordsItsPlayAndFinishFramesInANewFileEachTimeAndWinsNothing()
 	{
 		GameHost host = Dialog(new Settings { Fast = true, Develop = true });
 		Accept(host);
@@ -186,7 +186,10 @@ public class GhostTests
 		// The frame on which the race turns to PLAY is recorded too.
 		int frames = Game.Until(host, GAME_STATE.FINISH, 0);
 		Assert.DoesNotContain("ShadowPosition", host.Execute("show"));
-		host.Run(1);
+		int coins = CXMLManager.GetCoin();
+		host.Run(2);
+		// The recording's end is no ghost race's end: no win is paid.
+		Assert.Equal(coins, CXMLManager.GetCoin());
 		// The bob in the name is the race's: with the run recorder also on, the inspector's.
 		string file = Directory.GetFiles(Game.File("Resources"), "_Racing_0_?_0.xml").Single();
 		string run = File.ReadAllText(file);

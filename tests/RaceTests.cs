@@ -36,6 +36,10 @@ public class RaceTests
 		Assert.Contains("CountDown [Count1]", host.Execute("show"));
 		host.Execute("wait 1");
 		Assert.Contains("SOUND_TIME2", host.Execute("show"));
+		Game.Until(host, GAME_STATE.START);
+		host.Run(3);
+		// The live clock keeps the zero that leads its milliseconds, and draws its last digit.
+		Assert.Matches("Text24 \"00:00\\.0[1-9][0-8]\"", host.Execute("show"));
 		Game.Until(host, GAME_STATE.PLAY);
 		string play = host.Execute("show");
 		Assert.Contains("Text33 \"Start Speed\"", play);
@@ -69,6 +73,34 @@ public class RaceTests
 		Assert.Contains("Text30 \"WB\" red", host.Execute("show"));
 		host.Execute("wait 1");
 		Assert.Matches("Text29 \"-[0-9]\\.[0-9]{3}\" red", host.Execute("show"));
+	}
+
+	/// <summary>Runs the race past the named zone, turning any tip's pages, and gives the split shown.</summary>
+	static float SplitPast(GameHost host, string zone)
+	{
+		float depth = Array.Find(SceneTable.Course, c => c.name == zone).depth + 10f;
+		while (Game.Manager().m_trsMove.position.y > -depth)
+		{
+			if (Game.Manager().m_eGameState == GAME_STATE.PAUSE)
+			{
+				host.Execute("wait 0.1");
+				host.Execute("tap TipNext");
+			}
+			host.Run(1);
+		}
+		return float.Parse(Game.Line(host.Execute("show"), "Text29").Split('"')[1]);
+	}
+
+	[Fact]
+	public void SplitsReadTheRaceClockDuringAStarsTimeFlash()
+	{
+		// The tips' pauses fall in the stars' flashes on the first run only.
+		GameHost host = Game.Race(tipsSeen: 1, setUp: () => SaveBest(5, 9000, 2000, 4000, 6000));
+		float first = SplitPast(host, "GameTip_04");
+		Game.Results(host);
+		host.Execute("tap Restart");
+		host.Execute("wait 3");
+		Assert.InRange(SplitPast(host, "GameTip_04"), first - 0.05f, first + 0.05f);
 	}
 
 	[Fact]
@@ -188,14 +220,30 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void ResultsLeadBackToTheCourseScreenOrOnToTheNextCourse()
+	public void ResultsLeadBackToTheCourseScreenOrAfterAFinishOnToTheNextCourseForATicket()
 	{
 		GameHost host = Game.Race();
 		Game.Results(host);
+		CXMLManager.SetTicketValue(-CXMLManager.GetTicketNo());
+		host.Execute("tap NextLevel");
+		host.Execute("wait 3");
+		Assert.Contains("scene GameScene_05", host.Execute("show"));
+		CXMLManager.SetTicketValue(1);
+		host.Execute("tap NextLevel");
+		Assert.Equal(0, CXMLManager.GetTicketNo());
+		Assert.Equal(6, CXMLManager.m_nSelCourseID);
+		host.Execute("wait 3");
+		Assert.Contains("scene GameScene_06", host.Execute("show"));
+		CXMLManager.SetMembership(7);
+		Game.Until(host, GAME_STATE.PLAY, 6);
+		host.Execute("wait 0.6");
+		host.Execute("tap PauseBtn");
+		host.Execute("wait 0.6");
+		host.Execute("tap PauseStop");
+		host.Execute("wait 0.1");
 		host.Execute("tap NextLevel");
 		host.Execute("wait 3");
 		Assert.Contains("scene GameScene_06", host.Execute("show"));
-		Game.Results(host, 6);
 		host.Execute("tap SceneExit");
 		host.Execute("wait 3");
 		Assert.Contains("scene 4_CourseScene", host.Execute("show"));

@@ -92,6 +92,17 @@ public class TutorialTests
 		host.Execute("tap Exit");
 		host.Execute("wait 3");
 		Assert.Contains("scene 2_MainScene", host.Execute("show"));
+
+		// Escape in the first lesson's countdown leaves the scene, and the countdown with it.
+		host.Execute("tap Tutorial");
+		host.Execute("wait 3.5");
+		host.Execute("tap 01Run");
+		host.Execute("wait 1.5");
+		host.Execute("key Escape");
+		host.Execute("wait 3");
+		string left = host.Execute("show");
+		Assert.Contains("scene 2_MainScene", left);
+		Assert.DoesNotContain("DisplaySpeed", left);
 	}
 
 	[Fact]
@@ -157,10 +168,13 @@ public class TutorialTests
 		host.Execute("wait 3");
 		Assert.Contains("scene 6_ReviewScene", host.Execute("show"));
 		host.Execute("tap 1_Review");
-		host.Execute("wait 5.5");
+		host.Execute("wait 3.4");
+		Assert.Contains("CountDown [Count", host.Execute("show"));
 		host.Execute("key Escape");
 		host.Execute("wait 3");
-		Assert.Contains("scene 6_ReviewScene", host.Execute("show"));
+		string left = host.Execute("show");
+		Assert.Contains("scene 6_ReviewScene", left);
+		Assert.DoesNotContain("DisplaySpeed", left);
 		host.Execute("key Escape");
 		host.Execute("wait 3");
 		Assert.Contains("scene 2_MainScene", host.Execute("show"));
