@@ -40,8 +40,9 @@ namespace Host
 			ButtonWithStates("CoinShopExit", cm.m_objBuyCoin, 700, 60, 60, 60, manager, "DlgCoinShopExit", 5f);
 
 			cm.m_objBuyBob = Obj("DlgBuyBob");
+			// Bob 0, the starter, is never sold: the shop's loops skip its slot and null-check the buttons.
 			cm.m_ubBobBuyButton = new CUIBase[5];
-			for (int i = 0; i < 5; i++)
+			for (int i = 1; i < 5; i++)
 				cm.m_ubBobBuyButton[i] = ButtonWithStates(i + "_BuyBob", cm.m_objBuyBob, 160 + 120 * i, 240, 100, 100, manager, "BuyBob", 5f);
 			ButtonWithStates("BobShopExit", cm.m_objBuyBob, 700, 60, 60, 60, manager, "DlgBobShopExit", 5f);
 

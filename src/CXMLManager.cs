@@ -1219,8 +1219,8 @@ class CXMLManager {
 	        // 남은시간(다음 티켓까지)
 	        m_nAutoTicketSecond = (int)(uDiffSecond % 480);
 
-	        // 40분이 지났다면 5보다 큰숫자가 나올텐데, 최대 개수 5개로 저장을해줌(한번만 줘야함)
-	        if(uNextTicket >= 5)
+	        // 가진 티켓과 합쳐 5개가 넘으면, 최대 개수 5개로 저장을해줌(한번만 줘야함)
+	        if(m_nTicket + uNextTicket >= 5)
 	        {
 	        	m_nTicket = 5;
 	        	m_nAutoTicketSecond = 0;

@@ -1257,6 +1257,8 @@ public class UIControl : MonoBehaviour {
 	void RankRegCancle() {
 		m_clsGameManager.RankReg(false, string.Empty);
 		SetUIActive(GAME_STATE.FINISH);
+		SetRankBtn();
+		PointValue();
 		Define.SetActiveRecursively(m_objResultSuccess, true);
 		Define.SetActiveRecursively(m_objResultFail, false);
 		

@@ -133,18 +133,29 @@ public class CourseTests
 		Assert.Contains("Ticket=\"5\"", Game.Wallet());
 	}
 
+	/// <summary>Dates the last quit back by seconds; setting the coins writes the wallet file.</summary>
+	static void EndedSecondsAgo(int seconds)
+	{
+		CXMLManager.m_xmlOptionDoc2.GetElementsByTagName("ImportData")[0].Attributes["EndTime"].Value = DateTime.Now.AddSeconds(-seconds).ToOADate().ToString();
+		CXMLManager.SetCoin(0);
+	}
+
 	[Fact]
-	public void BootCatchesUpTicketsFromTheSavedEndTime()
+	public void BootCatchesUpTicketsFromTheSavedEndTimeUpToFive()
 	{
 		Course(() => CXMLManager.SetTicketValue(-3)).End();
-		CXMLManager.m_xmlOptionDoc2.GetElementsByTagName("ImportData")[0].Attributes["EndTime"].Value = DateTime.Now.AddSeconds(-1000).ToOADate().ToString();
-		CXMLManager.SetCoin(0);
+		EndedSecondsAgo(1000);
 		GameHost host = Game.Start();
 		Assert.Contains("Ticket=\"4\"", Game.Wallet());
 		host.Execute("wait 6.5");
 		host.Execute("tap Start");
 		host.Execute("wait 3");
 		Assert.Contains("TicketTime \"7:11\"", host.Execute("show"));
+
+		host.End();
+		EndedSecondsAgo(1800);
+		Game.Start();
+		Assert.Contains("Ticket=\"5\"", Game.Wallet());
 	}
 
 	[Fact]
@@ -176,7 +187,7 @@ public class CourseTests
 	public void BobIsBoughtWithCoins()
 	{
 		GameHost host = Course(() => CXMLManager.SetCoin(1000));
-		Tap(host, "BobShop");
+		Assert.DoesNotContain("0_BuyBob", Tap(host, "BobShop"));
 		string bought = Tap(host, "1_BuyBob");
 		Assert.Contains("NoticeText \"the Blue-Bobsleigh has been buy\"", bought);
 		Assert.Contains("1_BuyBob [1_BuyBob.nouse]", bought);

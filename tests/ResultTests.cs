@@ -108,7 +108,11 @@ public class ResultTests
 	[Fact]
 	public void RegTakesATypedNameWithoutSpacesSavesTheRecordAndTheNameCancelSavesNothing()
 	{
-		GameHost host = Game.Race(setUp: () => SaveRank(5, "Old", 2000, 0));
+		GameHost host = Game.Race(setUp: () =>
+		{
+			SaveRank(5, "Old", 2000, 0);
+			CXMLManager.SetTicketValue(-4);
+		});
 		string result = Game.Results(host);
 		Assert.Contains("Text08 \"2\"", result);
 		string time = result.Split('\n').First(l => l.Contains("Text06 ")).Split('"')[1];
@@ -118,7 +122,10 @@ public class ResultTests
 		Assert.Contains("TextArea \"User\"", dialog);
 		Assert.Contains("RankRegOK [RankRegOK]", dialog);
 		host.Execute("tap RankRegCancle");
-		Assert.DoesNotContain("RankRegOK", host.Execute("show"));
+		string cancelled = host.Execute("wait 0.1") + host.Execute("show");
+		Assert.DoesNotContain("RankRegOK", cancelled);
+		Assert.Contains("Restart [Restart.nouse]", cancelled);
+		Assert.Contains("ServerRankBtn [ServerRankBtn.nouse]", cancelled);
 		Assert.Equal("Old:2000", Names(5, 5));
 
 		host.Execute("wait 0.1");
@@ -126,6 +133,7 @@ public class ResultTests
 		host.Execute("type Ann Lee Smithers");
 		host.Execute("wait 0.1");
 		Assert.Contains("TextArea \"AnnLeeSm\"", host.Execute("show"));
+		CXMLManager.SetTicketValue(1);
 		host.Execute("tap RankRegOK");
 		string saved = host.Execute("show");
 		Assert.Contains("Name1 \"AnnLeeSm\"", saved);
