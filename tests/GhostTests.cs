@@ -114,9 +114,7 @@ public class GhostTests
 			Assert.Equal(coins, CXMLManager.GetCoin());
 			Assert.DoesNotContain("Racing Win", host.Execute("show"));
 
-			Game.Until(host, GAME_STATE.REPLAY, 0);
-			Game.Until(host, GAME_STATE.FINISH, 0);
-			host.Execute("wait 0.1");
+			Game.Results(host, 0);
 			host.Execute("tap Restart");
 			host.Execute("wait 3");
 			Game.Until(host, GAME_STATE.FINISH, 0);
@@ -197,9 +195,7 @@ public class GhostTests
 		Assert.Contains("<RacingData Count=\"" + states.Length + "\">", run);
 		Assert.Equal(Enumerable.Repeat("3", frames + 1).Append("4"), states);
 
-		Game.Until(host, GAME_STATE.REPLAY, 0);
-		Game.Until(host, GAME_STATE.FINISH, 0);
-		host.Execute("wait 0.1");
+		Game.Results(host, 0);
 		host.Execute("tap Restart");
 		host.Execute("wait 3");
 		Game.Until(host, GAME_STATE.FINISH, 0);
