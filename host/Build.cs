@@ -22,9 +22,10 @@ namespace Host
 			return go.AddComponent<T>();
 		}
 
-		public static Texture Art(string name)
+		/// <summary>A blank placeholder for a piece of art.</summary>
+		public static Texture2D Art(string name)
 		{
-			return Texture.Placeholder(name);
+			return new Texture2D(64, 64) { name = name };
 		}
 
 		/// <summary>A field's array of blank placeholders, named field[i].</summary>

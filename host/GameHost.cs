@@ -4,7 +4,6 @@ using System;
 using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
-using System.Text;
 using System.Threading;
 using UnityEngine;
 
@@ -113,8 +112,9 @@ namespace Host
 				Input.Press(centre);
 				Run(1);
 			}
+			// The touch ends in the next frame; one touch-free frame follows, so a next tap is a new one.
 			Input.Release();
-			Run(1);
+			Run(2);
 			return string.Empty;
 		}
 

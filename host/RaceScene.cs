@@ -66,12 +66,17 @@ namespace Host
 		{
 			string scene = Application.loadedLevelName;
 			int course = int.Parse(scene.Substring(scene.Length - 2));
-			Race(course);
+			GameManager gm = Race(course);
 			RaceSceneManagers();
 			if (course < 5)
 				Racing(Develop);
 			if (Develop)
+			{
 				Recorders();
+				// With the recorders in the scene the game races the inspector's bob kind, which the
+				// developer sets to the bob selected.
+				gm.m_nBobKind = CXMLManager.m_nBobSelect;
+			}
 		}
 
 		/// <summary>RacingManager, on courses 0-4: the ghost sled that a recorded run moves, in the

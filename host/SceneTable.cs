@@ -45,7 +45,7 @@ namespace Host
 			LoadingManager lm = Add<LoadingManager>(loading);
 			Image("Loading", loading, 400, 240, 200, 60);
 			Image("LoadingBG", loading, 400, 240, 800, 480).gameObject.transform.position = new Vector3(0.5f, 0.5f, -1f);
-			lm.m_texLoding = new Texture2D[] { Frame("m_texLoding[0]"), Frame("m_texLoding[1]"), Frame("m_texLoding[2]") };
+			lm.m_texLoding = new Texture2D[] { Art("m_texLoding[0]"), Art("m_texLoding[1]"), Art("m_texLoding[2]") };
 
 			GameObject[] kept = Managers();
 			lm.m_InputManager = kept[0];
@@ -93,11 +93,6 @@ namespace Host
 
 			return new[] { input, sound, net, router, data, spriteCam, UIGame() };
 
-		}
-
-		static Texture2D Frame(string name)
-		{
-			return new Texture2D(64, 64) { name = name };
 		}
 
 		/// <summary>2_MainScene: the main menu.</summary>

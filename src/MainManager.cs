@@ -121,7 +121,6 @@ class MainManager : MonoBehaviour
 	private void StartGame()
 	{
 		// Menu actions are ignored while the exit dialog is open or a scene load is pending.
-		// Tutorial does not make this check.
 		if (m_isDlg || null != LoadingManager.m_LodingProcess)
 			return;
 

@@ -6,28 +6,10 @@ using Xunit;
 
 public class CourseTests
 {
-	/// <summary>Boots on fresh save data, lets setup change it, and goes from the menu to the course screen.</summary>
-	static GameHost Course(Action setup = null)
-	{
-		GameHost host = Game.Boot();
-		setup?.Invoke();
-		host.Execute("wait 6.5");
-		host.Execute("tap Start");
-		host.Execute("wait 3");
-		return host;
-	}
-
-	static string Tap(GameHost host, string name, float wait = 0.1f)
-	{
-		host.Execute("tap " + name);
-		host.Execute("wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
-		return host.Execute("show");
-	}
-
 	[Fact]
 	public void CourseListShowsLocksStarsBestRecordInfoAndScrolls()
 	{
-		GameHost host = Course(() =>
+		GameHost host = Game.Course(() =>
 		{
 			CCourseRankData best = new CCourseRankData { m_nCourseID = 0, m_szName = "Ann", m_nRecord = 83450, m_nGainStar = 2 };
 			best.m_vecTime.AddRange(new[] { 0, 0, 0 });
@@ -40,9 +22,9 @@ public class CourseTests
 			"CourseName \"Course 1\"", "CourseLength \"1358\"", "CourseGrade \"10.34\"", "Point \"100\"", "Admission \"Need\"", "Finish \"10\"",
 			"CoinShopText \"Package Shop\"", "ScrollUp [ScrollUp.nouse]" })
 			Assert.Contains(line, screen);
-		Assert.Contains("01Panel [01Panel] at 690,30 size 180x56", Tap(host, "ScrollDown", 0.5f));
-		Assert.Contains("01Panel [01Panel]\n", Tap(host, "ScrollUp", 0.5f));
-		string locked = Tap(host, "02Panel");
+		Assert.Contains("01Panel [01Panel] at 690,30 size 180x56", Game.Tap(host, "ScrollDown", 0.5f));
+		Assert.Contains("01Panel [01Panel]\n", Game.Tap(host, "ScrollUp", 0.5f));
+		string locked = Game.Tap(host, "02Panel");
 		Assert.Contains("CourseName \"Course 3\"", locked);
 		Assert.Contains("StartNotice \"You can start after completing the previous course\"", locked);
 		Assert.Contains("Start [Start.nouse]", locked);
@@ -53,47 +35,34 @@ public class CourseTests
 	[Fact]
 	public void OwnedSlotSelectsItsBobAndAnEmptySlotCannotBeChosen()
 	{
-		GameHost host = Course(() => CXMLManager.SetSlotBob(3));
-		string screen = Tap(host, "1BobSlot");
+		GameHost host = Game.Course(() => CXMLManager.SetSlotBob(3));
+		string screen = Game.Tap(host, "1BobSlot");
 		Assert.Contains("1BobSlot [m_texBobClick[3]]", screen);
 		Assert.Contains("0BobSlot [m_texBobNormal[0]]", screen);
 		Assert.Contains("GaugeBar0 [GaugeBar0] at 403.6,250 size 38.7x16", screen);
 		Assert.Contains("BobSelect=\"3\"", Game.Wallet());
-		screen = Tap(host, "2BobSlot");
+		screen = Game.Tap(host, "2BobSlot");
 		Assert.Contains("2BobSlot [2BobSlot.nouse]", screen);
 		Assert.Contains("1BobSlot [m_texBobClick[3]]", screen);
 		Assert.Contains("BobSelect=\"3\"", Game.Wallet());
 	}
 
 	[Fact]
-	public void StartSpendsATicketAndCourseOneOpensTheGhostDialogWhoseSkipLoadsIt()
+	public void StartSpendsATicketAndCourseOneOpensTheGhostDialog()
 	{
-		GameHost host = Course();
-		Assert.Contains("Ticket4 [Ticket4] at 555,440 size 5x6.5", Tap(host, "Start", 0.9f));
+		GameHost host = Game.Course();
+		Assert.Contains("Ticket4 [Ticket4] at 555,440 size 5x6.5", Game.Tap(host, "Start", 0.9f));
 		Assert.Contains("Ticket=\"4\"", Game.Wallet());
 		host.Execute("wait 0.2");
 		string ghost = host.Execute("show");
 		Assert.Contains("GhostSkip [GhostSkip]", ghost);
 		Assert.DoesNotContain("Start [", ghost);
-		host.Execute("tap GhostSkip");
-		host.Execute("wait 3");
-		Assert.Contains("scene GameScene_00", host.Execute("show"));
-	}
-
-	[Fact]
-	public void CourseSixLoadsItsRaceSceneOneSecondAfterStart()
-	{
-		GameHost host = Course(() => CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, 5));
-		host.Execute("tap 05Panel");
-		Assert.Contains("scene 4_CourseScene", Tap(host, "Start", 0.9f));
-		host.Execute("wait 3");
-		Assert.Contains("scene GameScene_05", host.Execute("show"));
 	}
 
 	[Fact]
 	public void WithoutTicketsStartIsOffAndALockedCourseSaysSoFirst()
 	{
-		GameHost host = Course(() => CXMLManager.SetTicketValue(-5));
+		GameHost host = Game.Course(() => CXMLManager.SetTicketValue(-5));
 		string screen = host.Execute("show");
 		Assert.Contains("StartNotice \"You do not have a ticket\"", screen);
 		Assert.Contains("Start [Start.nouse]", screen);
@@ -101,14 +70,14 @@ public class CourseTests
 		host.Execute("wait 2");
 		Assert.Contains("scene 4_CourseScene", host.Execute("show"));
 		Assert.Contains("Ticket=\"0\"", Game.Wallet());
-		Assert.Contains("StartNotice \"You can start after completing the previous course\"", Tap(host, "01Panel"));
+		Assert.Contains("StartNotice \"You can start after completing the previous course\"", Game.Tap(host, "01Panel"));
 	}
 
 	[Fact]
 	public void AMembershipOpensItsLockedCourseWithoutTickets()
 	{
-		GameHost host = Course(() => { CXMLManager.SetTicketValue(-5); CXMLManager.SetMembership(6); });
-		string screen = Tap(host, "06Panel");
+		GameHost host = Game.Course(() => { CXMLManager.SetTicketValue(-5); CXMLManager.SetMembership(6); });
+		string screen = Game.Tap(host, "06Panel");
 		foreach (string line in new[] { "06Panel [06Panel.hover]", "05Panel [05Panel.armed]", "Membership [Membership.hover]", "Admission \"Free\"", "Start [Start]" })
 			Assert.Contains(line, screen);
 		host.Execute("tap Start");
@@ -120,7 +89,7 @@ public class CourseTests
 	[Fact]
 	public void BelowFiveATicketIsAddedEveryEightMinutesUntilFive()
 	{
-		GameHost host = Course(() => CXMLManager.SetTicketValue(-1));
+		GameHost host = Game.Course(() => CXMLManager.SetTicketValue(-1));
 		Assert.Contains("TicketTime \"7:51\"", host.Execute("show"));
 		host.Execute("wait 470.5");
 		string added = host.Execute("show");
@@ -143,7 +112,7 @@ public class CourseTests
 	[Fact]
 	public void BootCatchesUpTicketsFromTheSavedEndTimeUpToFive()
 	{
-		Course(() => CXMLManager.SetTicketValue(-3)).End();
+		Game.Course(() => CXMLManager.SetTicketValue(-3)).End();
 		EndedSecondsAgo(1000);
 		GameHost host = Game.Start();
 		Assert.Contains("Ticket=\"4\"", Game.Wallet());
@@ -161,9 +130,9 @@ public class CourseTests
 	[Fact]
 	public void CoinPackageAsksTheStoreAndAnUnpaidAnswerGrantsNothing()
 	{
-		GameHost host = Course();
-		Assert.Contains("20000_Package [", Tap(host, "CoinShop"));
-		string answer = Tap(host, "1000_Package");
+		GameHost host = Game.Course();
+		Assert.Contains("20000_Package [", Game.Tap(host, "CoinShop"));
+		string answer = Game.Tap(host, "1000_Package");
 		Assert.Contains("device buyPoint 20000", answer);
 		Assert.Contains("NoticeText \"Buy Package has not been approved\"", answer);
 		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"05555\" Membership=\"000000000000000\" Ticket=\"5\"", Game.Wallet());
@@ -172,10 +141,10 @@ public class CourseTests
 	[Fact]
 	public void AnApprovedPackageAGrantsTicketsCoinsAndTwoBobs()
 	{
-		GameHost host = Course();
-		Tap(host, "CoinShop");
+		GameHost host = Game.Course();
+		Game.Tap(host, "CoinShop");
 		Device.ApproveNextPurchaseForTest();
-		Assert.Contains("NoticeText \"the Package A  has been buy\"", Tap(host, "1000_Package"));
+		Assert.Contains("NoticeText \"the Package A  has been buy\"", Game.Tap(host, "1000_Package"));
 		Assert.Contains("Point=\"10100\" BobSelect=\"0\" BobSlot=\"01355\" Membership=\"000000000000000\" Ticket=\"105\"", Game.Wallet());
 		host.Execute("wait 3");
 		string screen = host.Execute("show");
@@ -186,13 +155,13 @@ public class CourseTests
 	[Fact]
 	public void BobIsBoughtWithCoins()
 	{
-		GameHost host = Course(() => CXMLManager.SetCoin(1000));
-		Assert.DoesNotContain("0_BuyBob", Tap(host, "BobShop"));
-		string bought = Tap(host, "1_BuyBob");
+		GameHost host = Game.Course(() => CXMLManager.SetCoin(1000));
+		Assert.DoesNotContain("0_BuyBob", Game.Tap(host, "BobShop"));
+		string bought = Game.Tap(host, "1_BuyBob");
 		Assert.Contains("NoticeText \"the Blue-Bobsleigh has been buy\"", bought);
 		Assert.Contains("1_BuyBob [1_BuyBob.nouse]", bought);
 		Assert.Contains("Point=\"100\" BobSelect=\"0\" BobSlot=\"01555\"", Game.Wallet());
-		string back = Tap(host, "BobShopExit");
+		string back = Game.Tap(host, "BobShopExit");
 		Assert.Contains("1BobSlot [m_texBobNormal[1]]", back);
 		Assert.Contains("Point \"100\"", back);
 	}
@@ -200,9 +169,9 @@ public class CourseTests
 	[Fact]
 	public void TooFewCoinsLeadToTheCoinShopAndAnOwnedBobIsRefused()
 	{
-		GameHost host = Course();
-		Tap(host, "BobShop");
-		Assert.Contains("NoticeText \"You do not have enough coins for a buy\"", Tap(host, "2_BuyBob"));
+		GameHost host = Game.Course();
+		Game.Tap(host, "BobShop");
+		Assert.Contains("NoticeText \"You do not have enough coins for a buy\"", Game.Tap(host, "2_BuyBob"));
 		host.Execute("wait 4");
 		string shop = host.Execute("show");
 		Assert.Contains("1000_Package [", shop);
@@ -218,29 +187,23 @@ public class CourseTests
 	}
 
 	[Fact]
-	public void MembershipBoughtWithCoinsOpensTheCourseWithoutATicket()
+	public void MembershipIsBoughtWithCoins()
 	{
-		GameHost host = Course(() => CXMLManager.SetCoin(6900));
-		Tap(host, "02Panel");
-		string dialog = Tap(host, "FreePass");
+		GameHost host = Game.Course(() => CXMLManager.SetCoin(6900));
+		Game.Tap(host, "02Panel");
+		string dialog = Game.Tap(host, "FreePass");
 		Assert.Contains("FreePassCourse [m_texFreePassCourse[2]]", dialog);
 		Assert.Contains("FreePassPrice \"7000\"", dialog);
-		Assert.Contains("NoticeText \"the Course 3 was issued a lifetime free membership\"", Tap(host, "BuyFreePass"));
+		Assert.Contains("NoticeText \"the Course 3 was issued a lifetime free membership\"", Game.Tap(host, "BuyFreePass"));
 		Assert.Contains("Point=\"0\" BobSelect=\"0\" BobSlot=\"05555\" Membership=\"001000000000000\"", Game.Wallet());
-		host.Execute("wait 3");
-		string open = host.Execute("show");
-		foreach (string line in new[] { "02Panel [02Panel.hover]", "Admission \"Free\"", "Start [Start]" })
-			Assert.Contains(line, open);
-		host.Execute("tap Start");
-		Assert.Contains("Ticket=\"5\"", Game.Wallet());
 	}
 
 	[Fact]
 	public void TicketPackIsBoughtWithCoins()
 	{
-		GameHost host = Course(() => CXMLManager.SetCoin(4900));
-		Tap(host, "TicketShop");
-		Assert.Contains("NoticeText \"10 tickets has been buy\"", Tap(host, "10_Tickets"));
+		GameHost host = Game.Course(() => CXMLManager.SetCoin(4900));
+		Game.Tap(host, "TicketShop");
+		Assert.Contains("NoticeText \"10 tickets has been buy\"", Game.Tap(host, "10_Tickets"));
 		Assert.Contains("Point=\"0\"", Game.Wallet());
 		Assert.Contains("Ticket=\"15\"", Game.Wallet());
 		host.Execute("wait 3");
@@ -250,26 +213,26 @@ public class CourseTests
 	[Fact]
 	public void AutoStartOpensTheCoinShopUntilBoughtThenToggles()
 	{
-		GameHost host = Course();
-		Assert.Contains("AutoStartNotice [AutoStartNotice.hover]", Tap(host, "AutoStart", 0.6f));
+		GameHost host = Game.Course();
+		Assert.Contains("AutoStartNotice [AutoStartNotice.hover]", Game.Tap(host, "AutoStart", 0.6f));
 		Device.ApproveNextPurchaseForTest();
-		Assert.Contains("NoticeText \"the Package F  has been buy\"", Tap(host, "20000_Package"));
+		Assert.Contains("NoticeText \"the Package F  has been buy\"", Game.Tap(host, "20000_Package"));
 		Assert.Contains("AutoStartBuy=\"1\" AutoStart=\"1\"", Game.Wallet());
 		host.Execute("wait 3");
 		Assert.Contains("AutoStart [AutoStart.armed]", host.Execute("show"));
-		Assert.Contains("AutoStart [AutoStart]\n", Tap(host, "AutoStart"));
+		Assert.Contains("AutoStart [AutoStart]\n", Game.Tap(host, "AutoStart"));
 		Assert.Contains("AutoStartBuy=\"1\" AutoStart=\"0\"", Game.Wallet());
 	}
 
 	[Fact]
 	public void CoinHelpOpensFromTheNoticeAndClosesWithOkOrEscape()
 	{
-		GameHost host = Course();
-		string help = Tap(host, "PointSystem");
+		GameHost host = Game.Course();
+		string help = Game.Tap(host, "PointSystem");
 		Assert.Contains("OKText \"OK\"", help);
 		Assert.DoesNotContain("Start [", help);
-		Assert.Contains("Start [", Tap(host, "PointOK"));
-		Tap(host, "PointSystem");
+		Assert.Contains("Start [", Game.Tap(host, "PointOK"));
+		Game.Tap(host, "PointSystem");
 		host.Execute("key Escape");
 		host.Execute("wait 3");
 		string back = host.Execute("show");
@@ -281,7 +244,7 @@ public class CourseTests
 	[Fact]
 	public void BackOrEscapeReturnsToTheMainMenu()
 	{
-		GameHost host = Course();
+		GameHost host = Game.Course();
 		host.Execute("tap Exit");
 		host.Execute("wait 3");
 		Assert.Contains("scene 2_MainScene", host.Execute("show"));

@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using System.Security.Cryptography;
-using System.Text;
+using System.Reflection;
+using GameServer;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -60,8 +60,14 @@ public static class Game
 	/// <summary>Starts the program again on the data that is there.</summary>
 	public static GameHost Start(string scene = "1_LoadingScene", bool fast = true)
 	{
+		return Start(new Settings { Fast = fast, Scene = scene });
+	}
+
+	public static GameHost Start(Settings settings)
+	{
 		Player.Reset();
-		return new GameHost(new Settings { Data = Data, Fast = fast, Scene = scene });
+		settings.Data = Data;
+		return new GameHost(settings);
 	}
 
 	/// <summary>Boots and waits in the main menu until it has faded in.</summary>
@@ -72,23 +78,43 @@ public static class Game
 		return host;
 	}
 
-	/// <summary>Boots on new save data, which setUp may change, with courses up to c open and
-	/// tipsSeen tips already seen, and starts course c (0-based) from the course screen.</summary>
-	public static GameHost Race(int course = 5, int tipsSeen = 4, Action setUp = null)
+	/// <summary>Boots on new save data, which setUp may change, with the settings given (unpaced
+	/// by default), and goes from the menu to the course screen.</summary>
+	public static GameHost Course(Action setUp = null, Settings settings = null)
 	{
-		GameHost host = Boot();
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, tipsSeen);
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, course);
-		if (setUp != null)
-			setUp();
+		ClearData();
+		GameHost host = Start(settings ?? new Settings { Fast = true });
+		setUp?.Invoke();
 		host.Execute("wait 6.5");
 		host.Execute("tap Start");
 		host.Execute("wait 3");
+		return host;
+	}
+
+	/// <summary>Boots on new save data, which setUp may change, with courses up to c open and
+	/// tipsSeen tips already seen, and starts course c (0-based) from the course screen: its race
+	/// scene loads a second after Start.</summary>
+	public static GameHost Race(int course = 5, int tipsSeen = 4, Action setUp = null)
+	{
+		GameHost host = Course(() =>
+		{
+			CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, tipsSeen);
+			CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, course);
+			setUp?.Invoke();
+		});
 		host.Execute("tap " + course.ToString("00") + "Panel");
-		host.Execute("tap Start");
-		host.Execute("wait 3.5");
+		Assert.Contains("scene 4_CourseScene", Tap(host, "Start", 0.9f));
+		host.Execute("wait 2.6");
 		Assert.Contains("scene GameScene_" + course.ToString("00"), host.Execute("show"));
 		return host;
+	}
+
+	/// <summary>Taps and lets the frames pass, as a finger lifts before the next tap; returns the screen.</summary>
+	public static string Tap(GameHost host, string name, float wait = 0.1f)
+	{
+		host.Execute("tap " + name);
+		host.Execute("wait " + wait.ToString(System.Globalization.CultureInfo.InvariantCulture));
+		return host.Execute("show");
 	}
 
 	public static GameManager Manager(int course = 5)
@@ -96,14 +122,20 @@ public static class Game
 		return GameObject.Find("GameManager" + course).GetComponent<GameManager>();
 	}
 
-	/// <summary>Runs frames until the race reaches state, at most 60 s; returns the frames run.</summary>
-	public static int Until(GameHost host, GAME_STATE state, int course = 5)
+	/// <summary>Runs frames until done, at most 60 s; returns the frames run.</summary>
+	public static int Until(GameHost host, Func<bool> done)
 	{
 		int frames = 0;
-		for (; frames < 3000 && Manager(course).m_eGameState != state; frames++)
+		for (; frames < 3000 && !done(); frames++)
 			host.Run(1);
-		Assert.Equal(state, Manager(course).m_eGameState);
+		Assert.True(done());
 		return frames;
+	}
+
+	/// <summary>Runs frames until the race reaches state.</summary>
+	public static int Until(GameHost host, GAME_STATE state, int course = 5)
+	{
+		return Until(host, () => Manager(course).m_eGameState == state);
 	}
 
 	/// <summary>Runs the race to its end, through the replay, until the results show them.</summary>
@@ -123,13 +155,28 @@ public static class Game
 		return null;
 	}
 
-	/// <summary>The decrypted wallet file, _BobData.dat.</summary>
+	/// <summary>The wallet file, _BobData.dat, as the game's own reader decrypts it.</summary>
 	public static string Wallet()
 	{
-		using DES des = DES.Create();
-		des.Key = des.IV = Encoding.ASCII.GetBytes("CHANGEME");
-		using FileStream file = System.IO.File.OpenRead(File("_BobData.dat"));
-		using CryptoStream plain = new CryptoStream(file, des.CreateDecryptor(), CryptoStreamMode.Read);
-		return new StreamReader(plain).ReadToEnd();
+		const BindingFlags hidden = BindingFlags.NonPublic | BindingFlags.Static;
+		object key = typeof(CXMLManager).GetField("m_CryptoProvider", hidden).GetValue(null);
+		return (string)typeof(CXMLManager).GetMethod("LoadXmlFromEncryptFile", hidden).Invoke(null, new[] { key });
+	}
+}
+
+/// <summary>The ranking server, started in this process, and a game; disposing ends the game
+/// first, so the client closes its link first.</summary>
+public sealed class Online : IDisposable
+{
+	public readonly RankingServer Server = new RankingServer();
+	public GameHost Host;
+
+	public Online() { Server.Start(); }
+
+	public void Dispose()
+	{
+		if (Host != null)
+			Host.End();
+		Server.Stop();
 	}
 }

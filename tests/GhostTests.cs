@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using GameServer;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -17,24 +16,16 @@ public class GhostTests
 
 	/// <summary>Boots on new save data with bob 4 owned and selected and the tips seen, and presses
 	/// Start on course 1 (index 0), which opens the ghost dialog. A paced set-up runs paced until the
-	/// loading screen has logged in, then unpaced.</summary>
+	/// course screen (the loading screen logs in), then unpaced.</summary>
 	static GameHost Dialog(Settings settings)
 	{
-		Game.ClearData();
-		settings.Data = Game.Data;
-		GameHost host = new GameHost(settings);
-		if (!settings.Fast)
+		GameHost host = Game.Course(() =>
 		{
-			host.Execute("wait 5.3");
-			Assert.True(NetManager._IsNetworkOK());
-			settings.Fast = true;
-		}
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
-		CXMLManager.m_strSlotBob = "01234";
-		CXMLManager.SetSelectBob(4);
-		host.Execute("wait 6.5");
-		host.Execute("tap Start");
-		host.Execute("wait 3");
+			CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
+			CXMLManager.m_strSlotBob = "01234";
+			CXMLManager.SetSelectBob(4);
+		}, settings);
+		settings.Fast = true;
 		host.Execute("tap Start");
 		host.Execute("wait 1.5");
 		return host;
@@ -47,6 +38,25 @@ public class GhostTests
 		host.Execute("tap GhostAccept");
 		host.Execute("wait 4.6");
 		Assert.Contains("scene GameScene_00", host.Execute("show"));
+	}
+
+	/// <summary>Runs to the finish and one frame on, where a ghost race pays its win; returns the
+	/// coins held at the finish.</summary>
+	static int Finish(GameHost host)
+	{
+		Game.Until(host, GAME_STATE.FINISH, 0);
+		int coins = CXMLManager.GetCoin();
+		host.Run(1);
+		return coins;
+	}
+
+	/// <summary>From the finish, through the results, restarts and runs to the next finish.</summary>
+	static int Restart(GameHost host)
+	{
+		Game.Results(host, 0);
+		host.Execute("tap Restart");
+		host.Execute("wait 3");
+		return Finish(host);
 	}
 
 	[Fact]
@@ -81,11 +91,11 @@ public class GhostTests
 		host.Execute("tap PauseContinue");
 		host.Execute("wait 0.2");
 		Assert.True(ghost.position.y < y - 10f);
-		Assert.NotEqual(marker, Game.Line(host.Execute("show"), "ShadowPosition"));
+		string moved = Game.Line(host.Execute("show"), "ShadowPosition");
+		Assert.Contains("ShadowPosition [m_texShadowPos[1]] at ", moved);
+		Assert.NotEqual(marker, moved);
 
-		Game.Until(host, GAME_STATE.FINISH, 0);
-		int coins = CXMLManager.GetCoin();
-		host.Run(1);
+		int coins = Finish(host);
 		Assert.Equal(coins + Define.GHOSTWIN_COIN[1], CXMLManager.GetCoin());
 		string won = host.Execute("show");
 		Assert.Contains("Text28 \"Racing Win +500 coins\"", won);
@@ -95,30 +105,20 @@ public class GhostTests
 	[Fact]
 	public void BrakingLetsTheGhostFinishFirstAndEitherResultReachesTheServerAsPaid400()
 	{
-		RankingServer server = new RankingServer();
-		List<string> log = new List<string>();
-		server.Log = line => { lock (log) log.Add(line); };
-		server.Start();
-		Settings settings = new Settings();
-		GameHost host = null;
-		try
+		using (Online online = new Online())
 		{
-			host = Dialog(settings);
+			List<string> log = new List<string>();
+			online.Server.Log = line => { lock (log) log.Add(line); };
+			Settings settings = new Settings();
+			GameHost host = online.Host = Dialog(settings);
 			Accept(host);
 			Game.Until(host, GAME_STATE.PLAY, 0);
 			host.Execute("wait 2.1");
 			host.Execute("hold HandBreak 0.5");
-			Game.Until(host, GAME_STATE.FINISH, 0);
-			int coins = CXMLManager.GetCoin();
-			host.Run(1);
-			Assert.Equal(coins, CXMLManager.GetCoin());
+			Assert.Equal(Finish(host), CXMLManager.GetCoin());
 			Assert.DoesNotContain("Racing Win", host.Execute("show"));
 
-			Game.Results(host, 0);
-			host.Execute("tap Restart");
-			host.Execute("wait 3");
-			Game.Until(host, GAME_STATE.FINISH, 0);
-			host.Run(1);
+			Restart(host);
 			Assert.Contains("Racing Win", host.Execute("show"));
 			settings.Fast = false;
 			host.Execute("wait 0.5");
@@ -127,12 +127,6 @@ public class GhostTests
 				Assert.Contains(log, line => line.StartsWith("paid event 400 result 1 coins 0 \"User Racing Loss User = 4 Ghost = 1 Course = 0\""));
 				Assert.Contains(log, line => line.StartsWith("paid event 400 result 0 coins 500 \"User Racing Win User = 4 Ghost = 1 Course = 0\""));
 			}
-		}
-		finally
-		{
-			if (host != null)
-				host.End();
-			server.Stop();
 		}
 	}
 
@@ -146,8 +140,7 @@ public class GhostTests
 		Game.Until(host, GAME_STATE.PLAY, 0);
 		host.Execute("wait 1");
 		Assert.DoesNotContain("ShadowPosition", host.Execute("show"));
-		Game.Until(host, GAME_STATE.FINISH, 0);
-		host.Run(1);
+		Finish(host);
 		Assert.DoesNotContain("Racing Win", host.Execute("show"));
 	}
 
@@ -188,18 +181,14 @@ public class GhostTests
 		host.Run(2);
 		// The recording's end is no ghost race's end: no win is paid.
 		Assert.Equal(coins, CXMLManager.GetCoin());
-		// The bob in the name is the race's: with the run recorder also on, the inspector's.
-		string file = Directory.GetFiles(Game.File("Resources"), "_Racing_0_?_0.xml").Single();
+		// The bob in the name is the race's, the one selected.
+		string file = Game.File("Resources/_Racing_0_4_0.xml");
 		string run = File.ReadAllText(file);
 		string[] states = File.ReadAllLines(file).Where(line => line.Contains("GameState")).Select(line => line.Split("GameState=\"")[1].Substring(0, 1)).ToArray();
 		Assert.Contains("<RacingData Count=\"" + states.Length + "\">", run);
 		Assert.Equal(Enumerable.Repeat("3", frames + 1).Append("4"), states);
 
-		Game.Results(host, 0);
-		host.Execute("tap Restart");
-		host.Execute("wait 3");
-		Game.Until(host, GAME_STATE.FINISH, 0);
-		host.Run(1);
+		Restart(host);
 		Assert.True(File.Exists(file.Replace("_0.xml", "_1.xml")));
 		Assert.Equal(run, File.ReadAllText(file));
 	}

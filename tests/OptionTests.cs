@@ -13,14 +13,6 @@ public class OptionTests
 		return host;
 	}
 
-	/// <summary>Taps and lets a frame pass, as a finger lifts before the next tap.</summary>
-	static string Tap(GameHost host, string name)
-	{
-		host.Execute("tap " + name);
-		host.Execute("wait 0.1");
-		return host.Execute("show");
-	}
-
 	static string Option(string attribute)
 	{
 		string xml = File.ReadAllText(Game.Saved("OptionData.xml"));
@@ -38,16 +30,16 @@ public class OptionTests
 		Assert.Contains("BackText \"Back\"", screen);
 		Assert.DoesNotContain("GyroExplain", screen);
 
-		screen = Tap(host, "BGMButton");
+		screen = Game.Tap(host, "BGMButton");
 		Assert.Contains("BGMText \"Off\"", screen);
 		Assert.Contains("audio BGM: BGM_LOBY volume 0 loop", screen);
-		screen = Tap(host, "SoundButton");
+		screen = Game.Tap(host, "SoundButton");
 		Assert.Contains("EffectText \"Off\"", screen);
 		Assert.Contains("audio Sound0: SOUND_BUTTON volume 0", screen);
-		Assert.Contains("CameraText \"Real Mode\"", Tap(host, "CameraButton"));
+		Assert.Contains("CameraText \"Real Mode\"", Game.Tap(host, "CameraButton"));
 		Assert.Equal(new[] { "0", "0", "0" }, new[] { Option("nBGM"), Option("nEffect"), Option("nCameraMode") });
 
-		Tap(host, "BackButton");
+		Game.Tap(host, "BackButton");
 		host.Execute("wait 3");
 		Assert.Contains("scene 2_MainScene", host.Execute("show"));
 		host.End();
@@ -61,8 +53,8 @@ public class OptionTests
 		Assert.Contains("CameraText \"Real Mode\"", screen);
 		Assert.DoesNotContain("audio", screen);
 		// Music turned on again is only heard once the next scene plays it.
-		Assert.DoesNotContain("audio BGM", Tap(host, "BGMButton"));
-		Tap(host, "BackButton");
+		Assert.DoesNotContain("audio BGM", Game.Tap(host, "BGMButton"));
+		Game.Tap(host, "BackButton");
 		host.Execute("wait 3");
 		Assert.Contains("audio BGM: BGM_LOBY volume 0.4 loop", host.Execute("show"));
 	}
@@ -74,7 +66,7 @@ public class OptionTests
 		string[] labels = { "Gyro 1-axis", "Gyro 2-axis", "Gyro 3-axis", "Button" };
 		for (int i = 0; i < labels.Length; i++)
 		{
-			string screen = Tap(host, "ControlButton");
+			string screen = Game.Tap(host, "ControlButton");
 			Assert.Contains("ControlText \"" + labels[i] + "\"", screen);
 			Assert.Equal(i < 3, screen.Contains("GyroExplain \"To check the phone,"));
 			Assert.Equal(((i + 1) % 4).ToString(), Option("nControl"));
@@ -85,7 +77,7 @@ public class OptionTests
 	public void PhoneImageFollowsTheTiltOfTheChosenAxis()
 	{
 		GameHost host = Options();
-		Assert.Contains("PhoneStatus [PhoneStatus] facing (0, -1, 0)", Tap(host, "ControlButton"));
+		Assert.Contains("PhoneStatus [PhoneStatus] facing (0, -1, 0)", Game.Tap(host, "ControlButton"));
 		host.Execute("tilt 5 0 0");
 		host.Execute("wait 0.1");
 		Assert.Contains("PhoneStatus [PhoneStatus] facing (0, -1, 0)", host.Execute("show"));
@@ -101,11 +93,11 @@ public class OptionTests
 	public void OnlyTurningVibrationOnVibratesTheDevice()
 	{
 		GameHost host = Options();
-		string off = Tap(host, "CrashButton");
+		string off = Game.Tap(host, "CrashButton");
 		Assert.Contains("CrashText \"Off Vibration\"", off);
 		Assert.DoesNotContain("device", off);
 		Assert.Equal("1", Option("nVibrateMode"));
-		string on = Tap(host, "CrashButton");
+		string on = Game.Tap(host, "CrashButton");
 		Assert.Contains("CrashText \"On  Vibration\"", on);
 		Assert.Contains("device Vibrate", on);
 		Assert.Equal("0", Option("nVibrateMode"));

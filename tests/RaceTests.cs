@@ -48,8 +48,11 @@ public class RaceTests
 		host.Execute("hold ArrowLeft 0.3");
 		string turned = host.Execute("show");
 		Assert.DoesNotContain("Text37 \"00.00\"", turned);
-		Assert.NotEqual(Game.Line(play, "Text23"), Game.Line(turned, "Text23"));
-		Assert.NotEqual(Game.Line(play, "Text24"), Game.Line(turned, "Text24"));
+		string speed = Game.Line(turned, "Text23"), clock = Game.Line(turned, "Text24");
+		Assert.Matches("Text23 \"[0-9]+\\.[0-9]{2}\"", speed);
+		Assert.Matches("Text24 \"00:00\\.[0-9]{3}\"", clock);
+		Assert.NotEqual(Game.Line(play, "Text23"), speed);
+		Assert.NotEqual(Game.Line(play, "Text24"), clock);
 		host.Execute("wait 0.7");
 		string split = host.Execute("show");
 		Assert.Matches("Text29 \"-[0-9.]+\" red", split);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using GameServer;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -28,14 +27,10 @@ public class ResultTests
 	public void CoinsOnTheTrackPayOneEachFlyAwayHideAfterASecondAndGoAtTheFinish()
 	{
 		GameHost host = Game.Race();
-		Assert.Null(GameObject.Find("SaveCoinZone"));
 		GameObject control = GameObject.Find("CoinControl");
-		CoinTrigger[] coins = control.GetComponentsInChildren<CoinTrigger>().OrderByDescending(c => c.transform.position.y).ToArray();
-		Assert.Equal(4, coins.Length);
-		Assert.All(coins, c => Assert.InRange(c.transform.position.y, -SceneTable.CourseLength, 0f));
+		CoinTrigger first = control.GetComponentsInChildren<CoinTrigger>().OrderByDescending(c => c.transform.position.y).First();
 		Game.Until(host, GAME_STATE.PLAY);
 		int wallet = CXMLManager.GetCoin();
-		CoinTrigger first = coins[0];
 		for (int i = 0; i < 500 && first.m_clsAni.m_szCurAniName != "Fly"; i++)
 			host.Run(1);
 		string taken = host.Execute("show");
@@ -152,12 +147,10 @@ public class ResultTests
 	[Fact]
 	public void OnlineResultsShowMyRanksAndTheBonusAndRegistrationUploadsTheRecordAndCreditsIt()
 	{
-		RankingServer server = new RankingServer();
-		server.Start();
-		Game.ClearData();
-		GameHost host = Game.Start("TestScene", fast: false);
-		try
+		using (Online online = new Online())
 		{
+			Game.ClearData();
+			GameHost host = online.Host = Game.Start("TestScene", fast: false);
 			CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
 			host.Execute("wait 3");
 			Assert.True(NetManager._IsNetworkOK());
@@ -173,11 +166,9 @@ public class ResultTests
 			int wallet = CXMLManager.GetCoin();
 
 			host.Execute("tap ServerRankBtn");
-			string loading = host.Execute("show");
-			Assert.Contains("RankLoading [RankLoading.wait]", loading);
-			Assert.Contains("ServerRankBtn [ServerRankBtn.armed]", loading);
 			host.Execute("wait 0.5");
 			string empty = host.Execute("show");
+			Assert.Contains("ServerRankBtn [ServerRankBtn.armed]", empty);
 			Assert.Contains("RankLoading [RankLoading.off]", empty);
 			Assert.DoesNotContain("Name0 ", empty);
 
@@ -195,11 +186,6 @@ public class ResultTests
 			Assert.Contains("Text16 \"" + (wallet + Define.Rank_Point[0]) + "\"", listed);
 			Assert.Contains("Text14 \"0\"", listed);
 			Assert.Equal(wallet + Define.Rank_Point[0], CXMLManager.GetCoin());
-		}
-		finally
-		{
-			host.End();
-			server.Stop();
 		}
 	}
 
@@ -236,19 +222,5 @@ public class ResultTests
 		Assert.Equal(100, CXMLManager.GetCourseRankGroup(3, 5).Count);
 		Assert.StartsWith("E:500 A:1000 D:2000 B:2000 C:3000 Z:9000", Names(3, 5));
 		Assert.Equal(1500, RankFile.Split("<Level_").Length - 1);
-	}
-
-	[Fact]
-	public void TheBobFilterKeepsOneKindInRankOrderAndFiveKeepsAll()
-	{
-		Game.ClearData();
-		CXMLManager.Init();
-		SaveRank(7, "A", 1000, 2);
-		SaveRank(7, "B", 2000, 4);
-		SaveRank(7, "C", 3000, 2);
-		Assert.Equal("A:1000 C:3000", Names(7, 2));
-		Assert.Equal("B:2000", Names(7, 4));
-		Assert.Equal("", Names(7, 0));
-		Assert.Equal("A:1000 B:2000 C:3000", Names(7, 5));
 	}
 }

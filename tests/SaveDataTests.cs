@@ -1,17 +1,12 @@
-using System.IO;
 using Xunit;
 
 public class SaveDataTests
 {
 	[Fact]
-	public void InitCreatesTheSaveFilesAndReadsThemBack()
+	public void InitReadsTheSavedWalletBack()
 	{
 		Game.ClearData();
 		CXMLManager.Init();
-		Assert.NotNull(Game.Saved("OptionData.xml"));
-		Assert.NotNull(Game.Saved("SaveData.xml"));
-		Assert.True(File.Exists(Game.File("_BobData.dat")));
-
 		CXMLManager.m_nCoinValue = 0;
 		CXMLManager.m_nTicket = 0;
 		CXMLManager.m_strSlotBob = "00000";

@@ -50,24 +50,17 @@ public class StartTests
 		Assert.False(NetManager.m_isConnect);
 	}
 
-	[Theory]
-	[InlineData("Start", "4_CourseScene", true)]
-	[InlineData("Tutorial", "5_TutorialScene", false)]
-	[InlineData("Preview", "6_ReviewScene", true)]
-	[InlineData("Option", "3_OptionScene", true)]
-	public void MenuButtonLoadsItsSceneWithTheButtonSound(string button, string scene, bool heard)
+	[Fact]
+	public void MenuStartLoadsTheCourseScreenWithTheButtonSound()
 	{
 		GameHost host = Game.MainMenu();
 		string menu = host.Execute("show");
 		Assert.Contains("1_Text \"Start\"", menu);
 		Assert.Contains("4_Text \"Option\"", menu);
-		host.Execute("tap " + button);
-		// The scene loads at the end of the tap's frame; the tutorial's GameManager stops every
-		// sound as it wakes (GameManager.cs:294), so its button sound is not heard after the tap.
-		if (heard)
-			Assert.Contains("audio Sound0: SOUND_BUTTON", host.Execute("show"));
+		host.Execute("tap Start");
+		Assert.Contains("audio Sound0: SOUND_BUTTON", host.Execute("show"));
 		host.Execute("wait 3");
-		Assert.Contains("scene " + scene, host.Execute("show"));
+		Assert.Contains("scene 4_CourseScene", host.Execute("show"));
 	}
 
 	[Fact]

@@ -20,14 +20,6 @@ public class TutorialTests
 		return GameObject.Find(name).GetComponent<T>();
 	}
 
-	/// <summary>Runs frames until done, at most 20 s.</summary>
-	static void Until(GameHost host, System.Func<bool> done)
-	{
-		for (int i = 0; i < 1000 && !done(); i++)
-			host.Run(1);
-		Assert.True(done());
-	}
-
 	/// <summary>A blinking element (on or off for 0.5 s at a time) is on in some of five looks
 	/// 0.3 s apart and off in others.</summary>
 	static void Blinks(GameHost host, string name)
@@ -75,7 +67,7 @@ public class TutorialTests
 		host.Execute("tap NextStep");
 		Assert.False(manager.m_isPause);
 		Assert.DoesNotContain("ExplainText", host.Execute("show"));
-		for (Until(host, () => manager.m_isPause || !manager.m_isReplaying); manager.m_isReplaying; Until(host, () => manager.m_isPause || !manager.m_isReplaying))
+		for (Game.Until(host, () => manager.m_isPause || !manager.m_isReplaying); manager.m_isReplaying; Game.Until(host, () => manager.m_isPause || !manager.m_isReplaying))
 			host.Execute("tap NextStep");
 		host.Execute("wait 1.1");
 		string back = host.Execute("show");
@@ -122,7 +114,7 @@ public class TutorialTests
 			host.Execute("wait 2.1");
 			foreach (TutorialHelpData help in helps)
 			{
-				Until(host, () => manager.m_isPause);
+				Game.Until(host, () => manager.m_isPause);
 				// Paused before its zone step plays: the sled stands at the frame before it.
 				Assert.Equal(frames[System.Math.Max(help.m_nZoneStep - 1, 0)], sled.position);
 				Assert.Equal(HelpText(help.m_nTextIndex), ui.m_sptExplainText.Text);
@@ -130,7 +122,7 @@ public class TutorialTests
 					Blinks(host, hint);
 				host.Execute("tap NextStep");
 			}
-			Until(host, () => manager.m_eTutoState == TUTO_STATE.INIT_VIEW);
+			Game.Until(host, () => manager.m_eTutoState == TUTO_STATE.INIT_VIEW);
 			host.Execute("wait 1.1");
 		}
 	}
@@ -187,7 +179,7 @@ public class TutorialTests
 		GameHost host = Game.Start("TestScene");
 		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
 		GameManager manager = Find<GameManager>("GameManager2");
-		Until(host, () => manager.m_eGameState == GAME_STATE.COUNT);
+		Game.Until(host, () => manager.m_eGameState == GAME_STATE.COUNT);
 		host.Execute("wait 0.5");
 		host.Execute("key F6");
 		string full = File.ReadAllText(Game.File("Resources/_Full_2_0.xml"));
@@ -197,7 +189,7 @@ public class TutorialTests
 		host.Execute("key F8");
 		Assert.Matches("<ReplayData Count=\"1[0-9]\">", File.ReadAllText(Game.File("Resources/_Part_2_0.xml")));
 		host.Execute("key F5");
-		Until(host, () => manager.m_eGameState == GAME_STATE.FINISH);
+		Game.Until(host, () => manager.m_eGameState == GAME_STATE.FINISH);
 		host.Execute("wait 1.9");
 		Assert.False(File.Exists(Game.File("Resources/_Full_2_1.xml")));
 		host.Execute("wait 0.2");

@@ -1,6 +1,6 @@
 // Stand-in for the game's ranking server, the one NetManager.cs dials: plain TCP on 127.0.0.1,
-// ports 8200-8202, framed as Network/PacketMsg.cs frames. It keeps in memory the identities it has
-// issued and each course's registered records, answers every request from them, and pushes
+// ports 8200-8202, framed as Network/PacketMsg.cs frames. It issues identities, keeps each course's
+// registered records in memory, answers every request from them, and pushes
 // REWARD_ACK (reward, reset, block) when its console asks.
 using System;
 using System.Collections.Generic;
@@ -13,7 +13,7 @@ using System.Threading;
 
 namespace GameServer
 {
-	public class RankingServer : IDisposable
+	public class RankingServer
 	{
 		public static readonly int[] Ports = { 8200, 8201, 8202 };
 		public const int CourseCount = 15;
@@ -25,11 +25,11 @@ namespace GameServer
 			RANKLIST_ACK = 9480, MYRANKINFO_REQ = 9481, MYRANKINFO_ACK = 9482, RECORDREG_REQ = 9483,
 			RECORDREG_ACK = 9484, PAID_REQ = 9485, PAID_ACK = 9486, REWARD_ACK = 9488;
 
-		/// <summary>A player's best registered run on one course; times in ms, speed x100.</summary>
+		/// <summary>A player's best registered run on one course; times in ms.</summary>
 		class Record
 		{
 			public string Identity, Name;
-			public int Course, Time, Speed, Stars, Chk1, Chk2, Chk3, Nation, BobKind;
+			public int Course, Time, Stars, Chk1, Chk2, Chk3, Nation, BobKind;
 		}
 
 		class Session
@@ -41,13 +41,10 @@ namespace GameServer
 		readonly object m_lock = new object();
 		readonly List<Socket> m_listeners = new List<Socket>();
 		readonly List<Session> m_sessions = new List<Session>();
-		readonly HashSet<string> m_issued = new HashSet<string>();
 		readonly List<Record>[] m_records = Enumerable.Range(0, CourseCount).Select(i => new List<Record>()).ToArray();
 
 		/// <summary>Where the server reports what it does; Program points it at the console.</summary>
 		public Action<string> Log = line => { };
-
-		public string[] Issued { get { lock (m_lock) return m_issued.ToArray(); } }
 
 		public void Start()
 		{
@@ -76,8 +73,6 @@ namespace GameServer
 			foreach (Session s in sessions)
 				s.Socket.Close();
 		}
-
-		public void Dispose() { Stop(); }
 
 		void AcceptLoop(Socket listener)
 		{
@@ -155,16 +150,11 @@ namespace GameServer
 					return;
 				}
 				bool issued = identity.Length == 0;
-				lock (m_lock)
-				{
-					if (issued)
-						m_issued.Add(identity = "U" + Guid.NewGuid().ToString("N").Substring(0, 15));
-					s.Identity = identity;
-				}
+				if (issued)
+					identity = "U" + Guid.NewGuid().ToString("N").Substring(0, 15);
+				s.Identity = identity;
 				Log("login " + identity + (issued ? " (issued)" : "") + " version " + version);
-				// The NETCHECK_ACK resets the client's receive timer, which nothing else does after a login.
-				Send(s, new Packet().U8(1).Str(identity).U8(kind).Build(CONNECT_ACK)
-					.Concat(new Packet().Build(NETCHECK_ACK)).ToArray());
+				Send(s, new Packet().U8(1).Str(identity).U8(kind).Build(CONNECT_ACK));
 				break;
 			case NETCHECK_REQ:
 				Send(s, new Packet().Build(NETCHECK_ACK));
@@ -218,7 +208,7 @@ namespace GameServer
 				break;
 			case RECORDREG_REQ:
 				Record reg = new Record { Identity = s.Identity, Name = r.Str(), Course = r.I32() };
-				reg.Time = r.I32(); reg.Speed = r.I32(); reg.Stars = r.I32();
+				reg.Time = r.I32(); r.I32(); reg.Stars = r.I32();	// the speed is not kept
 				reg.Chk1 = r.I32(); reg.Chk2 = r.I32(); reg.Chk3 = r.I32();
 				reg.Nation = r.I32(); reg.BobKind = r.U8();
 				// The client indexes its bob icons with the kind, 0..4.

@@ -1,6 +1,6 @@
 // Stand-in for Unity 4's 2D elements and renderers: GUIElement, GUITexture, GUIText, the IMGUI text
-// field, textures, materials, renderers and the camera. Nothing is drawn: a texture is a blank
-// placeholder named after its field, and a GUITexture's screen rect comes from its transform.
+// field, textures, materials, renderers and the camera. Nothing is drawn, and a GUITexture's screen
+// rect comes from its transform.
 using System;
 
 namespace UnityEngine
@@ -12,9 +12,6 @@ namespace UnityEngine
 
 		public virtual int width { get { return m_width; } }
 		public virtual int height { get { return m_height; } }
-
-		/// <summary>A blank placeholder for a piece of art.</summary>
-		public static Texture Placeholder(string name) { return new Texture { name = name, m_width = 64, m_height = 64 }; }
 	}
 
 	public class Texture2D : Texture
@@ -73,7 +70,7 @@ namespace UnityEngine
 	public class GUIElement : Behaviour
 	{
 		/// <summary>The element's rect in screen pixels, y up from the bottom.</summary>
-		public virtual Rect GetScreenRect()
+		public Rect GetScreenRect()
 		{
 			Vector3 p = transform.position;
 			Vector3 s = transform.localScale;
@@ -91,13 +88,6 @@ namespace UnityEngine
 	{
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Texture texture;
-		public Rect pixelInset;
-
-		public override Rect GetScreenRect()
-		{
-			Rect r = base.GetScreenRect();
-			return new Rect(r.x + pixelInset.x, r.y + pixelInset.y, r.width + pixelInset.width, r.height + pixelInset.height);
-		}
 	}
 
 	public class GUIText : GUIElement

@@ -10,17 +10,14 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
 		Escape = 27,
 		Space = 32,
 		P = 112,
-		UpArrow = 273,
 		DownArrow = 274,
 		RightArrow = 275,
 		LeftArrow = 276,
@@ -44,14 +41,12 @@ namespace UnityEngine
 		static bool s_touching;
 		static Touch s_touch;
 		static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>();
-		static readonly HashSet<KeyCode> s_down = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_up = new HashSet<KeyCode>();
 
 		internal static void Reset()
 		{
 			s_touching = false;
 			s_held.Clear();
-			s_down.Clear();
 			s_up.Clear();
 		}
 
@@ -73,7 +68,6 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key)
 		{
 			s_held.Add(key);
-			s_down.Add(key);
 		}
 
 		public static void ReleaseKey(KeyCode key)
@@ -90,7 +84,6 @@ namespace UnityEngine
 				s_touching = false;
 			else if (s_touching)
 				s_touch.m_phase = TouchPhase.Stationary;
-			s_down.Clear();
 			s_up.Clear();
 		}
 
@@ -99,7 +92,6 @@ namespace UnityEngine
 		public static Touch GetTouch(int index) { return s_touch; }
 
 		public static bool GetKey(KeyCode key) { return s_held.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_up.Contains(key); }
 
 		public static bool GetMouseButton(int button) { return button == 0 && s_touching; }

@@ -1,6 +1,6 @@
 // Stand-in for Unity 4's physics: each fixed step integrates every Rigidbody (gravity, drag, forces
 // in each ForceMode, torque) and sends OnTriggerEnter/Stay/Exit to both objects whose collider
-// bounds overlap. Colliders are boxes or spheres placed by their transform; there is no collision
+// bounds overlap. Colliders are boxes placed by their transform; there is no collision
 // response.
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ namespace UnityEngine
 	public enum ForceMode
 	{
 		Force = 0,
-		Acceleration = 5,
 		Impulse = 1,
 		VelocityChange = 2
 	}
@@ -23,7 +22,6 @@ namespace UnityEngine
 		public Vector3 angularVelocity;
 		public Vector3 centerOfMass;
 		public bool useGravity = true;
-		public bool isKinematic;
 		internal bool m_sleeping;
 		Vector3 m_force;
 		Vector3 m_torque;
@@ -37,9 +35,6 @@ namespace UnityEngine
 			{
 			case ForceMode.Force:
 				m_force = m_force + force;
-				break;
-			case ForceMode.Acceleration:
-				m_force = m_force + force * mass;
 				break;
 			case ForceMode.Impulse:
 				velocity = velocity + force / mass;
@@ -65,7 +60,7 @@ namespace UnityEngine
 
 		internal void Integrate(float dt)
 		{
-			if (isKinematic || m_sleeping)
+			if (m_sleeping)
 			{
 				m_force = m_torque = Vector3.zero;
 				return;
@@ -126,21 +121,6 @@ namespace UnityEngine
 			Vector3 c = transform.position + transform.rotation * Vector3.Scale(center, s);
 			min = c - half;
 			max = c + half;
-		}
-	}
-
-	public class SphereCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f;
-
-		internal override void Bounds(out Vector3 min, out Vector3 max)
-		{
-			Vector3 s = transform.lossyScale;
-			float r = radius * System.Math.Max(System.Math.Abs(s.x), System.Math.Max(System.Math.Abs(s.y), System.Math.Abs(s.z)));
-			Vector3 c = transform.position + transform.rotation * Vector3.Scale(center, s);
-			min = c - new Vector3(r, r, r);
-			max = c + new Vector3(r, r, r);
 		}
 	}
 

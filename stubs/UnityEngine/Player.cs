@@ -15,9 +15,6 @@ namespace UnityEngine
 		/// <summary>Scene builders by name; the host fills this table.</summary>
 		public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 
-		/// <summary>Errors thrown by the game's scripts; like Unity, the frame goes on after them.</summary>
-		public static readonly List<Exception> Errors = new List<Exception>();
-
 		public static int Frame { get; private set; }
 		public static bool QuitRequested { get; internal set; }
 
@@ -51,7 +48,6 @@ namespace UnityEngine
 			s_pendingAwake.Clear();
 			s_coroutines.Clear();
 			s_invokes.Clear();
-			Errors.Clear();
 			Frame = 0;
 			QuitRequested = false;
 			s_pendingScene = null;
@@ -235,7 +231,6 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Errors.Add(e.InnerException);
 				Log("Exception in " + target.GetType().Name + "." + name + ": " + e.InnerException);
 			}
 			return true;
@@ -286,7 +281,6 @@ namespace UnityEngine
 			catch (Exception e)
 			{
 				co.m_done = true;
-				Errors.Add(e);
 				Log("Exception in coroutine of " + co.m_owner.GetType().Name + ": " + e);
 				return;
 			}
