@@ -51,12 +51,12 @@ public class GhostTests
 	}
 
 	/// <summary>From the finish, through the results, restarts and runs to the next finish.</summary>
-	static int Restart(GameHost host)
+	static void Restart(GameHost host)
 	{
 		Game.Results(host, 0);
 		host.Execute("tap Restart");
 		host.Execute("wait 3");
-		return Finish(host);
+		Finish(host);
 	}
 
 	[Fact]
