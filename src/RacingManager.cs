@@ -54,10 +54,11 @@ public class RacingManager : MonoBehaviour
 		if(m_isInit == false || (bool)m_clsGameManager == false ) return;
 				
 		// With m_isSaveDevelop set, start, pause and finish are never handled; the state is still
-		// kept, so the finish that ends the recording isn't taken for a race's end.
+		// kept, as the race's too, so neither the finish that ends the recording nor a later one,
+		// such as the replay's end, is taken for a race's end.
 		if(m_isSaveDevelop == true )
 		{
-			m_eOldMainGameState = m_clsGameManager.m_eGameState;
+			m_eOldMainGameState = m_eRacingGameState = m_clsGameManager.m_eGameState;
 			return;
 		}	
 		

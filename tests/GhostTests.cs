@@ -50,10 +50,9 @@ public class GhostTests
 		return coins;
 	}
 
-	/// <summary>From the finish, through the results, restarts and runs to the next finish.</summary>
+	/// <summary>From the results, restarts and runs to the next finish.</summary>
 	static void Restart(GameHost host)
 	{
-		Game.Results(host, 0);
 		host.Execute("tap Restart");
 		host.Execute("wait 3");
 		Finish(host);
@@ -118,6 +117,7 @@ public class GhostTests
 			Assert.Equal(Finish(host), CXMLManager.GetCoin());
 			Assert.DoesNotContain("Racing Win", host.Execute("show"));
 
+			Game.Results(host, 0);
 			Restart(host);
 			Assert.Contains("Racing Win", host.Execute("show"));
 			settings.Fast = false;
@@ -178,8 +178,8 @@ public class GhostTests
 		int frames = Game.Until(host, GAME_STATE.FINISH, 0);
 		Assert.DoesNotContain("ShadowPosition", host.Execute("show"));
 		int coins = CXMLManager.GetCoin();
-		host.Run(2);
-		// The recording's end is no ghost race's end: no win is paid.
+		// The recording's end is no ghost race's end, nor is the replay's: no win is paid.
+		Game.Results(host, 0);
 		Assert.Equal(coins, CXMLManager.GetCoin());
 		// The bob in the name is the race's, the one selected.
 		string file = Game.File("Resources/_Racing_0_4_0.xml");
