@@ -86,6 +86,13 @@ class CXMLManager {
 
         string szXMLDoc = LoadXmlFromEncryptFile(m_CryptoProvider);
 
+        // 파일이 깨져서 복호화가 안되면 새로 만들어준다.
+        if(szXMLDoc.Length == 0)
+        {
+        	CreateXML();
+        	szXMLDoc = LoadXmlFromEncryptFile(m_CryptoProvider);
+        }
+
         if(szXMLDoc.Length > 0)
         {
             m_xmlOptionDoc2.LoadXml(szXMLDoc);
@@ -477,6 +484,9 @@ class CXMLManager {
 
     	XmlNodeList xmlNodeList = m_xmlRankDoc.GetElementsByTagName(szLevel);
 
+    	// 모든 기록보다 나쁘면 랭킹 밖
+    	nRank = xmlNodeList.Count + 1;
+
     	for(int i=0;i<xmlNodeList.Count;i++)
     	{
     		XmlAttributeCollection xmlAttrc = xmlNodeList[i].Attributes;
@@ -799,6 +809,9 @@ class CXMLManager {
 		            return false;
 				}
 
+				m_nTicket = int.Parse(xmlAttrc["Ticket"].Value);
+				m_dbEndTime = double.Parse(xmlAttrc["EndTime"].Value);
+
 
 				// 보브 자동선택 버전
 				if(xmlAttrc["AutoStartBuy"] == null || xmlAttrc["AutoStart"] == null)
@@ -813,9 +826,6 @@ class CXMLManager {
 				// 기본 버전
 				m_strSlotBob = xmlAttrc["BobSlot"].Value;
 				m_strMembership = xmlAttrc["Membership"].Value;
-
-				m_nTicket = int.Parse(xmlAttrc["Ticket"].Value);
-				m_dbEndTime = double.Parse(xmlAttrc["EndTime"].Value);
 
 				// 추가버전
 				m_bAutoStartBuy = byte.Parse(xmlAttrc["AutoStartBuy"].Value);

@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.Collections;
 using System.IO;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// Static XML store for replay runs, tutorial hints and coin positions. The course is fixed by
@@ -122,27 +123,27 @@ class XMLPlayData
 			XmlElement		curEle 		= curDoc.CreateElement( strDataNum );
 			ReplayData 		curData		= (ReplayData)alData[i];
 			
-			// Floats use the current culture's ToString. The loader parses with the current
-			// culture, so the two must run under matching number formats.
+			// Floats are written and parsed in the invariant culture, so a file reads the same
+			// under any device's number format.
 			curEle.SetAttribute( "RecordTime"	, curData.m_nRecordTime.ToString() );
 			
-			curEle.SetAttribute( "PositionX" 	, curData.m_v3ReplayPosition.x.ToString() );
-			curEle.SetAttribute( "PositionY" 	, curData.m_v3ReplayPosition.y.ToString() );
-			curEle.SetAttribute( "PositionZ" 	, curData.m_v3ReplayPosition.z.ToString() );
+			curEle.SetAttribute( "PositionX" 	, curData.m_v3ReplayPosition.x.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "PositionY" 	, curData.m_v3ReplayPosition.y.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "PositionZ" 	, curData.m_v3ReplayPosition.z.ToString( CultureInfo.InvariantCulture ) );
 			
-			curEle.SetAttribute( "RotationX" 	, curData.m_rotReplayRotation.x.ToString() );
-			curEle.SetAttribute( "RotationY" 	, curData.m_rotReplayRotation.y.ToString() );
-			curEle.SetAttribute( "RotationZ" 	, curData.m_rotReplayRotation.z.ToString() );
-			curEle.SetAttribute( "RotationA" 	, curData.m_rotReplayRotation.w.ToString() );
+			curEle.SetAttribute( "RotationX" 	, curData.m_rotReplayRotation.x.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "RotationY" 	, curData.m_rotReplayRotation.y.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "RotationZ" 	, curData.m_rotReplayRotation.z.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "RotationA" 	, curData.m_rotReplayRotation.w.ToString( CultureInfo.InvariantCulture ) );
 			
-			curEle.SetAttribute( "Speed" 		, curData.m_fSpeed.ToString() );
+			curEle.SetAttribute( "Speed" 		, curData.m_fSpeed.ToString( CultureInfo.InvariantCulture ) );
 			curEle.SetAttribute( "AniName" 		, curData.m_strReplayAniName );
 			curEle.SetAttribute( "ReplayAniFrame" 	, curData.m_nReplayAniFrame.ToString() );
 			curEle.SetAttribute( "KeyInput" 		, curData.m_dwKeyInput.ToString() );
 			curEle.SetAttribute( "EffecOn" 		, curData.m_dwEffecOn.ToString() );
 			
-			curEle.SetAttribute( "CharAngle" 	, curData.m_fCharAngle.ToString() );
-			curEle.SetAttribute( "Distance" 	, curData.m_fDistance.ToString() );
+			curEle.SetAttribute( "CharAngle" 	, curData.m_fCharAngle.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "Distance" 	, curData.m_fDistance.ToString( CultureInfo.InvariantCulture ) );
 			
 			//.. 2010-07-21 추가
 			curEle.SetAttribute( "GameState"		, ((int)curData.m_eGameState).ToString() );
@@ -165,6 +166,10 @@ class XMLPlayData
 	public static bool FileSaveXMLData( string strPath, object obj, System.Type type )
 	{
 		bool			isResult = false;
+		
+		// A file in a missing folder can't be opened: the save fails.
+		if( !Directory.Exists( Path.GetDirectoryName( strPath ) ) )
+			return false;
 		
 		// FileMode.Create truncates any existing file at this path.
 		using( FileStream strFileStream = File.Open( strPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None ) ) 
@@ -361,9 +366,9 @@ class XMLPlayData
 		
 		//.. 2011-06-09 - 튜토리얼용 셋팅
 		int		nHelpCount = 0;
-		// Only part files carry HelpCount. If it is missing, Value throws on null and no help data
-		// is read.
-		if( m_dwLoadKind != 1000 )
+		// Only part files carry HelpCount, and one fresh from the recorder has none yet: then no
+		// help data is read.
+		if( m_dwLoadKind != 1000 && attributes["HelpCount"] != null )
 			nHelpCount = int.Parse( attributes["HelpCount"].Value );
 		
 		// Elements are found by the names Data_0 to Data_(Count-1). If one is missing, the index
@@ -385,26 +390,26 @@ class XMLPlayData
 			
 			curData.m_nRecordTime			= 	int.Parse( dataAttributes["RecordTime"].Value );
 			
-			Vector3	v3Pos = new Vector3( float.Parse(dataAttributes["PositionX"].Value), 
-						      float.Parse(dataAttributes["PositionY"].Value),
-						      float.Parse(dataAttributes["PositionZ"].Value) );
+			Vector3	v3Pos = new Vector3( float.Parse(dataAttributes["PositionX"].Value, CultureInfo.InvariantCulture), 
+						      float.Parse(dataAttributes["PositionY"].Value, CultureInfo.InvariantCulture),
+						      float.Parse(dataAttributes["PositionZ"].Value, CultureInfo.InvariantCulture) );
 			
 			curData.m_v3ReplayPosition		= 	v3Pos;
 			
-			Quaternion	quaRot = new Quaternion( float.Parse(dataAttributes["RotationX"].Value),
-							 float.Parse(dataAttributes["RotationY"].Value),
-							 float.Parse(dataAttributes["RotationZ"].Value),
-							 float.Parse(dataAttributes["RotationA"].Value) );
+			Quaternion	quaRot = new Quaternion( float.Parse(dataAttributes["RotationX"].Value, CultureInfo.InvariantCulture),
+							 float.Parse(dataAttributes["RotationY"].Value, CultureInfo.InvariantCulture),
+							 float.Parse(dataAttributes["RotationZ"].Value, CultureInfo.InvariantCulture),
+							 float.Parse(dataAttributes["RotationA"].Value, CultureInfo.InvariantCulture) );
 			
 			curData.m_rotReplayRotation		= 	quaRot;
 			
-			curData.m_fSpeed				= 	float.Parse(dataAttributes["Speed"].Value );
+			curData.m_fSpeed				= 	float.Parse(dataAttributes["Speed"].Value, CultureInfo.InvariantCulture);
 			curData.m_strReplayAniName 		=	dataAttributes["AniName"].Value;
 			curData.m_nReplayAniFrame		= 	int.Parse(dataAttributes["ReplayAniFrame"].Value);
 			curData.m_dwKeyInput 			= 	uint.Parse(dataAttributes["KeyInput"].Value);
 			curData.m_dwEffecOn 			= 	uint.Parse(dataAttributes["EffecOn"].Value);
-			curData.m_fCharAngle			=	float.Parse(dataAttributes["CharAngle"].Value);
-			curData.m_fDistance				=	float.Parse(dataAttributes["Distance"].Value);
+			curData.m_fCharAngle			=	float.Parse(dataAttributes["CharAngle"].Value, CultureInfo.InvariantCulture);
+			curData.m_fDistance				=	float.Parse(dataAttributes["Distance"].Value, CultureInfo.InvariantCulture);
 			
 			//.. 2010-07-21 추가
 			curData.m_eGameState			= (GAME_STATE)int.Parse(dataAttributes["GameState"].Value);
@@ -520,14 +525,14 @@ class XMLPlayData
 			// a list of ReplayData.
 			ReplayData 		curData		= (ReplayData)alData[i];
 			
-			curEle.SetAttribute( "PositionX" 	, curData.m_v3ReplayPosition.x.ToString() );
-			curEle.SetAttribute( "PositionY" 	, curData.m_v3ReplayPosition.y.ToString() );
-			curEle.SetAttribute( "PositionZ" 	, curData.m_v3ReplayPosition.z.ToString() );
+			curEle.SetAttribute( "PositionX" 	, curData.m_v3ReplayPosition.x.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "PositionY" 	, curData.m_v3ReplayPosition.y.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "PositionZ" 	, curData.m_v3ReplayPosition.z.ToString( CultureInfo.InvariantCulture ) );
 			
-			curEle.SetAttribute( "RotationX" 	, curData.m_rotReplayRotation.x.ToString() );
-			curEle.SetAttribute( "RotationY" 	, curData.m_rotReplayRotation.y.ToString() );
-			curEle.SetAttribute( "RotationZ" 	, curData.m_rotReplayRotation.z.ToString() );
-			curEle.SetAttribute( "RotationA" 	, curData.m_rotReplayRotation.w.ToString() );
+			curEle.SetAttribute( "RotationX" 	, curData.m_rotReplayRotation.x.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "RotationY" 	, curData.m_rotReplayRotation.y.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "RotationZ" 	, curData.m_rotReplayRotation.z.ToString( CultureInfo.InvariantCulture ) );
+			curEle.SetAttribute( "RotationA" 	, curData.m_rotReplayRotation.w.ToString( CultureInfo.InvariantCulture ) );
 			
 			elDataRoot.AppendChild( curEle );
 		}
@@ -658,16 +663,16 @@ class XMLPlayData
 			// reload.
 			CoinData		curData = new CoinData();
 			
-			Vector3	v3Pos = new Vector3( float.Parse(dataAttributes["PositionX"].Value), 
-						      float.Parse(dataAttributes["PositionY"].Value),
-						      float.Parse(dataAttributes["PositionZ"].Value) );
+			Vector3	v3Pos = new Vector3( float.Parse(dataAttributes["PositionX"].Value, CultureInfo.InvariantCulture), 
+						      float.Parse(dataAttributes["PositionY"].Value, CultureInfo.InvariantCulture),
+						      float.Parse(dataAttributes["PositionZ"].Value, CultureInfo.InvariantCulture) );
 			
 			curData.m_v3Position		= 	v3Pos;
 			
-			Quaternion	quaRot = new Quaternion( float.Parse(dataAttributes["RotationX"].Value),
-							 float.Parse(dataAttributes["RotationY"].Value),
-							 float.Parse(dataAttributes["RotationZ"].Value),
-							 float.Parse(dataAttributes["RotationA"].Value) );
+			Quaternion	quaRot = new Quaternion( float.Parse(dataAttributes["RotationX"].Value, CultureInfo.InvariantCulture),
+							 float.Parse(dataAttributes["RotationY"].Value, CultureInfo.InvariantCulture),
+							 float.Parse(dataAttributes["RotationZ"].Value, CultureInfo.InvariantCulture),
+							 float.Parse(dataAttributes["RotationA"].Value, CultureInfo.InvariantCulture) );
 			
 			curData.m_rotRotation		= 	quaRot;
 			

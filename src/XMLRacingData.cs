@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using System.Collections;
+using System.Globalization;
 
 /// <summary>
 /// Description : 레이싱 정보 xml
@@ -138,18 +139,18 @@ public class XMLRacingData
 
             ReplayData replayData = new ReplayData();
 
-            // Parsing uses the current culture, as ToString does when saving, so a file reads back
-            // correctly only under a culture with the same decimal separator.
-            Vector3 vec3Pos = new Vector3(float.Parse(dataAttr["PositionX"].Value), float.Parse(dataAttr["PositionY"].Value), float.Parse(dataAttr["PositionZ"].Value));
+            // Floats are parsed in the invariant culture, as ToString writes them when saving, so a
+            // file reads the same under any device's number format.
+            Vector3 vec3Pos = new Vector3(float.Parse(dataAttr["PositionX"].Value, CultureInfo.InvariantCulture), float.Parse(dataAttr["PositionY"].Value, CultureInfo.InvariantCulture), float.Parse(dataAttr["PositionZ"].Value, CultureInfo.InvariantCulture));
             replayData.m_v3ReplayPosition = vec3Pos;
 
             // RotationA holds w; the constructor takes x, y, z, w in that order.
-            Quaternion quaRoate = new Quaternion(float.Parse(dataAttr["RotationX"].Value), float.Parse(dataAttr["RotationY"].Value), float.Parse(dataAttr["RotationZ"].Value), float.Parse(dataAttr["RotationA"].Value));
+            Quaternion quaRoate = new Quaternion(float.Parse(dataAttr["RotationX"].Value, CultureInfo.InvariantCulture), float.Parse(dataAttr["RotationY"].Value, CultureInfo.InvariantCulture), float.Parse(dataAttr["RotationZ"].Value, CultureInfo.InvariantCulture), float.Parse(dataAttr["RotationA"].Value, CultureInfo.InvariantCulture));
             replayData.m_rotReplayRotation = quaRoate;
 
             replayData.m_strReplayAniName = dataAttr["AniName"].Value;
             replayData.m_dwEffecOn = uint.Parse(dataAttr["EffecOn"].Value);
-            replayData.m_fDistance = float.Parse(dataAttr["Distance"].Value);
+            replayData.m_fDistance = float.Parse(dataAttr["Distance"].Value, CultureInfo.InvariantCulture);
             // The state is stored as its integer value, so reordering GAME_STATE changes how
             // existing files load.
             replayData.m_eGameState = (GAME_STATE)(int.Parse(dataAttr["GameState"].Value));
@@ -252,18 +253,18 @@ public class XMLRacingData
             XmlElement subNode = _Doc.CreateElement(strDataName);
             ReplayData replayData = (ReplayData)alData[i];
 
-            subNode.SetAttribute("PositionX", replayData.m_v3ReplayPosition.x.ToString());
-            subNode.SetAttribute("PositionY", replayData.m_v3ReplayPosition.y.ToString());
-            subNode.SetAttribute("PositionZ", replayData.m_v3ReplayPosition.z.ToString());
+            subNode.SetAttribute("PositionX", replayData.m_v3ReplayPosition.x.ToString(CultureInfo.InvariantCulture));
+            subNode.SetAttribute("PositionY", replayData.m_v3ReplayPosition.y.ToString(CultureInfo.InvariantCulture));
+            subNode.SetAttribute("PositionZ", replayData.m_v3ReplayPosition.z.ToString(CultureInfo.InvariantCulture));
 
-            subNode.SetAttribute("RotationX", replayData.m_rotReplayRotation.x.ToString());
-            subNode.SetAttribute("RotationY", replayData.m_rotReplayRotation.y.ToString());
-            subNode.SetAttribute("RotationZ", replayData.m_rotReplayRotation.z.ToString());
-            subNode.SetAttribute("RotationA", replayData.m_rotReplayRotation.w.ToString());
+            subNode.SetAttribute("RotationX", replayData.m_rotReplayRotation.x.ToString(CultureInfo.InvariantCulture));
+            subNode.SetAttribute("RotationY", replayData.m_rotReplayRotation.y.ToString(CultureInfo.InvariantCulture));
+            subNode.SetAttribute("RotationZ", replayData.m_rotReplayRotation.z.ToString(CultureInfo.InvariantCulture));
+            subNode.SetAttribute("RotationA", replayData.m_rotReplayRotation.w.ToString(CultureInfo.InvariantCulture));
 
             subNode.SetAttribute("AniName", replayData.m_strReplayAniName);
             subNode.SetAttribute("EffecOn", replayData.m_dwEffecOn.ToString());
-            subNode.SetAttribute("Distance", replayData.m_fDistance.ToString());
+            subNode.SetAttribute("Distance", replayData.m_fDistance.ToString(CultureInfo.InvariantCulture));
             subNode.SetAttribute("GameState", ((int)replayData.m_eGameState).ToString());
 
             Node.AppendChild(subNode);
@@ -279,6 +280,10 @@ public class XMLRacingData
     {
         bool bRes = false;
 
+        // A file in a missing folder can't be opened: the save fails.
+        if (Directory.Exists(Path.GetDirectoryName(strPath)) == false)
+            return false;
+
         // FileMode.Create truncates the file if it exists, and FileShare.None locks it while
         // writing.
         using (FileStream oFileStream = File.Open(strPath, FileMode.Create, FileAccess.Write, FileShare.None))
@@ -293,6 +298,8 @@ public class XMLRacingData
                     ns.Add(string.Empty, string.Empty);
                     System.Xml.Serialization.XmlSerializer Serializer = new System.Xml.Serialization.XmlSerializer(type);
                     Serializer.Serialize(oStreamWriter, obj, ns);
+
+                    bRes = true;
                 }
                 catch (Exception _e)
                 {
@@ -303,8 +310,6 @@ public class XMLRacingData
                 {
                     oStreamWriter.Close();
                     oFileStream.Close();
-
-                    bRes = true;
                 }
             }
         }

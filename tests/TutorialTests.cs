@@ -1,4 +1,7 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Host;
@@ -32,6 +35,14 @@ public class TutorialTests
 			host.Execute("wait 0.3");
 		}
 		Assert.InRange(on, 1, 4);
+	}
+
+	static T InCommaCulture<T>(Func<T> run)
+	{
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		try { return run(); }
+		finally { CultureInfo.CurrentCulture = culture; }
 	}
 
 	static string HelpText(int index)
@@ -184,10 +195,20 @@ public class TutorialTests
 		host.Execute("key F6");
 		string full = File.ReadAllText(Game.File("Resources/_Full_2_0.xml"));
 		Assert.Contains("GameState=\"1\"", full);
-		host.Execute("key F7");
-		host.Execute("wait 0.3");
-		host.Execute("key F8");
-		Assert.Matches("<ReplayData Count=\"1[0-9]\">", File.ReadAllText(Game.File("Resources/_Part_2_0.xml")));
+		string part = InCommaCulture(() =>
+		{
+			host.Execute("key F7");
+			host.Execute("wait 0.3");
+			host.Execute("key F8");
+			return File.ReadAllText(Game.File("Resources/_Part_2_0.xml"));
+		});
+		Assert.Matches("<ReplayData Count=\"1[0-9]\">", part);
+		Assert.DoesNotContain(",", part);
+		// Bundled as it is, with no help entries yet, the part loads as a lesson.
+		string bundle = Application.ResourcesFolder;
+		Application.ResourcesFolder = Game.File("Resources");
+		try { Assert.NotEmpty(XMLPlayData.LoadFileData(0)); }
+		finally { Application.ResourcesFolder = bundle; }
 		host.Execute("key F5");
 		Game.Until(host, () => manager.m_eGameState == GAME_STATE.FINISH);
 		host.Execute("wait 1.9");
@@ -196,5 +217,37 @@ public class TutorialTests
 		string run = File.ReadAllText(Game.File("Resources/_Full_2_1.xml"));
 		Assert.Contains("GameState=\"2\"", run);
 		Assert.Contains("GameState=\"4\"", run);
+	}
+
+	[Fact]
+	public void BundledRunsGhostsAndCoinsLoadTheSameUnderACommaDecimalCulture()
+	{
+		Tutorial();
+		Func<List<float>> load = () =>
+		{
+			List<float> values = new List<float>();
+			foreach (ReplayData d in XMLPlayData.LoadFileData(1000).Cast<ReplayData>().Concat(new XMLRacingData().LoadFileData(0, 1).Cast<ReplayData>()))
+				values.AddRange(new[] { d.m_v3ReplayPosition.y, d.m_rotReplayRotation.z, d.m_fDistance, d.m_fSpeed });
+			foreach (CoinData c in XMLPlayData.LoadCoinData())
+				values.AddRange(new[] { c.m_v3Position.y, c.m_rotRotation.z });
+			return values;
+		};
+		Assert.Equal(load(), InCommaCulture(load));
+	}
+
+	[Fact]
+	public void RecordersWithoutTheirFolderSaveNothingAndTheRaceGoesOn()
+	{
+		Game.ClearData();
+		GameHost host = Game.Start("TestScene");
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_TIPPLAY, 4);
+		Directory.Delete(Game.File("Resources"));
+		TextWriter error = Console.Error;
+		StringWriter log = new StringWriter();
+		Console.SetError(log);
+		try { Game.Results(host, 2); }
+		finally { Console.SetError(error); }
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.False(Directory.Exists(Game.File("Resources")));
 	}
 }
