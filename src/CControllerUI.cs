@@ -92,6 +92,7 @@ class CControllerUI : MonoBehaviour {
 			{
 				if (null != m_objTarget) 
 				{
+					m_objTarget.m_v3Scale = m_objTarget.GetBaseScale ();
 					m_objTarget = null;
 				}
 

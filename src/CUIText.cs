@@ -49,8 +49,8 @@ public class CUIText : MonoBehaviour
 	
 	public void FadeOut (float fTime)
 	{
-		// Fade-out always starts from 0.5 alpha, not the current alpha.
-		m_fPrevAlpha = 0.5f;
+		// Fade-out starts from the current alpha.
+		m_fPrevAlpha = m_v4Color.a;
 		m_fTargetAlpha = 0.0f;
 		m_fFadeTime = fTime;
 		

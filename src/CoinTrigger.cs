@@ -16,8 +16,11 @@ public class CoinTrigger : MonoBehaviour
 		m_clsSoundManager       = clsSoundManager;
         m_clsUIControl          = clsUIControl;
 		
-        // Re-enables what Disable switched off, so a coin can be reused after Init.
+        // Re-enables what AniEffect and Disable switched off, and drops a pending Disable, so a
+        // coin can be reused after Init.
+        CancelInvoke("Disable");
         m_meshRender.enabled    = true;
+        m_meshRenderShadow.enabled = true;
         m_clsCollider.enabled   = true;
         m_isFirst               = true;
 

@@ -165,7 +165,7 @@ public class CourseManager : MonoBehaviour
 
 	}
 	
-	void FixedUpdate()
+	void Update()
 	{
 		if(Input.GetKeyUp(KeyCode.Escape)) 
 		{
@@ -228,6 +228,7 @@ public class CourseManager : MonoBehaviour
 	
 	void GameStart()
 	{
+		if(null != LoadingManager.m_LodingProcess) return ;
 		LoadingManager.LodingProcess(Application.LoadLevelAsync(m_strSceneName), m_strSceneName );
 	}
 	

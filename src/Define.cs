@@ -685,10 +685,9 @@ class Define
 		// would produce a single part from the split.
 		string[] strValue = fSpeed.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 		
-		// A whole number prints with no '.', so the split yields one part and this return is
-		// taken.
+		// A whole number prints with no '.', so the split yields one part: 100 gives "100.00".
 		if(strValue.Length == 1){
-			return "000.00";
+			return strValue[0] + ".00";
 		}
 		
 		string strTemp1 = strValue[0];
@@ -802,8 +801,9 @@ class Define
 		// Invariant culture keeps '.' as the split character on every device locale.
 		string[] strValue = fAngel.ToString(System.Globalization.CultureInfo.InvariantCulture).Split('.');
 		
+		// A whole number prints with no '.': 45 gives "45.00" and 5 gives "05.00".
 		if(strValue.Length == 1){
-			return "00.00";
+			return (strValue[0].Length < 2 ? "0" : "") + strValue[0] + ".00";
 		}
 		
 		string strTemp1 = strValue[0];

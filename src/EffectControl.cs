@@ -472,8 +472,8 @@ public uint CrashProcess(float fDeltaTime)
     }
 
     /// <summary>
-    /// Applies a recorded mask. Note that the right-crash branch resets m_isSideCrash when bit 2 is
-    /// absent, even if bit 1 set it. Front particles show only when isNearFollow is true.
+    /// Applies a recorded mask. Either side's crash bit sets m_isSideCrash. Front particles show
+    /// only when isNearFollow is true.
     /// </summary>
     public void ManualEffect(uint dwEffecInfo, bool isNearFollow)
     {
@@ -512,7 +512,7 @@ public uint CrashProcess(float fDeltaTime)
                 m_clsGameManager.ReduceSpeed(3);
             }
         }
-        else
+        else if ((dwEffecInfo & 1) != 1)
         {
             m_isSideCrash = false;
         }

@@ -2198,7 +2198,8 @@ public class GameManager : MonoBehaviour
 	#region Game Pause
 	public void Pause()
 	{
-		if (m_eGameState == GAME_STATE.PAUSE)
+		// Only a race in play pauses, as PauseContinue resumes it in play.
+		if (m_eGameState != GAME_STATE.PLAY)
 			return;
 
 		m_eGameState = GAME_STATE.PAUSE;

@@ -138,7 +138,9 @@ public class ObjAnimation : MonoBehaviour
 		{
 		    foreach(AnimationState aniState in animation)
 			{
-				m_fPauseSpeed = aniState.speed;
+				// A second pause keeps the speed the first one saved.
+				if(aniState.speed != 0.0f)
+					m_fPauseSpeed = aniState.speed;
 			}
 			 
 		    foreach(AnimationState aniState in animation)

@@ -223,6 +223,8 @@ public class ReplayManager : MonoBehaviour
 	{
 		if (this.m_nZoneIndex > -1)
 		{
+			// A section still recording ends here, so the replay adds no frames to it.
+			this.m_isReplaySave = false;
 			this.m_isReplaying = true;
 			this.m_nNowReplayZone = 0;
 			this.m_nZoneStep = 0;

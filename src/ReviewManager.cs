@@ -102,7 +102,7 @@ internal class ReviewManager : MonoBehaviour
 	
 	
 	#region Update
-	private void FixedUpdate()
+	private void Update()
 	{
 		if( Input.GetKeyUp(KeyCode.Escape))
 		{

@@ -52,7 +52,7 @@ public class SaveCoinZone : MonoBehaviour
 	{
 		// Writes the points on every FINISH step that has data; clearing the list afterwards keeps
 		// them from being saved twice.
-		if (this.m_clsGameManager.m_eGameState == GAME_STATE.FINISH)
+		if (this.m_clsGameManager && this.m_clsGameManager.m_eGameState == GAME_STATE.FINISH)
 		{
 			if (this.m_alCoinData.Count > 0)
 			{

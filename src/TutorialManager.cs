@@ -124,7 +124,8 @@ public class TutorialManager : MonoBehaviour
 	{
 		if( LoadingManager.m_LodingProcess != null ) return;
 		
-		m_csSoundManager.PlaySound(Define.SOUND_BUTTON);
+		if(m_csSoundManager)
+			m_csSoundManager.PlaySound(Define.SOUND_BUTTON);
 		
 		if(null != m_csLoadingManager)
 		{

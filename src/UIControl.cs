@@ -590,6 +590,7 @@ public class UIControl : MonoBehaviour {
 			StopCoroutine("CrashTopOn");
 			StopCoroutine("CrashLeftOn");
 			StopCoroutine("CrashRightOn");
+			m_isTopCrash = m_isLeftCrash = m_isRightCrash = false;
 		
 			SetActiveUI(m_objPlayInit, false, true);
 			SetActiveUI(m_objDistance, false, true);

@@ -44,6 +44,8 @@ public class RaceTests
 		string play = host.Execute("show");
 		Assert.Contains("Text33 \"Start Speed\"", play);
 		Assert.Matches("Text34 \"[0-9]+\\.[0-9]+ Km\"", play);
+		// A whole speed keeps its digits.
+		Assert.Equal("100.00", Define.ParseSpeedToString(100f));
 		Assert.Contains("HandBreak [HandBreak.off]", play);
 		host.Execute("hold ArrowLeft 0.3");
 		string turned = host.Execute("show");
@@ -110,6 +112,10 @@ public class RaceTests
 	public void PauseResumesAtTheSameSpeedAndStopEndsInTheFailResult()
 	{
 		GameHost host = Game.Race();
+		// P pauses only a race in play: the countdown goes on.
+		Game.Until(host, GAME_STATE.COUNT);
+		host.Execute("key P");
+		Assert.Equal(GAME_STATE.COUNT, Game.Manager().m_eGameState);
 		Game.Until(host, GAME_STATE.PLAY);
 		host.Execute("wait 1");
 		float speed = Speed();

@@ -190,6 +190,11 @@ namespace UnityEngine
 			Player.AddInvoke(this, methodName, time);
 		}
 
+		public void CancelInvoke(string methodName)
+		{
+			Player.CancelInvoke(this, methodName);
+		}
+
 		public Coroutine StartCoroutine(string methodName)
 		{
 			MethodInfo m = Player.FindMethod(GetType(), methodName);

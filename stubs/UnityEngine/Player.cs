@@ -247,6 +247,11 @@ namespace UnityEngine
 			s_invokes.Add(new InvokeCall { owner = owner, name = name, due = Time.time + time });
 		}
 
+		internal static void CancelInvoke(MonoBehaviour owner, string name)
+		{
+			s_invokes.RemoveAll(call => call.owner == owner && call.name == name);
+		}
+
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, string name, IEnumerator routine)
 		{
 			Coroutine co = new Coroutine { m_owner = owner, m_name = name, m_routine = routine };
