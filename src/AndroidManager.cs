@@ -26,7 +26,7 @@ public class AndroidManager
     /// bridge method. GetCountry and GetAndroidID also start from this value, but they replace it
     /// on both branches, so it is never returned.
     /// </summary>
-    static string m_szPackageName = "com.calbevia.BobsleighXFree/BobsleighXActivity";
+    static string m_szPackageName = "com/calbevia/BobsleighXFree/BobsleighXActivity";
     public static void StartActivity()
     {
         // Attaching first lets the JNI lookups below run from whatever thread calls this method.

@@ -280,6 +280,14 @@ public class NetManager : MonoBehaviour
 			SocketPacket theSockId;
 			theSockId = (SocketPacket) asyn.AsyncState ;	
 			int iRx = theSockId.thisSocket.EndReceive (asyn);
+			// Zero bytes means the server closed the link; a late one from a link already
+			// replaced leaves the new link alone.
+			if (iRx == 0)
+			{
+				if (theSockId.thisSocket == m_socket)
+					Disconnect();
+				return;
+			}
 			// The byte count is added before parsing, so ReceiveProcess sees the new bytes.
 			// WaitForData then re-arms the receive after the consumed bytes have been shifted out.
 			m_dwRead += (uint)iRx;

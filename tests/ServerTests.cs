@@ -103,4 +103,16 @@ public class ServerTests
 			Assert.False(NetManager.m_isConnect);
 		}
 	}
+
+	[Fact]
+	public void AServerThatEndsItsLinkTakesTheGameOffline()
+	{
+		using (Online online = new Online())
+		{
+			LogIn(online);
+			online.Server.Stop();
+			online.Host.Execute("wait 1");
+			Assert.False(NetManager._IsNetworkOK());
+		}
+	}
 }

@@ -71,7 +71,12 @@ namespace GameServer
 				listener.Close();
 			m_listeners.Clear();
 			foreach (Session s in sessions)
+			{
+				// Each link is ended as a server that shuts down ends it: the game reads its end.
+				try { s.Socket.Shutdown(SocketShutdown.Both); }
+				catch (Exception e) when (e is SocketException || e is ObjectDisposedException) { }
 				s.Socket.Close();
+			}
 		}
 
 		void AcceptLoop(Socket listener)

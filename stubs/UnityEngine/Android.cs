@@ -78,7 +78,8 @@ namespace UnityEngine
 
 		public static int AttachCurrentThread() { return 0; }
 
-		public static IntPtr FindClass(string name) { return Handle("class:" + name); }
+		// As in JNI, a class is named with '/' between its package's parts; a dotted name finds none.
+		public static IntPtr FindClass(string name) { return name.Contains(".") ? IntPtr.Zero : Handle("class:" + name); }
 
 		public static IntPtr GetStaticFieldID(IntPtr clazz, string name, string sig) { return Handle("field:" + name); }
 
