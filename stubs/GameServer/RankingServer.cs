@@ -94,7 +94,7 @@ namespace GameServer
 			}
 		}
 
-		/// <summary>Reads packets until the client closes; the server never closes first.</summary>
+		/// <summary>Reads packets until the client closes, or the server stops.</summary>
 		void Serve(Session s)
 		{
 			// Keys 0,0 make the client's add-with-key cipher leave every byte as it is.
