@@ -478,14 +478,12 @@ class CXMLManager {
 	// 랭킹 확인하는 함수.
 	public static int GetRank(int nCourseID, int nRecord)
 	{
-		int nRank = 1;
-
 		string szLevel = "Level_" + (nCourseID + 1).ToString();
 
     	XmlNodeList xmlNodeList = m_xmlRankDoc.GetElementsByTagName(szLevel);
 
     	// 모든 기록보다 나쁘면 랭킹 밖
-    	nRank = xmlNodeList.Count + 1;
+    	int nRank = xmlNodeList.Count + 1;
 
     	for(int i=0;i<xmlNodeList.Count;i++)
     	{
