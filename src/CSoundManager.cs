@@ -55,16 +55,16 @@ public class CSoundManager : MonoBehaviour
 
 	public void BGM_On()
 	{
-		AudioSource component = this.m_BGM.GetComponent<AudioSource>();
+		AudioSource audioSource = this.m_BGM.GetComponent<AudioSource>();
 		// Muting works by volume, so a BGM clip keeps running silently while off.
-		component.volume = 0.4f;
+		audioSource.volume = 0.4f;
 		this.m_isBGM_On = true;
 	}
 
 	public void BGM_Off()
 	{
-		AudioSource component = this.m_BGM.GetComponent<AudioSource>();
-		component.volume = 0f;
+		AudioSource audioSource = this.m_BGM.GetComponent<AudioSource>();
+		audioSource.volume = 0f;
 		this.m_isBGM_On = false;
 	}
 
@@ -102,30 +102,30 @@ public class CSoundManager : MonoBehaviour
 		{
 			return;
 		}
-		AudioSource component = this.m_BGM.GetComponent<AudioSource>();
-		component.Stop();
-		component.clip = this.m_vecBGM[(int)bBGM];
-		component.Play();
+		AudioSource audioSource = this.m_BGM.GetComponent<AudioSource>();
+		audioSource.Stop();
+		audioSource.clip = this.m_vecBGM[(int)bBGM];
+		audioSource.Play();
 	}
 
 	public void PauseBGM()
 	{
-		AudioSource component = this.m_BGM.GetComponent<AudioSource>();
-		component.Pause();
+		AudioSource audioSource = this.m_BGM.GetComponent<AudioSource>();
+		audioSource.Pause();
 	}
 
 	public void ResumeBGM()
 	{
-		AudioSource component = this.m_BGM.GetComponent<AudioSource>();
-		component.Play();
+		AudioSource audioSource = this.m_BGM.GetComponent<AudioSource>();
+		audioSource.Play();
 	}
 
 	public void StopBGM()
 	{
-		AudioSource component = this.m_BGM.GetComponent<AudioSource>();
-		if (component.isPlaying)
+		AudioSource audioSource = this.m_BGM.GetComponent<AudioSource>();
+		if (audioSource.isPlaying)
 		{
-			component.Stop();
+			audioSource.Stop();
 		}
 	}
 
@@ -139,10 +139,9 @@ public class CSoundManager : MonoBehaviour
 			return;
 		}
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			if (!audioSource.isPlaying)
 			{
 				audioSource.clip = this.m_vecSound[(int)bSound];
@@ -163,10 +162,9 @@ public class CSoundManager : MonoBehaviour
 			return;
 		}
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			if (audioSource.isPlaying && audioSource.clip == this.m_vecSound[(int)bSound])
 			{
 				audioSource.Stop();
@@ -188,20 +186,18 @@ public class CSoundManager : MonoBehaviour
 			return;
 		}
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			audioSource.Stop();
 			audioSource.loop = false;
 			audioSource.clip = null;
 		}
-		AudioSource[] array2 = componentsInChildren;
-		for (int j = 0; j < array2.Length; j++)
+		for (int j = 0; j < componentsInChildren.Length; j++)
 		{
-			AudioSource audioSource2 = array2[j];
-			audioSource2.clip = this.m_vecSound[(int)bSound];
-			audioSource2.Play();
+			AudioSource audioSource = componentsInChildren[j];
+			audioSource.clip = this.m_vecSound[(int)bSound];
+			audioSource.Play();
 			break;
 		}
 	}
@@ -217,10 +213,9 @@ public class CSoundManager : MonoBehaviour
 			return;
 		}
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			if (audioSource.isPlaying)
 			{
 				for (byte b = bMinIndex; b < bMaxIndex; b += 1)
@@ -235,19 +230,18 @@ public class CSoundManager : MonoBehaviour
 			}
 		}
 		byte bSound = (byte)UnityEngine.Random.Range((int)bMinIndex, (int)(bMaxIndex + 1));
-		AudioSource[] array2 = componentsInChildren;
 		int j = 0;
-		while (j < array2.Length)
+		while (j < componentsInChildren.Length)
 		{
-			AudioSource audioSource2 = array2[j];
-			if (!audioSource2.isPlaying)
+			AudioSource audioSource = componentsInChildren[j];
+			if (!audioSource.isPlaying)
 			{
-				audioSource2.clip = this.m_vecSound[(int)bSound];
-				audioSource2.loop = false;
+				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.loop = false;
 				// The volume stays on this source after it finishes, so later effects on it use it
 				// too.
-				audioSource2.volume = fVolumn;
-				audioSource2.Play();
+				audioSource.volume = fVolumn;
+				audioSource.Play();
 				return;
 			}
 			j++;
@@ -265,10 +259,9 @@ public class CSoundManager : MonoBehaviour
 			return;
 		}
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			if (audioSource.clip == this.m_vecSound[(int)bSound])
 			{
 				if (audioSource.loop && audioSource.isPlaying)
@@ -280,16 +273,15 @@ public class CSoundManager : MonoBehaviour
 				return;
 			}
 		}
-		AudioSource[] array2 = componentsInChildren;
 		int j = 0;
-		while (j < array2.Length)
+		while (j < componentsInChildren.Length)
 		{
-			AudioSource audioSource2 = array2[j];
-			if (!audioSource2.isPlaying)
+			AudioSource audioSource = componentsInChildren[j];
+			if (!audioSource.isPlaying)
 			{
-				audioSource2.clip = this.m_vecSound[(int)bSound];
-				audioSource2.loop = true;
-				audioSource2.Play();
+				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.loop = true;
+				audioSource.Play();
 				return;
 			}
 			j++;
@@ -305,12 +297,11 @@ public class CSoundManager : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = false;
+		bool isFound = false;
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			if (audioSource.clip == this.m_vecSound[(int)bSound])
 			{
 				if (!audioSource.loop || !audioSource.isPlaying)
@@ -318,7 +309,7 @@ public class CSoundManager : MonoBehaviour
 					audioSource.loop = true;
 					audioSource.Play();
 				}
-				flag = true;
+				isFound = true;
 			}
 			else
 			{
@@ -327,15 +318,14 @@ public class CSoundManager : MonoBehaviour
 				audioSource.clip = null;
 			}
 		}
-		if (!flag)
+		if (!isFound)
 		{
-			AudioSource[] array2 = componentsInChildren;
-			for (int j = 0; j < array2.Length; j++)
+			for (int j = 0; j < componentsInChildren.Length; j++)
 			{
-				AudioSource audioSource2 = array2[j];
-				audioSource2.clip = this.m_vecSound[(int)bSound];
-				audioSource2.loop = true;
-				audioSource2.Play();
+				AudioSource audioSource = componentsInChildren[j];
+				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.loop = true;
+				audioSource.Play();
 				break;
 			}
 		}
@@ -347,10 +337,9 @@ public class CSoundManager : MonoBehaviour
 	public void StopLoopSound(byte bSound)
 	{
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			if (audioSource.clip == this.m_vecSound[(int)bSound])
 			{
 				if (audioSource.isPlaying)
@@ -367,10 +356,9 @@ public class CSoundManager : MonoBehaviour
 	public void StopAllSound()
 	{
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			audioSource.Stop();
 			audioSource.loop = false;
 			audioSource.clip = null;
@@ -387,10 +375,9 @@ public class CSoundManager : MonoBehaviour
 			return;
 		}
 		AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-		AudioSource[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
-			AudioSource audioSource = array[i];
+			AudioSource audioSource = componentsInChildren[i];
 			if (audioSource.clip == this.m_vecSound[(int)bSound])
 			{
 				if (audioSource.loop && audioSource.isPlaying)
@@ -404,17 +391,16 @@ public class CSoundManager : MonoBehaviour
 				return;
 			}
 		}
-		AudioSource[] array2 = componentsInChildren;
 		int j = 0;
-		while (j < array2.Length)
+		while (j < componentsInChildren.Length)
 		{
-			AudioSource audioSource2 = array2[j];
-			if (!audioSource2.isPlaying)
+			AudioSource audioSource = componentsInChildren[j];
+			if (!audioSource.isPlaying)
 			{
-				audioSource2.clip = this.m_vecSound[(int)bSound];
-				audioSource2.loop = true;
-				audioSource2.volume = fVolumn;
-				audioSource2.Play();
+				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.loop = true;
+				audioSource.volume = fVolumn;
+				audioSource.Play();
 				return;
 			}
 			j++;
@@ -435,10 +421,9 @@ public class CSoundManager : MonoBehaviour
 		{
 			this.m_alPlaySound.Clear();
 			AudioSource[] componentsInChildren = this.m_Sound.GetComponentsInChildren<AudioSource>();
-			AudioSource[] array = componentsInChildren;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < componentsInChildren.Length; i++)
 			{
-				AudioSource audioSource = array[i];
+				AudioSource audioSource = componentsInChildren[i];
 				if (audioSource.loop && audioSource.isPlaying)
 				{
 					// Casting Length to byte limits the search to lengths up to 255.

@@ -13,10 +13,10 @@ class MeshUI : MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		global::UnityEngine.GameObject gameObject = global::UnityEngine.GameObject.Find("SpriteCamera");
-		if (gameObject)
+		global::UnityEngine.GameObject objSpriteCamera = global::UnityEngine.GameObject.Find("SpriteCamera");
+		if (objSpriteCamera)
 		{
-			gameObject.SendMessage("SetTransformGameObject", this);
+			objSpriteCamera.SendMessage("SetTransformGameObject", this);
 		}
 	}
 }

@@ -60,16 +60,16 @@ public class RacingControl : MonoBehaviour
 			{
 				if (this.m_clsRacingManager.m_isSaveDevelop)
 				{
-					GAME_STATE gAME_STATE = this.m_clsGameManager.m_eGameState;
+					GAME_STATE eGameState = this.m_clsGameManager.m_eGameState;
 					// Developer runs record only PLAY and FINISH frames; the file is written once,
 					// on the first step that enters FINISH.
-					if (gAME_STATE == GAME_STATE.PLAY || gAME_STATE == GAME_STATE.FINISH)
+					if (eGameState == GAME_STATE.PLAY || eGameState == GAME_STATE.FINISH)
 					{
 						ReplayData playData = this.m_clsGameManager.GetPlayData();
 						this.m_alRacingData.Add(playData);
-						if (gAME_STATE != this.m_eGameState)
+						if (eGameState != this.m_eGameState)
 						{
-							if (gAME_STATE == GAME_STATE.FINISH)
+							if (eGameState == GAME_STATE.FINISH)
 							{
 								this.m_clsXMLRacing.SaveRacingData(this.m_alRacingData, this.m_nSelCourse, this.m_clsGameManager.m_nBobKind);
 								this.m_alRacingData.Clear();
@@ -79,19 +79,19 @@ public class RacingControl : MonoBehaviour
 					}
 					// Both recorders share this last-state field, so if both save flags are set
 					// the second check sees the first one's update.
-					this.m_eGameState = gAME_STATE;
+					this.m_eGameState = eGameState;
 				}
 				if (this.m_clsRacingManager.m_isSaveUser)
 				{
-					GAME_STATE gAME_STATE2 = this.m_clsGameManager.m_eGameState;
+					GAME_STATE eGameState = this.m_clsGameManager.m_eGameState;
 					// User runs also record START frames, unlike developer runs.
-					if (gAME_STATE2 == GAME_STATE.START || gAME_STATE2 == GAME_STATE.PLAY || gAME_STATE2 == GAME_STATE.FINISH)
+					if (eGameState == GAME_STATE.START || eGameState == GAME_STATE.PLAY || eGameState == GAME_STATE.FINISH)
 					{
-						ReplayData playData2 = this.m_clsGameManager.GetPlayData();
-						this.m_alUserRacingData.Add(playData2);
-						if (gAME_STATE2 != this.m_eGameState)
+						ReplayData playData = this.m_clsGameManager.GetPlayData();
+						this.m_alUserRacingData.Add(playData);
+						if (eGameState != this.m_eGameState)
 						{
-							if (gAME_STATE2 == GAME_STATE.FINISH)
+							if (eGameState == GAME_STATE.FINISH)
 							{
 								this.ConvertUserRacingData();
 								this.m_alUserRacingData.Clear();
@@ -99,7 +99,7 @@ public class RacingControl : MonoBehaviour
 							}
 						}
 					}
-					this.m_eGameState = gAME_STATE2;
+					this.m_eGameState = eGameState;
 				}
 			}
 		}

@@ -204,8 +204,7 @@ public class ReplayManager : MonoBehaviour
 
 	public bool IsExistReplayData()
 	{
-		bool flag = (this.m_nZoneIndex <= -1) ? false : true;
-		return flag;
+		return this.m_nZoneIndex > -1;
 	}
 
 	/// <summary>

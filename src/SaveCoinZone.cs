@@ -35,8 +35,8 @@ public class SaveCoinZone : MonoBehaviour
 			{
 				if (Input.GetKey(KeyCode.Space) || this.m_isSave)
 				{
-					float num = Time.time - this.m_fSaveTime;
-					if (num > this.m_fSaveDelay)
+					float fElapsed = Time.time - this.m_fSaveTime;
+					if (fElapsed > this.m_fSaveDelay)
 					{
 						ReplayData playData = this.m_clsGameManager.GetPlayData();
 						this.m_alCoinData.Add(playData);

@@ -16,11 +16,11 @@ public class SpriteCamera : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		float num = (float)Screen.width;
-		float num2 = (float)Screen.height;
-		Define.Log("Screen width  = " + num + " Height = " + num2);
-		this.m_fScaleX = num / Define.SCREEN_WIDTH;
-		this.m_fScaleY = num2 / Define.SCREEN_HEIGHT;
+		float fScreenWidth = (float)Screen.width;
+		float fScreenHeight = (float)Screen.height;
+		Define.Log("Screen width  = " + fScreenWidth + " Height = " + fScreenHeight);
+		this.m_fScaleX = fScreenWidth / Define.SCREEN_WIDTH;
+		this.m_fScaleY = fScreenHeight / Define.SCREEN_HEIGHT;
 		Define.Log(string.Concat(new object[]
 		{
 			"Screen ScaleX = ",
@@ -28,9 +28,9 @@ public class SpriteCamera : MonoBehaviour
 			" ScaleY = ",
 			this.m_fScaleY
 		}));
-		Vector3 position = new Vector3(num / 2f, num2 / 2f, this.m_trsPosition.position.z);
+		Vector3 position = new Vector3(fScreenWidth / 2f, fScreenHeight / 2f, this.m_trsPosition.position.z);
 		this.m_trsPosition.position = position;
-		this.m_camParent.orthographicSize = num2 / 2f;
+		this.m_camParent.orthographicSize = fScreenHeight / 2f;
 	}
 
 	public float GetScaleX()
