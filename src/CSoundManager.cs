@@ -104,7 +104,7 @@ public class CSoundManager : MonoBehaviour
 		}
 		AudioSource audioSource = this.m_BGM.GetComponent<AudioSource>();
 		audioSource.Stop();
-		audioSource.clip = this.m_vecBGM[(int)bBGM];
+		audioSource.clip = this.m_vecBGM[bBGM];
 		audioSource.Play();
 	}
 
@@ -144,7 +144,7 @@ public class CSoundManager : MonoBehaviour
 			AudioSource audioSource = componentsInChildren[i];
 			if (!audioSource.isPlaying)
 			{
-				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.clip = this.m_vecSound[bSound];
 				audioSource.loop = false;
 				audioSource.Play();
 				break;
@@ -165,7 +165,7 @@ public class CSoundManager : MonoBehaviour
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			AudioSource audioSource = componentsInChildren[i];
-			if (audioSource.isPlaying && audioSource.clip == this.m_vecSound[(int)bSound])
+			if (audioSource.isPlaying && audioSource.clip == this.m_vecSound[bSound])
 			{
 				audioSource.Stop();
 				audioSource.clip = null;
@@ -196,7 +196,7 @@ public class CSoundManager : MonoBehaviour
 		for (int j = 0; j < componentsInChildren.Length; j++)
 		{
 			AudioSource audioSource = componentsInChildren[j];
-			audioSource.clip = this.m_vecSound[(int)bSound];
+			audioSource.clip = this.m_vecSound[bSound];
 			audioSource.Play();
 			break;
 		}
@@ -220,7 +220,7 @@ public class CSoundManager : MonoBehaviour
 			{
 				for (byte b = bMinIndex; b < bMaxIndex; b += 1)
 				{
-					if (audioSource.clip == this.m_vecSound[(int)b])
+					if (audioSource.clip == this.m_vecSound[b])
 					{
 						audioSource.Stop();
 						audioSource.clip = null;
@@ -229,14 +229,14 @@ public class CSoundManager : MonoBehaviour
 				}
 			}
 		}
-		byte bSound = (byte)UnityEngine.Random.Range((int)bMinIndex, (int)(bMaxIndex + 1));
+		byte bSound = (byte)UnityEngine.Random.Range(bMinIndex, bMaxIndex + 1);
 		int j = 0;
 		while (j < componentsInChildren.Length)
 		{
 			AudioSource audioSource = componentsInChildren[j];
 			if (!audioSource.isPlaying)
 			{
-				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.clip = this.m_vecSound[bSound];
 				audioSource.loop = false;
 				// The volume stays on this source after it finishes, so later effects on it use it
 				// too.
@@ -262,7 +262,7 @@ public class CSoundManager : MonoBehaviour
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			AudioSource audioSource = componentsInChildren[i];
-			if (audioSource.clip == this.m_vecSound[(int)bSound])
+			if (audioSource.clip == this.m_vecSound[bSound])
 			{
 				if (audioSource.loop && audioSource.isPlaying)
 				{
@@ -279,7 +279,7 @@ public class CSoundManager : MonoBehaviour
 			AudioSource audioSource = componentsInChildren[j];
 			if (!audioSource.isPlaying)
 			{
-				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.clip = this.m_vecSound[bSound];
 				audioSource.loop = true;
 				audioSource.Play();
 				return;
@@ -302,7 +302,7 @@ public class CSoundManager : MonoBehaviour
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			AudioSource audioSource = componentsInChildren[i];
-			if (audioSource.clip == this.m_vecSound[(int)bSound])
+			if (audioSource.clip == this.m_vecSound[bSound])
 			{
 				if (!audioSource.loop || !audioSource.isPlaying)
 				{
@@ -323,7 +323,7 @@ public class CSoundManager : MonoBehaviour
 			for (int j = 0; j < componentsInChildren.Length; j++)
 			{
 				AudioSource audioSource = componentsInChildren[j];
-				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.clip = this.m_vecSound[bSound];
 				audioSource.loop = true;
 				audioSource.Play();
 				break;
@@ -340,7 +340,7 @@ public class CSoundManager : MonoBehaviour
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			AudioSource audioSource = componentsInChildren[i];
-			if (audioSource.clip == this.m_vecSound[(int)bSound])
+			if (audioSource.clip == this.m_vecSound[bSound])
 			{
 				if (audioSource.isPlaying)
 				{
@@ -378,7 +378,7 @@ public class CSoundManager : MonoBehaviour
 		for (int i = 0; i < componentsInChildren.Length; i++)
 		{
 			AudioSource audioSource = componentsInChildren[i];
-			if (audioSource.clip == this.m_vecSound[(int)bSound])
+			if (audioSource.clip == this.m_vecSound[bSound])
 			{
 				if (audioSource.loop && audioSource.isPlaying)
 				{
@@ -397,7 +397,7 @@ public class CSoundManager : MonoBehaviour
 			AudioSource audioSource = componentsInChildren[j];
 			if (!audioSource.isPlaying)
 			{
-				audioSource.clip = this.m_vecSound[(int)bSound];
+				audioSource.clip = this.m_vecSound[bSound];
 				audioSource.loop = true;
 				audioSource.volume = fVolumn;
 				audioSource.Play();
@@ -429,7 +429,7 @@ public class CSoundManager : MonoBehaviour
 					// Casting Length to byte limits the search to lengths up to 255.
 					for (byte b = 0; b < (byte)this.m_vecSound.Length; b += 1)
 					{
-						if (audioSource.clip == this.m_vecSound[(int)b])
+						if (audioSource.clip == this.m_vecSound[b])
 						{
 							this.m_alPlaySound.Add(b);
 							break;
@@ -446,7 +446,7 @@ public class CSoundManager : MonoBehaviour
 			for (int j = 0; j < this.m_alPlaySound.Count; j++)
 			{
 				// The list holds boxed bytes from the pause branch, so the unbox to byte matches.
-				byte bSound = (byte)((byte)this.m_alPlaySound[j]);
+				byte bSound = (byte)this.m_alPlaySound[j];
 				this.PlayLoopSound(bSound);
 			}
 		}

@@ -16,8 +16,8 @@ public class SpriteCamera : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		float fScreenWidth = (float)Screen.width;
-		float fScreenHeight = (float)Screen.height;
+		float fScreenWidth = Screen.width;
+		float fScreenHeight = Screen.height;
 		Define.Log("Screen width  = " + fScreenWidth + " Height = " + fScreenHeight);
 		this.m_fScaleX = fScreenWidth / Define.SCREEN_WIDTH;
 		this.m_fScaleY = fScreenHeight / Define.SCREEN_HEIGHT;
@@ -50,14 +50,14 @@ public class SpriteCamera : MonoBehaviour
 			return;
 		}
 		SpriteText spriteText = (SpriteText)objSprite;
-		Vector3 position = ((Component)spriteText).transform.position;
+		Vector3 position = spriteText.transform.position;
 		position.x *= this.m_fScaleX;
 		position.y *= this.m_fScaleY;
-		((Component)spriteText).transform.position = position;
-		Vector3 localScale = ((Component)spriteText).transform.localScale;
+		spriteText.transform.position = position;
+		Vector3 localScale = spriteText.transform.localScale;
 		localScale.x *= this.m_fScaleX;
 		localScale.y *= this.m_fScaleY;
-		((Component)spriteText).transform.localScale = localScale;
+		spriteText.transform.localScale = localScale;
 	}
 
 	private void SetTransformGameObject(object objSprite)
@@ -67,15 +67,15 @@ public class SpriteCamera : MonoBehaviour
 			return;
 		}
 		MeshUI meshUI = (MeshUI)objSprite;
-		Vector3 position = ((Component)meshUI).transform.position;
+		Vector3 position = meshUI.transform.position;
 		position.x *= this.m_fScaleX;
 		position.y *= this.m_fScaleY;
-		((Component)meshUI).transform.position = position;
-		Vector3 localScale = ((Component)meshUI).transform.localScale;
+		meshUI.transform.position = position;
+		Vector3 localScale = meshUI.transform.localScale;
 		localScale.x *= this.m_fScaleX;
 		// Mesh UI scales z by the Y ratio, not y, unlike SpriteText.
 		localScale.z *= this.m_fScaleY;
-		((Component)meshUI).transform.localScale = localScale;
+		meshUI.transform.localScale = localScale;
 	}
 
 	/// <summary>
