@@ -13,7 +13,7 @@ class MeshUI : MonoBehaviour
 	/// </summary>
 	public void Start()
 	{
-		global::UnityEngine.GameObject objSpriteCamera = global::UnityEngine.GameObject.Find("SpriteCamera");
+		GameObject objSpriteCamera = GameObject.Find("SpriteCamera");
 		if (objSpriteCamera)
 		{
 			objSpriteCamera.SendMessage("SetTransformGameObject", this);

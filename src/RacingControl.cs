@@ -13,7 +13,7 @@ public class RacingControl : MonoBehaviour
 
 	private int m_nSelCourse;
 
-	private ArrayList m_alRacingData = new global::System.Collections.ArrayList();
+	private ArrayList m_alRacingData = new ArrayList();
 
 	private int m_nZoneStep;
 
@@ -21,9 +21,9 @@ public class RacingControl : MonoBehaviour
 
 	private GAME_STATE m_eGameState;
 
-	private ArrayList m_alUserRacingData = new global::System.Collections.ArrayList();
+	private ArrayList m_alUserRacingData = new ArrayList();
 
-	private global::System.String m_strUserRacingData = global::System.String.Empty;
+	private string m_strUserRacingData = string.Empty;
 
 	public RacingControl()
 	{
@@ -40,12 +40,12 @@ public class RacingControl : MonoBehaviour
 		this.m_nSelCourse = nSelCourseID;
 		this.m_nRacingKind = CXMLManager.m_nRacingID;
 		this.m_alRacingData.Clear();
-		this.m_clsXMLRacing = new global::XMLRacingData();
+		this.m_clsXMLRacing = new XMLRacingData();
 		if (!this.m_clsRacingManager.m_isSaveDevelop)
 		{
 			this.LoadRacingData();
 		}
-		this.m_strUserRacingData = global::System.String.Empty;
+		this.m_strUserRacingData = string.Empty;
 	}
 
 	/// <summary>

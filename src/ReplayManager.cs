@@ -1,4 +1,5 @@
 using UnityEngine;
+using System;
 using System.Collections;
 
 /// <summary>
@@ -11,11 +12,11 @@ public class ReplayManager : MonoBehaviour
 
 	private bool m_isReplaying;
 
-	private string m_strZoneCollider = global::System.String.Empty;
+	private string m_strZoneCollider = string.Empty;
 
 	private bool m_isReplaySave;
 
-	private ArrayList m_alReplayGroup = new global::System.Collections.ArrayList();
+	private ArrayList m_alReplayGroup = new ArrayList();
 
 	private int m_nZoneStep;
 
@@ -56,7 +57,7 @@ public class ReplayManager : MonoBehaviour
 			ArrayList zoneData = (ArrayList)this.m_alReplayGroup[i];
 			zoneData.Clear();
 		}
-		this.m_strZoneCollider = global::System.String.Empty;
+		this.m_strZoneCollider = string.Empty;
 		this.m_isReplaySave = false;
 		this.m_nZoneIndex = -1;
 		this.m_isReplaying = false;
@@ -70,7 +71,7 @@ public class ReplayManager : MonoBehaviour
 
 	public void ContinueSet()
 	{
-		this.m_strZoneCollider = global::System.String.Empty;
+		this.m_strZoneCollider = string.Empty;
 	}
 
 	/// <summary>
@@ -172,7 +173,7 @@ public class ReplayManager : MonoBehaviour
 		if (strColliderName.Contains("Start"))
 		{
 			this.m_isReplaySave = true;
-			this.m_nZoneIndex = global::System.Convert.ToInt32(strColliderName.Substring(0, 2));
+			this.m_nZoneIndex = Convert.ToInt32(strColliderName.Substring(0, 2));
 			if (this.m_alReplayGroup.Count <= this.m_nZoneIndex)
 			{
 				ArrayList zoneData = new ArrayList();
@@ -187,7 +188,7 @@ public class ReplayManager : MonoBehaviour
 		else if (strColliderName.Contains("End"))
 		{
 			this.m_isReplaySave = false;
-			this.m_nZoneIndex = global::System.Convert.ToInt32(strColliderName.Substring(0, 2));
+			this.m_nZoneIndex = Convert.ToInt32(strColliderName.Substring(0, 2));
 		}
 	}
 

@@ -9,7 +9,7 @@ public class ReviewControl : MonoBehaviour
 
 	private int m_nZoneStep;
 
-	private ArrayList m_alReviewData = new global::System.Collections.ArrayList();
+	private ArrayList m_alReviewData = new ArrayList();
 
 	public ReviewControl()
 	{

@@ -15,7 +15,7 @@ public class SaveCoinZone : MonoBehaviour
 
 	private void Start()
 	{
-		this.m_alCoinData = new global::System.Collections.ArrayList();
+		this.m_alCoinData = new ArrayList();
 	}
 
 	public void Init(GameManager clsGameManager)

@@ -18,7 +18,7 @@ public class SavePlayControl : MonoBehaviour
 		this.m_isFullReplaySave = false;
 		this.m_isPartReplaySave = false;
 		this.m_nSaveKind = 0;
-		this.m_alTutorialData = new global::System.Collections.ArrayList();
+		this.m_alTutorialData = new ArrayList();
 	}
 
 	public void Init(GameManager clsGameManager)
