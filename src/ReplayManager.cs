@@ -42,7 +42,7 @@ public class ReplayManager : MonoBehaviour
 	{
 		// Makes 20 empty section lists; the camera arrays must hold an entry for every section
 		// that gets played.
-		for (int i = 0; i < 20; i++)
+		for (int i = 0; i < Define.MAX_REPLAYLIST; i++)
 		{
 			ArrayList zoneData = new ArrayList();
 			this.m_alReplayGroup.Add(zoneData);
@@ -106,7 +106,7 @@ public class ReplayManager : MonoBehaviour
 						zoneData.Add(playData);
 						// Recording stops after a section holds more than 400 frames, so memory
 						// use stays bounded.
-						if (zoneData.Count > 400)
+						if (zoneData.Count > Define.MAX_RECORDNUM)
 						{
 							this.m_isReplaySave = false;
 						}
@@ -129,7 +129,7 @@ public class ReplayManager : MonoBehaviour
 						this.m_clsGameManager.ReplaySetCamera(this.m_v3CameraPos[this.m_nNowReplayZone], this.m_v3CameraRot[this.m_nNowReplayZone], this.m_isFollowCam[this.m_nNowReplayZone]);
 					}
 					ReplayData replayData = (ReplayData)list[this.m_nZoneStep++];
-					this.m_clsGameManager.ReplayGameData(replayData, (!this.m_isFollowCam[this.m_nNowReplayZone]) ? (byte)1 : (byte)0);
+					this.m_clsGameManager.ReplayGameData(replayData, (!this.m_isFollowCam[this.m_nNowReplayZone]) ? Define.REPLAYCAM_FIXED : Define.REPLAYCAM_FOLLOW);
 				}
 				else
 				{
@@ -215,7 +215,7 @@ public class ReplayManager : MonoBehaviour
 	{
 		ArrayList list = (ArrayList)this.m_alReplayGroup[0];
 		ReplayData replayData = (ReplayData)list[0];
-		this.m_clsGameManager.ReplayGameData(replayData, 1);
+		this.m_clsGameManager.ReplayGameData(replayData, Define.REPLAYCAM_FIXED);
 		this.m_clsGameManager.ReplaySetCamera(this.m_v3CameraPos[0], this.m_v3CameraRot[0], false);
 	}
 

@@ -29,7 +29,7 @@ public class ReviewControl : MonoBehaviour
 			if (this.m_alReviewData.Count > this.m_nZoneStep)
 			{
 				ReplayData replayData = (ReplayData)this.m_alReviewData[this.m_nZoneStep];
-				this.m_clsGameManager.ReplayGameData(replayData, 3);
+				this.m_clsGameManager.ReplayGameData(replayData, Define.REPLAYCAM_REVIEW);
 				this.m_nZoneStep++;
 			}
 			else
@@ -58,7 +58,7 @@ public class ReviewControl : MonoBehaviour
 	/// </summary>
 	private void FullProcess()
 	{
-		this.m_alReviewData = XMLPlayData.LoadFileData(1000u);
+		this.m_alReviewData = XMLPlayData.LoadFileData(Define.LOADKIND_REVIEWFULL);
 		if (this.m_alReviewData.Count > 0)
 		{
 			this.SetStartDataMove();
