@@ -255,22 +255,22 @@ public class UIControl : MonoBehaviour {
 	
 	void Update() {
 		if(m_clsGameManager && m_clsGameManager.m_eGameState == GAME_STATE.FINISH) {
-			float fSendStart = Time.time - m_fSendTime;
+			float fSendElapsed = Time.time - m_fSendTime;
 			// Swipes on the result screen are debounced by 0.3 s after the last page change. A
 			// vertical drag must exceed 20 pixels to count. Mouse y grows upward, so dragging down
 			// shows the previous page and dragging up shows the next.
-			if(fSendStart > 0.3f) {
+			if(fSendElapsed > 0.3f) {
 				if(Input.GetMouseButtonDown(0)) {
 					m_v3DownPos = Input.mousePosition;
 				} else if(Input.GetMouseButtonUp(0)) {
-					Vector3 v3 = Input.mousePosition - m_v3DownPos;
-					if(Mathf.Abs(v3.y) > 20) {
-						if(v3.y < 0) {
+					Vector3 v3Drag = Input.mousePosition - m_v3DownPos;
+					if(Mathf.Abs(v3Drag.y) > 20) {
+						if(v3Drag.y < 0) {
 							if(!m_ubRankUpBtn.m_isNoUse) {
 								RankUpBtn();
 								m_fSendTime = Time.time;
 							}
-						} else if(v3.y > 0) {
+						} else if(v3Drag.y > 0) {
 							if(!m_ubRankDownBtn.m_isNoUse) {
 								RankDownBtn();
 								m_fSendTime = Time.time;
@@ -295,8 +295,8 @@ public class UIControl : MonoBehaviour {
 			if(m_isOnOff) {
 				// Replay and review blink the replay label on and off every 0.5 s while m_isOnOff
 				// is set.
-				float fOnOffStart = Time.time - m_fOnOffTime;
-				if(fOnOffStart > 0.5f) {
+				float fOnOffElapsed = Time.time - m_fOnOffTime;
+				if(fOnOffElapsed > 0.5f) {
 					m_fOnOffTime = Time.time;
 					Define.SetActiveRecursively(m_objReplayDisplay, !Define.IsActive(m_objReplayDisplay));
 				}				
@@ -310,8 +310,8 @@ public class UIControl : MonoBehaviour {
 		case GAME_STATE.PLAY:
 			// Pause and camera taps share m_fSendTime, giving a 0.5 s lockout. A held button is
 			// treated as one press per half second, not one per physics step.
-			float fPlayStart = Time.time - m_fSendTime;
-			if(fPlayStart > 0.5f) {
+			float fPlayElapsed = Time.time - m_fSendTime;
+			if(fPlayElapsed > 0.5f) {
 				if(m_ubPauseBtn.GetButtonState() == TOUCH_STATE.TS_DOWN || m_ubPauseBtn.GetButtonState() == TOUCH_STATE.TS_DOWNED) {
 					if(m_csSoundManager) m_csSoundManager.PlaySound(Define.SOUND_BUTTON);
 
@@ -329,10 +329,10 @@ public class UIControl : MonoBehaviour {
 			SetBobsleighAngle(false);
 			break;
 		case GAME_STATE.PAUSE:
-			float fPauseStart = Time.time - m_fSendTime;
+			float fPauseElapsed = Time.time - m_fSendTime;
 			// The same 0.5 s lockout also covers the tap that opened the pause menu, so it cannot
 			// immediately trigger Continue or Stop.
-			if(fPauseStart > 0.5f) {
+			if(fPauseElapsed > 0.5f) {
 				if(m_ubPauseContinue.GetButtonState() == TOUCH_STATE.TS_DOWN || m_ubPauseContinue.GetButtonState() == TOUCH_STATE.TS_DOWNED) {
 					if(m_csSoundManager) m_csSoundManager.PlaySound(Define.SOUND_BUTTON);
 				
@@ -612,10 +612,10 @@ public class UIControl : MonoBehaviour {
 					m_stTextList[i].SetAlpha(1);
 				}
 			}
-			foreach(GameObject obj in m_oaRankData) {
-				if(!Define.IsActive(obj)) continue;
+			foreach(GameObject objRank in m_oaRankData) {
+				if(!Define.IsActive(objRank)) continue;
 			
-				SpriteText[] arrSprite = obj.GetComponentsInChildren<SpriteText>(true);
+				SpriteText[] arrSprite = objRank.GetComponentsInChildren<SpriteText>(true);
 				foreach(SpriteText item in arrSprite) {
 					item.SetAlpha(1);
 				}
@@ -639,10 +639,10 @@ public class UIControl : MonoBehaviour {
 					m_stTextList[i].SetAlpha(0.1f);
 				}
 			}
-			foreach(GameObject obj in m_oaRankData) {
-				if(!Define.IsActive(obj)) continue;
+			foreach(GameObject objRank in m_oaRankData) {
+				if(!Define.IsActive(objRank)) continue;
 			
-				SpriteText[] arrSprite = obj.GetComponentsInChildren<SpriteText>(true);
+				SpriteText[] arrSprite = objRank.GetComponentsInChildren<SpriteText>(true);
 				foreach(SpriteText item in arrSprite) {
 					item.SetAlpha(0.1f);
 				}
@@ -671,10 +671,10 @@ public class UIControl : MonoBehaviour {
 					m_stTextList[i].SetAlpha(0.1f);
 				}
 			}
-			foreach(GameObject obj in m_oaRankData) {
-				if(!Define.IsActive(obj)) continue;
+			foreach(GameObject objRank in m_oaRankData) {
+				if(!Define.IsActive(objRank)) continue;
 			
-				SpriteText[] arrSprite = obj.GetComponentsInChildren<SpriteText>(true);
+				SpriteText[] arrSprite = objRank.GetComponentsInChildren<SpriteText>(true);
 				foreach(SpriteText item in arrSprite) {
 					item.SetAlpha(0.1f);
 				}
