@@ -811,7 +811,7 @@ public class UIControl : MonoBehaviour {
 						SetStarDisplay(item, clsRank.m_nGainStar);
 					} else if(item.name.Contains("Device")) {
 						item.SetUseStatus(false);
-						item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[(int)CXMLManager.m_bMyDevice]);
+						item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[CXMLManager.m_bMyDevice]);
 					} else if(item.name.Contains("Flag")) {
 						item.SetUseStatus(false);
 						item.SetTexture(TEXTURE_STATE.nouse, m_clsDataManager.GetNationFlag(AndroidManager.GetNationCode()));
@@ -847,7 +847,7 @@ public class UIControl : MonoBehaviour {
 						SetStarDisplay(item, clsWorldRank.m_dwStarGain);
 					} else if(item.name.Contains("Device")) {
 						item.SetUseStatus(false);
-						item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[(int)clsWorldRank.m_bDeviceKind]);
+						item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[clsWorldRank.m_bDeviceKind]);
 					} else if(item.name.Contains("Flag")) {
 						item.SetUseStatus(false);
 						item.SetTexture(TEXTURE_STATE.nouse, m_clsDataManager.GetNationFlag((uint)clsWorldRank.m_dwNationCode));
@@ -956,7 +956,7 @@ public class UIControl : MonoBehaviour {
 					// are indexed.
 					if(bDevice >= 2) bDevice = 0;
 					item.SetUseStatus(false);
-					item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[(int)bDevice]);
+					item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[bDevice]);
 				} else if(item.name.Contains("ResultStar")) {
 					SetStarDisplay(item, nGainStar);
 				}
@@ -1051,7 +1051,7 @@ public class UIControl : MonoBehaviour {
 						item.SetTexture(TEXTURE_STATE.nouse, m_texBobIcon[nBobSelect]);
 					} else if(item.name.Contains("Device") && bDevice < 2) {
 						item.SetUseStatus(false);
-						item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[(int)bDevice]);
+						item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[bDevice]);
 					}
 				}
 			} else {
@@ -1363,7 +1363,7 @@ public class UIControl : MonoBehaviour {
 	
 	public void SetDefaultCameraMode(CAMERA_MODE camMode) {
 		// Only CAMERAMODE_REAL counts as real mode. Every other camera mode maps to false.
-		m_isRealMode = camMode == CAMERA_MODE.CAMERAMODE_REAL ? true : false;
+		m_isRealMode = camMode == CAMERA_MODE.CAMERAMODE_REAL;
 	}
 	
 	public bool IsCameraMode() {
