@@ -575,7 +575,7 @@ public class UIControl : MonoBehaviour {
 			SetBobsleighAngle(true);
 
 			// Tutorial and review always use arrow display, whatever the control option.
-			if(!m_clsGameManager.m_isReview && !m_clsGameManager.m_isTutorial && CXMLManager.m_clsOptionData.m_nControl >= 1) {
+			if(!m_clsGameManager.m_isReview && !m_clsGameManager.m_isTutorial && CXMLManager.m_clsOptionData.m_nControl >= Define.CONTROL_1GYRO) {
 				m_ubArrowLeft.SetAlpha(0.25f);
 				m_ubArrowRight.SetAlpha(0.25f);
 				m_objPhoneGyro.SetActive(true);
@@ -781,7 +781,7 @@ public class UIControl : MonoBehaviour {
 	}
 	
 	public void SetButtonNoUse(byte bBtnKind) {
-		if(bBtnKind == 1) {
+		if(bBtnKind == Define.RESULT_REPLAYBTN) {
 			if(m_clsGameManager.IsCourseFinish()) {
 				m_ubReplayBtn.SetUseStatus(true);
 			} else {
@@ -869,16 +869,16 @@ public class UIControl : MonoBehaviour {
 		// A star count outside 0..3 falls back to the ACTIVE state.
 		TOUCH_STATE eTouchState = TOUCH_STATE.TS_ACTIVE;
 		switch(nGainStar) {
-		case 0:
+		case Define.STARGAIN_ZERO:
 			eTouchState = TOUCH_STATE.TS_NORMAL;
 			break;
-		case 1:
+		case Define.STARGAIN_ONE:
 			eTouchState = TOUCH_STATE.TS_ON;
 			break;
-		case 2:
+		case Define.STARGAIN_TWO:
 			eTouchState = TOUCH_STATE.TS_DOWN;
 			break;
-		case 3:
+		case Define.STARGAIN_THREE:
 			eTouchState = TOUCH_STATE.TS_NOUSE;
 			break;
 		default:
@@ -947,14 +947,14 @@ public class UIControl : MonoBehaviour {
 					int nBobSelect = CXMLManager.m_nBobSelect;
 					// An out-of-range bob selection falls back to image 0 rather than indexing
 					// past the five images.
-					if(nBobSelect >= 5) nBobSelect = 0;
+					if(nBobSelect >= Define.BOBKIND_MAX) nBobSelect = 0;
 					item.SetUseStatus(false);
 					item.SetTexture(TEXTURE_STATE.nouse, m_texBobImage[nBobSelect]);
 				} else if(item.name.Contains("Device")) {
 					byte bDevice = CXMLManager.m_bMyDevice;
 					// Device values of 2 and up fall back to image 0, since only two device images
 					// are indexed.
-					if(bDevice >= 2) bDevice = 0;
+					if(bDevice >= Define.DEVICE_MAX) bDevice = 0;
 					item.SetUseStatus(false);
 					item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[bDevice]);
 				} else if(item.name.Contains("ResultStar")) {
@@ -975,12 +975,12 @@ public class UIControl : MonoBehaviour {
 		int nSetCount = 0;
 		int nCount = 0;
 		ArrayList arList = null;
-		if(m_bRankKind == 0) {
+		if(m_bRankKind == Define.RANKKIND_LOCAL) {
 			arList = CXMLManager.GetCourseRankGroup(m_nSelCourse, m_bBobSelect);
 		}
 
 		// Each page shows 8 rows. Page 2 covers entries 16..23, numbered "17".."24" on screen.
-		for(int i = m_nDisplayPage * 8; i < 8 + (m_nDisplayPage * 8); i++) {
+		for(int i = m_nDisplayPage * Define.MAX_LISTRANK; i < Define.MAX_LISTRANK + (m_nDisplayPage * Define.MAX_LISTRANK); i++) {
 			string strRank = string.Empty;
 			string strName = string.Empty;
 			int nTime = 0;
@@ -992,7 +992,7 @@ public class UIControl : MonoBehaviour {
 			
 			nCount = i + 1;
 			switch(m_bRankKind) {
-			case 0:
+			case Define.RANKKIND_LOCAL:
 				if(arList != null && i < arList.Count) {
 					CCourseRankData clsData = (CCourseRankData)arList[i];
 					strRank = (i+1).ToString();
@@ -1005,8 +1005,8 @@ public class UIControl : MonoBehaviour {
 					texFlag = m_clsDataManager.GetNationFlag(dwNationCode);
 				}
 				break;
-			case 1:
-			case 2:
+			case Define.RANKKIND_NATION:
+			case Define.RANKKIND_WORLD:
 				CServerRank clsSRank = m_clsDataManager.GetServerRank(m_bRankKind, m_nSelCourse, i);
 				strRank = (i+1).ToString();
 				strName = clsSRank.m_szRegName;
@@ -1046,10 +1046,10 @@ public class UIControl : MonoBehaviour {
 					if(item.name.Contains("Flag")) {
 						item.SetUseStatus(false);
 						item.SetTexture(TEXTURE_STATE.nouse, texFlag);
-					} else if(item.name.Contains("BobKind") && nBobSelect < 5) {
+					} else if(item.name.Contains("BobKind") && nBobSelect < Define.BOBKIND_MAX) {
 						item.SetUseStatus(false);
 						item.SetTexture(TEXTURE_STATE.nouse, m_texBobIcon[nBobSelect]);
-					} else if(item.name.Contains("Device") && bDevice < 2) {
+					} else if(item.name.Contains("Device") && bDevice < Define.DEVICE_MAX) {
 						item.SetUseStatus(false);
 						item.SetTexture(TEXTURE_STATE.nouse, m_texDevice[bDevice]);
 					}
@@ -1066,7 +1066,7 @@ public class UIControl : MonoBehaviour {
 		}
 		
 		bool isRankDownOK = false;
-		if(m_bRankKind == 0) {
+		if(m_bRankKind == Define.RANKKIND_LOCAL) {
 			Define.Log("Local Rank = " + nCount + " Count = " + arList.Count);
 			// For the local list, the down button is enabled only when entries remain beyond this
 			// page.
@@ -1097,7 +1097,7 @@ public class UIControl : MonoBehaviour {
 			}
 		}
 		
-		m_bRankKind = 0;
+		m_bRankKind = Define.RANKKIND_LOCAL;
 		m_nDisplayPage = 0;
 		SetRankBtn();
 		m_ubRankLoading.SetUseStatus(true);
@@ -1107,7 +1107,7 @@ public class UIControl : MonoBehaviour {
 	
 	void ServerRankBtn() {
 		// Ignored while a server list is already shown or a reply is still pending.
-		if(m_bRankKind == 1 || m_bRankKind == 2 || m_isWaitServerData) return;
+		if(m_bRankKind == Define.RANKKIND_NATION || m_bRankKind == Define.RANKKIND_WORLD || m_isWaitServerData) return;
 			
 		m_bBobSelect = 5;
 		for(int i = 0; i < 6; i++) {
@@ -1122,24 +1122,24 @@ public class UIControl : MonoBehaviour {
 	}
 	
 	void NationRank() {
-		m_bRankKind = 1;
+		m_bRankKind = Define.RANKKIND_NATION;
 		m_nDisplayPage = 0;
 		SetRankBtn();
 		m_ubRankLoading.SetUseStatus(true);
 		m_ubRankLoading.SetButtonManualState(TOUCH_STATE.TS_DOWN);
 		// Set until DisplayRankData runs for the reply. Kind switches are blocked meanwhile.
 		m_isWaitServerData = true;
-		NetManager._RankListReq(1, m_nSelCourse, m_bBobSelect);
+		NetManager._RankListReq(Define.RANKKIND_NATION, m_nSelCourse, m_bBobSelect);
 	}
 	
 	void WorldRank() {
-		m_bRankKind = 2;
+		m_bRankKind = Define.RANKKIND_WORLD;
 		m_nDisplayPage = 0;
 		SetRankBtn();
 		m_ubRankLoading.SetUseStatus(true);
 		m_ubRankLoading.SetButtonManualState(TOUCH_STATE.TS_DOWN);
 		m_isWaitServerData = true;
-		NetManager._RankListReq(2, m_nSelCourse, CXMLManager.GetNationCode());
+		NetManager._RankListReq(Define.RANKKIND_WORLD, m_nSelCourse, CXMLManager.GetNationCode());
 	}
 	
 	void BobKindSelect(System.Object Value) {
@@ -1160,7 +1160,7 @@ public class UIControl : MonoBehaviour {
 			}
 		}
 	
-		if(m_bRankKind == 0) {
+		if(m_bRankKind == Define.RANKKIND_LOCAL) {
 			DisplayRankData();
 		} else {
 			// When a server list is shown, selection 5 asks for the world list and any single bob
@@ -1188,12 +1188,12 @@ public class UIControl : MonoBehaviour {
 
 	void SetRankBtn() {
 		switch(m_bRankKind) {
-		case 0:
+		case Define.RANKKIND_LOCAL:
 			m_ubLocalRankBtn.SetButtonManualState(TOUCH_STATE.TS_DOWN);
 			m_ubWorldRankBtn.SetButtonManualState(TOUCH_STATE.TS_NONE);
 			break;
-		case 1:
-		case 2:
+		case Define.RANKKIND_NATION:
+		case Define.RANKKIND_WORLD:
 			m_ubLocalRankBtn.SetButtonManualState(TOUCH_STATE.TS_NONE);
 			m_ubWorldRankBtn.SetButtonManualState(TOUCH_STATE.TS_DOWN);
 			break;
@@ -1238,14 +1238,14 @@ public class UIControl : MonoBehaviour {
 		m_clsGameManager.m_nGainPoint = 0;
 		
 		m_ubRegButton.SetUseStatus(false);
-		SetButtonNoUse(1);
+		SetButtonNoUse(Define.RESULT_REPLAYBTN);
 		byte bOldRankKind = m_bRankKind;
 		// The kind is set to a value no handler matches. The list that was on screen is then
 		// re-requested from scratch, so it includes the record just registered.
-		m_bRankKind = 3;
-		if(bOldRankKind == 0) {
+		m_bRankKind = Define.RANKKIND_NONE;
+		if(bOldRankKind == Define.RANKKIND_LOCAL) {
 			LocalRankBtn();
-		} else if(bOldRankKind == 1) {
+		} else if(bOldRankKind == Define.RANKKIND_NATION) {
 			NationRank();
 		} else {
 			WorldRank();
@@ -1264,7 +1264,7 @@ public class UIControl : MonoBehaviour {
 		Define.SetActiveRecursively(m_objResultFail, false);
 		
 		DisplayRankData();
-		SetButtonNoUse(1);
+		SetButtonNoUse(Define.RESULT_REPLAYBTN);
 	}
 	
 	void RegRecord() {
@@ -1297,8 +1297,8 @@ public class UIControl : MonoBehaviour {
 			nSign2 = Convert.ToInt32(strSignNo.Substring(2, 2));
 			// Indices outside 0..19 fall back to texture 0. Index 20 is used only for the
 			// checkpoint marker in SetCheckContinue.
-			m_ubRoadSign1.SetNormalTexture((nSign1 >= 0 && nSign1 < 20) ? m_texRoadSign[nSign1] : m_texRoadSign[0]);
-			m_ubRoadSign2.SetNormalTexture((nSign2 >= 0 && nSign2 < 20) ? m_texRoadSign[nSign2] : m_texRoadSign[0]);
+			m_ubRoadSign1.SetNormalTexture((nSign1 >= 0 && nSign1 < Define.MAX_ROADSIGN) ? m_texRoadSign[nSign1] : m_texRoadSign[0]);
+			m_ubRoadSign2.SetNormalTexture((nSign2 >= 0 && nSign2 < Define.MAX_ROADSIGN) ? m_texRoadSign[nSign2] : m_texRoadSign[0]);
 			
 			Define.SetActiveRecursively(m_objRoadSign1, true);
 			Define.SetActiveRecursively(m_objRoadSign2, true);
@@ -1358,7 +1358,7 @@ public class UIControl : MonoBehaviour {
 		m_isRealMode = !m_isRealMode;
 		if(m_clsGameManager) m_clsGameManager.ChangeCameraMode(m_isRealMode);
 		// Option slot 5 stores the camera mode: 0 for real mode and 1 for the other.
-		CXMLManager.SetOptionData(5, m_isRealMode ? 0 : 1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_CAMERAMODE, m_isRealMode ? 0 : 1);
 	}
 	
 	public void SetDefaultCameraMode(CAMERA_MODE camMode) {
@@ -1402,7 +1402,7 @@ public class UIControl : MonoBehaviour {
 	}
 	
 	public void CheckSpeedDisplay(byte bReduceKind) {
-		if(bReduceKind == 0) {
+		if(bReduceKind == Define.REDUCESPEED_NONE) {
 			// Reason 0 means the slowdown ended. The speed indicator returns to normal one second
 			// later.
 			Invoke("SpeedNormal", 1);
@@ -1412,19 +1412,19 @@ public class UIControl : MonoBehaviour {
 			// so a repeated hit does not restart a flash already running.
 			if(Define.IsActive(m_objBobFront)) {
 				switch(bReduceKind) {
-				case 1:
+				case Define.REDUCESPEED_TOP:
 					if(!m_isTopCrash) {
 						m_isTopCrash = true;
 						StartCoroutine("CrashTopOn");
 					}
 					break;
-				case 2:
+				case Define.REDUCESPEED_LEFT:
 					if(!m_isLeftCrash) {
 						m_isLeftCrash = true;
 						StartCoroutine("CrashLeftOn");
 					}
 					break;
-				case 3:
+				case Define.REDUCESPEED_RIGHT:
 					if(!m_isRightCrash) {
 						m_isRightCrash = true;
 						StartCoroutine("CrashRightOn");
@@ -1522,7 +1522,7 @@ public class UIControl : MonoBehaviour {
 	}
 
 	public void SetBestTimeDiffer(string strDifferTime, byte bTimeKind) {
-		Color clrText = (bTimeKind == 2) ? Color.blue : Color.red;
+		Color clrText = (bTimeKind == Define.TIMEKIND_BAD) ? Color.blue : Color.red;
 		m_stTextList[29].SetText(strDifferTime, clrText);
 		
 		StopCoroutine("BestTimeDisplay");
@@ -1921,7 +1921,7 @@ public class UIControl : MonoBehaviour {
 			} else {
 				// Gyro control (option 1 or higher) dims the arrows to 0.25 and shows the phone
 				// icon. Touch control keeps them at 0.5.
-				if(CXMLManager.m_clsOptionData.m_nControl >= 1) {
+				if(CXMLManager.m_clsOptionData.m_nControl >= Define.CONTROL_1GYRO) {
 					m_objPhoneGyro.SetActive(true);
 					m_ubArrowLeft.SetAlpha(0.25f);
 					m_ubArrowRight.SetAlpha(0.25f);
@@ -2062,10 +2062,10 @@ public class UIControl : MonoBehaviour {
 
 		byte bOldRankKind = m_bRankKind;
 		// Same refresh as after registration: the previously shown ranking list is reloaded.
-		m_bRankKind = 3;
-		if(bOldRankKind == 0) {
+		m_bRankKind = Define.RANKKIND_NONE;
+		if(bOldRankKind == Define.RANKKIND_LOCAL) {
 			LocalRankBtn();
-		} else if(bOldRankKind == 1) {
+		} else if(bOldRankKind == Define.RANKKIND_NATION) {
 			NationRank();
 		} else {
 			WorldRank();
