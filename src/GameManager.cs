@@ -25,9 +25,9 @@ public class GameManager : MonoBehaviour
 	/// Crash bits returned by CrashProcess. Any one of them skips the front-angle steering
 	/// override.
 	/// </summary>
-	private const uint dw_LEFT_CRASH = 1;
-	private const uint dw_MOUNTAIN_CRASH = 2;
-	private const uint dw_RIGHT_CRASH = 4;
+	private const uint dw_LEFT_CRASH = Define.EFFECTINFO_LEFT;
+	private const uint dw_RIGHT_CRASH = Define.EFFECTINFO_RIGHT;
+	private const uint dw_TOP_CRASH = Define.EFFECTINFO_TOP;
 
 	private const uint dwTIP_BREAK = 1;
 	private const uint dwTIP_CURVE = 2;
@@ -37,10 +37,10 @@ public class GameManager : MonoBehaviour
 	/// <summary>
 	/// Key bits stored in each replay frame and decoded in ReplayGameData.
 	/// </summary>
-	private const uint dwLEFT = 4;
-	private const uint dwRIGHT = 8;
-	private const uint dwHIT = 16;
-	private const uint dwBREAK = 32;
+	private const uint dwLEFT = Define.ARROWINFO_LEFT;
+	private const uint dwRIGHT = Define.ARROWINFO_RIGHT;
+	private const uint dwHIT = Define.ARROWINFO_HIT;
+	private const uint dwBREAK = Define.ARROWINFO_BREAK;
 
 	private float m_fBobWeight = 1000.0f;
 	private float m_fFriction = 0.17f;
@@ -352,7 +352,7 @@ public class GameManager : MonoBehaviour
 		else
 		{
 			m_nCameraMode = (CAMERA_MODE)m_clsOption.m_nCameraMode;
-			CXMLManager.SetOptionData(4, m_nSelCourse);
+			CXMLManager.SetOptionData(Define.OPTIONTYPE_USECOURSEID, m_nSelCourse);
 		}
 
 		if( null != m_clsUI ) {
@@ -395,7 +395,7 @@ public class GameManager : MonoBehaviour
 		} 
 
 		GameObject objRacingManager = GameObject.Find("RacingManager");
-		if (null != objRacingManager && CXMLManager.m_nRacingID >= 0 && CXMLManager.m_nRacingID < 5)
+		if (null != objRacingManager && CXMLManager.m_nRacingID >= 0 && CXMLManager.m_nRacingID < Define.MAX_GHOSTCOURSE)
 		{
 			RacingManager cRacingManager = objRacingManager.GetComponent<RacingManager>();
 			if (cRacingManager != null)
@@ -541,7 +541,7 @@ public class GameManager : MonoBehaviour
 		case GAME_STATE.PLAY:		// 코스경주
 			// In PLAY, any speed under 10 ends the run as a failure (which may turn into a
 			// continue offer).
-			if (m_trsMove.rigidbody.velocity.magnitude < 10.0f) {
+			if (m_trsMove.rigidbody.velocity.magnitude < Define.MINIMUM_SPEED) {
 				Finish( false );
 			}
 			m_trsMove.rigidbody.drag = m_fAirDrag;
@@ -764,7 +764,7 @@ public class GameManager : MonoBehaviour
 		CONTROL_STATE eDir = CONTROL_STATE.CONTROL_NONE;
 		CONTROL_STATE eAngle = CONTROL_STATE.CONTROL_NONE;
 
-		if( m_clsOption.m_nControl == 0 ) {		// 왼쪽/오른쪽 화살표 버튼 사용 모드
+		if( m_clsOption.m_nControl == Define.CONTROL_BUTTON ) {		// 왼쪽/오른쪽 화살표 버튼 사용 모드
 			isLeft = (m_ubLeft.GetButtonState( ) == TOUCH_STATE.TS_DOWN || m_ubLeft.GetButtonState( ) == TOUCH_STATE.TS_DOWNED || Input.GetKey( KeyCode.LeftArrow ));
 			if (isLeft)
 			{
@@ -856,8 +856,8 @@ public class GameManager : MonoBehaviour
 			eDir = CONTROL_STATE.CONTROL_RIGHT;
 
 		bool isCrash	= ((dwEffectOn & dw_LEFT_CRASH)==dw_LEFT_CRASH) ||
-		((dwEffectOn & dw_MOUNTAIN_CRASH)==dw_MOUNTAIN_CRASH) ||
-		((dwEffectOn & dw_RIGHT_CRASH)==dw_RIGHT_CRASH);
+		((dwEffectOn & dw_RIGHT_CRASH)==dw_RIGHT_CRASH) ||
+		((dwEffectOn & dw_TOP_CRASH)==dw_TOP_CRASH);
 
 		// fDir is seconds held, so from 1 s on the sideways push is at full strength.
 		if( fDir > 1.0f ) fDir = 1.0f;
@@ -1229,7 +1229,7 @@ public class GameManager : MonoBehaviour
 		
 		m_eGameState = GAME_STATE.COUNT;
 		
-		m_clsCamera.SetCameraPos(0);
+		m_clsCamera.SetCameraPos(Define.CAMERAPOS_COUNT);
 		
 		// The course piece before m_nPointCourse is hidden during the countdown. GameStart and
 		// XMLReplayInit show it again.
@@ -1263,7 +1263,7 @@ public class GameManager : MonoBehaviour
 		
 		m_clsUI.SetUIActive(m_eGameState);
 		
-		m_clsCamera.SetCameraPos(1);	// 스타트대기
+		m_clsCamera.SetCameraPos(Define.CAMERAPOS_START);	// 스타트대기
 		m_clsCamera.m_isCameraMove = true;
 		
 		m_trsMove.rigidbody.useGravity = true;
@@ -1300,7 +1300,7 @@ public class GameManager : MonoBehaviour
 		// One flag per trigger so each fires once per run: 0 start, 1–3 checkpoints, 4 finish, 5
 		// stop, 6 mountain, 7–9 stars, 10 MoveZone, 11 CourseMove, 12–13 continue zones. The list
 		// isn't cleared first, so it only grows; indexing relies on the first 20 entries.
-		for( byte ii=0; ii<20; ii++ ) {
+		for( byte ii=0; ii<Define.MAX_COLLIDERZONE; ii++ ) {
 			m_vecCollider.Add( 0 );
 		}
 		
@@ -1317,7 +1317,7 @@ public class GameManager : MonoBehaviour
 	{
 		m_objMainChar.GetComponent<ObjAnimation>().Start("RideBob", string.Empty, false, "RideIdle", true);
 		
-		m_clsCamera.SetCameraPos(2);	// 스타트지점통과후 카메라
+		m_clsCamera.SetCameraPos(Define.CAMERAPOS_PLAY);	// 스타트지점통과후 카메라
 			
 		if( m_csSoundManager != null ) {
 			m_csSoundManager.StopSound( Define.SOUND_STARTFOOT );
@@ -1396,18 +1396,18 @@ public class GameManager : MonoBehaviour
 				}
 			}
 			
-			m_bCallKind = 1;
+			m_bCallKind = Define.MYRANK_GAMERESULT;
 			CallMyRank();
 	
-			m_clsCamera.SetCameraPos(3);	// 종료 후 카메라
+			m_clsCamera.SetCameraPos(Define.CAMERAPOS_FINISH);	// 종료 후 카메라
 	
 			// Unlocks the next course, up to course 14.
-			if (m_nSelCourse + 1 < 15 && !m_isTutorial && !m_isReview)			//최초해금더함//리뷰비교
+			if (m_nSelCourse + 1 < Define.MAX_COURSE && !m_isTutorial && !m_isReview)			//최초해금더함//리뷰비교
 			{
-				CXMLManager.SetOptionData(0, m_nSelCourse+1);
+				CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, m_nSelCourse+1);
 			}
 			
-			m_clsUI.SetButtonNoUse(1);
+			m_clsUI.SetButtonNoUse(Define.RESULT_REPLAYBTN);
 			
 			if( m_csSoundManager != null ) {
 				m_csSoundManager.PlaySound( Define.SOUND_COURSESUCCESS );
@@ -1422,7 +1422,7 @@ public class GameManager : MonoBehaviour
 			m_isCourseSuccess = false;
 			m_clsUI.SetUIActive( GAME_STATE.FINISH );
 			m_clsUI.SetFinishData( false, 0, string.Empty, string.Empty, 0 );
-			m_clsUI.SetButtonNoUse(1);
+			m_clsUI.SetButtonNoUse(Define.RESULT_REPLAYBTN);
 
 			if( m_csSoundManager != null ) {
 				m_csSoundManager.PlaySound( Define.SOUND_COURSEFAIL );
@@ -1481,12 +1481,12 @@ public class GameManager : MonoBehaviour
 	{
 		ResultDisplay();
 			
-		if (m_nSelCourse + 1 < 15 && !m_isTutorial && !m_isReview)			//최초해금더함//리뷰비교
+		if (m_nSelCourse + 1 < Define.MAX_COURSE && !m_isTutorial && !m_isReview)			//최초해금더함//리뷰비교
 		{
-			CXMLManager.SetOptionData(0, m_nSelCourse+1);
+			CXMLManager.SetOptionData(Define.OPTIONTYPE_LASTCOURSEID, m_nSelCourse+1);
 		}
 		
-		m_clsUI.SetButtonNoUse(1);
+		m_clsUI.SetButtonNoUse(Define.RESULT_REPLAYBTN);
 	}
 		
 	public void RegRecord()
@@ -1688,7 +1688,7 @@ public class GameManager : MonoBehaviour
 	{
 		int nTime = Convert.ToInt32(m_fTime * 1000);
 		m_nCheckNo = nCheckNo;
-		if (nCheckNo < 4) {
+		if (nCheckNo < Define.ZONE_FINISH) {
 			// Checkpoint numbers below 4 are stored 1-based in slots 0–2. Any higher number only
 			// sets m_nCheckNo.
 			m_vecLapTime[nCheckNo-1] = nTime;
@@ -1702,7 +1702,7 @@ public class GameManager : MonoBehaviour
 		}
 	
 		if (nDiff == 0) {
-			m_clsUI.SetBestTimeDiffer("0.000", 1);
+			m_clsUI.SetBestTimeDiffer("0.000", Define.TIMEKIND_GOOD);
 		}
 		else
 		{
@@ -1719,10 +1719,10 @@ public class GameManager : MonoBehaviour
 				
 			if( nDiff > 0 ) {
 				strValue = "+" + strValue;
-				m_clsUI.SetBestTimeDiffer(strValue, 2 );
+				m_clsUI.SetBestTimeDiffer(strValue, Define.TIMEKIND_BAD );
 			}
 			else {
-				m_clsUI.SetBestTimeDiffer(strValue, 1 );
+				m_clsUI.SetBestTimeDiffer(strValue, Define.TIMEKIND_GOOD );
 			}
 		}
 		
@@ -1744,7 +1744,7 @@ public class GameManager : MonoBehaviour
 	private void GainStar(int nIndex)
 	{
 		
-		if( nIndex < 3 ) {
+		if( nIndex < Define.MAX_STAR ) {
 			m_objStarRender[nIndex].enabled = false;
 	
 			m_clsEffect.StarEffect( nIndex );
@@ -1904,92 +1904,92 @@ public class GameManager : MonoBehaviour
 	{
 		if (strColliderName.Contains("StartZone"))		//시작구간통과카운트등록
 		{
-			if ((int)m_vecCollider[0] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_START] == 0) {
 				m_clsUI.SetUIActive(GAME_STATE.PLAY);
 				StartRideBob();		//위치조정후시간측정시작
-				m_vecCollider[0] = 1;
+				m_vecCollider[Define.ZONE_START] = 1;
 			}
 		}
 		else if (strColliderName.Contains("1.Check"))	{			//체크포인트1//이수
-			if ((int)m_vecCollider[1] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_CHECK1] == 0) {
 	            CheckLapTime( Define.ZONE_CHECK1 );
-				m_vecCollider[1] = 1;
+				m_vecCollider[Define.ZONE_CHECK1] = 1;
 			}
 		}
 		else if (strColliderName.Contains("2.Check"))	{			//체크포인트2//이수
-			if ((int)m_vecCollider[2] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_CHECK2] == 0) {
 	            CheckLapTime( Define.ZONE_CHECK2 );
-				m_vecCollider[2] = 1;
+				m_vecCollider[Define.ZONE_CHECK2] = 1;
 			}
 		}
 		else if (strColliderName.Contains("3.Check"))	{			//체크포인트3//이수
-			if ((int)m_vecCollider[3] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_CHECK3] == 0) {
 	            CheckLapTime( Define.ZONE_CHECK3 );
-				m_vecCollider[3] = 1;
+				m_vecCollider[Define.ZONE_CHECK3] = 1;
 			}
 		}
 		else if( strColliderName.Contains("1.Continue") ) {
-			if( (int)m_vecCollider[12] == 0 ) {
+			if( (int)m_vecCollider[Define.ZONE_CONTINUE1] == 0 ) {
 				CheckContinue();
-				m_vecCollider[12] = 1;
+				m_vecCollider[Define.ZONE_CONTINUE1] = 1;
 			}
 		}
 		else if( strColliderName.Contains("2.Continue") ) {
-			if( (int)m_vecCollider[13] == 0 ) {
+			if( (int)m_vecCollider[Define.ZONE_CONTINUE2] == 0 ) {
 				CheckContinue();
-				m_vecCollider[13] = 1;
+				m_vecCollider[Define.ZONE_CONTINUE2] = 1;
 			}
 		}
 			
 		if (strColliderName.Contains("FinishZone"))		//여기서 카운트 중지(코스종료)//이수
 		{
-			if ((int)m_vecCollider[4] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_FINISH] == 0) {
 				Finish(true);
-				m_vecCollider[4] = 1;
+				m_vecCollider[Define.ZONE_FINISH] = 1;
 			}
 		}
 		else if (strColliderName.Contains("StopZone"))		//봅슬레이 정지//이수
 		{
-			if ((int)m_vecCollider[5] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_STOP] == 0) {
 				StopBobsleigh();
-				m_vecCollider[5] = 1;
+				m_vecCollider[Define.ZONE_STOP] = 1;
 			}
 		}
 		else if (strColliderName.Contains("Mountain"))	{
-			if ((int)m_vecCollider[6] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_MOUNTAIN] == 0) {
 				Define.Log("Mountain Crash Collider");
 
 				Finish(false);
 				
 				// Crash Effect
 				m_clsEffect.MountainCrashEffect();
-				m_vecCollider[6] = 1;
+				m_vecCollider[Define.ZONE_MOUNTAIN] = 1;
 			}
 		}
 		else if (strColliderName.Contains("1.Star"))
 		{
-			if ((int)m_vecCollider[7] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_STAR1] == 0) {
 				GainStar(0);
-				m_vecCollider[7] = 1;
+				m_vecCollider[Define.ZONE_STAR1] = 1;
 			}
 		}
 		else if (strColliderName.Contains("2.Star"))
 		{
-			if ((int)m_vecCollider[8] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_STAR2] == 0) {
 				GainStar(1);
-				m_vecCollider[8] = 1;
+				m_vecCollider[Define.ZONE_STAR2] = 1;
 			}
 		}
 		else if (strColliderName.Contains("3.Star"))
 		{
-			if ((int)m_vecCollider[9] == 0) {
+			if ((int)m_vecCollider[Define.ZONE_STAR3] == 0) {
 				GainStar(2);
-				m_vecCollider[9] = 1;
+				m_vecCollider[Define.ZONE_STAR3] = 1;
 			}
 		}
 		else if (strColliderName.Contains("MoveZone"))
 		{
-			if ((int)m_vecCollider[10] == 0)
+			if ((int)m_vecCollider[Define.ZONE_COURSESTART] == 0)
 			{
 				Define.Log("MoveZone1 = " + strColliderName);
 				string[] strTemp = strColliderName.ToString().Split('.');
@@ -2012,11 +2012,11 @@ public class GameManager : MonoBehaviour
 				// 강제 움직임
 				Define.Log("MoveZone2 = " + m_objMoveCourse);
 
-				m_vecCollider[10] = 1;
+				m_vecCollider[Define.ZONE_COURSESTART] = 1;
 			}
 		}
 		else if( strColliderName.Contains("CourseMove") ) {		// 장애물이 강제로 움직이는 코스
-			if( (int)m_vecCollider[11] == 0 ) {
+			if( (int)m_vecCollider[Define.ZONE_COURSEMOVE] == 0 ) {
 				Define.Log("CourseMove = " + strColliderName);
 				string[] strTemp = strColliderName.ToString().Split('.');
 				if (strTemp.Length == 1) {
@@ -2039,7 +2039,7 @@ public class GameManager : MonoBehaviour
 				// 강제 움직임
 				Define.Log("CourseMove2 = " + m_objMoveCourse);
 			
-				m_vecCollider[11] = 1;
+				m_vecCollider[Define.ZONE_COURSEMOVE] = 1;
 			}
 		}
 	}
@@ -2113,9 +2113,9 @@ public class GameManager : MonoBehaviour
 
 	public void Continue()
 	{
-		if ((int)m_vecCollider[12] == 1 || (int)m_vecCollider[13] == 1 )
+		if ((int)m_vecCollider[Define.ZONE_CONTINUE1] == 1 || (int)m_vecCollider[Define.ZONE_CONTINUE2] == 1 )
 		{
-			if( m_bContinueNo < 2 ) {
+			if( m_bContinueNo < Define.CONTINUE_MAX ) {
 				// For 0.5 s after the restart, sudden-stop detection and the continue check in
 				// Finish are suppressed, so the jump in position and speed isn't read as a crash.
 				m_isCoursePause = true;
@@ -2162,7 +2162,7 @@ public class GameManager : MonoBehaviour
 
 				// Only slots 1–11 are re-armed. The start zone (0) and the continue zones (12, 13)
 				// stay set, so the restart point isn't recaptured on the replayed stretch.
-				for( byte ii=1; ii<=11; ii++ ) {
+				for( byte ii=Define.ZONE_CHECK1; ii<=Define.ZONE_COURSEMOVE; ii++ ) {
 					m_vecCollider[ii] = 0;
 				}
 
@@ -2190,7 +2190,7 @@ public class GameManager : MonoBehaviour
 				return;
 			}
 		}
-		m_clsUI.SetButtonNoUse(1);
+		m_clsUI.SetButtonNoUse(Define.RESULT_REPLAYBTN);
 	}
 	#endregion
 	#endregion
@@ -2317,7 +2317,7 @@ public class GameManager : MonoBehaviour
 	void TipProcess( uint unTipProcess )
 	{
 		Define.Log("Tip Process = " + unTipProcess);
-		CXMLManager.SetOptionData( 7, (int)unTipProcess );	// Tip Count
+		CXMLManager.SetOptionData( Define.OPTIONTYPE_TIPPLAY, (int)unTipProcess );	// Tip Count
 		m_eTipGameState = m_eGameState;
 		// Pauses the race, remembering the state to return to in TipNext.
 		m_eGameState = GAME_STATE.PAUSE;
@@ -2395,7 +2395,7 @@ public class GameManager : MonoBehaviour
 				m_csSoundManager.StopAllSound();
 			}
 
-			m_vecCollider[10] = 0;
+			m_vecCollider[Define.ZONE_COURSESTART] = 0;
 			m_eGameState = GAME_STATE.REPLAY;
 			m_clsUI.SetUIActive(m_eGameState);
 			m_clsUI.SetCourseDistance(m_nSelCourse, m_fCourseLen, m_fScaleX);
@@ -2418,9 +2418,9 @@ public class GameManager : MonoBehaviour
 			for (int ii = 0; ii < Define.MAX_STAR; ii++) {
 				m_objStarRender[ii].enabled = true;
 			}
-			m_vecCollider[7] = 0;
-			m_vecCollider[8] = 0;
-			m_vecCollider[9] = 0;
+			m_vecCollider[Define.ZONE_STAR1] = 0;
+			m_vecCollider[Define.ZONE_STAR2] = 0;
+			m_vecCollider[Define.ZONE_STAR3] = 0;
 			
 			m_clsUI.ChangeScreenView(true);
 			
@@ -2631,7 +2631,7 @@ public class GameManager : MonoBehaviour
 			m_objRightSkateView.transform.localRotation = QViewBend;
 
 			float fTempGyro = csReplayData.m_fGyroValue;
-			if( !m_isReview && !m_isTutorial && m_clsOption.m_nControl >= 1 ) {
+			if( !m_isReview && !m_isTutorial && m_clsOption.m_nControl >= Define.CONTROL_1GYRO ) {
 				// 디바이스에 화살표 버튼처리로 check
 				isLeft = (fTempGyro < -0.6f)?true:false;
 				isRight = (fTempGyro > 0.6f)?true:false;
@@ -2863,7 +2863,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
 		
-		m_clsCamera.SetCameraPos(6);
+		m_clsCamera.SetCameraPos(Define.CAMERAPOS_INIT);
 		// Camera
 		m_clsCamera.m_isCameraMove = false;
 		m_clsCamera.m_isFixedLook = false;
@@ -2894,7 +2894,7 @@ public class GameManager : MonoBehaviour
 		
 		m_vecCollider.Clear();
 		
-		for( byte ii=0; ii<20; ii++ ) {
+		for( byte ii=0; ii<Define.MAX_COLLIDERZONE; ii++ ) {
 			m_vecCollider.Add( 0 );
 		}
 
@@ -2921,10 +2921,10 @@ public class GameManager : MonoBehaviour
 		
 		// Added on top of the 20 slots from XMLReplayInit. Slot 0 is pre-set so the start-zone
 		// trigger doesn't fire during playback.
-		for( byte ii=0; ii<20; ii++ ) {
+		for( byte ii=0; ii<Define.MAX_COLLIDERZONE; ii++ ) {
 			m_vecCollider.Add( 0 );
 		}
-		m_vecCollider[0] = 1;
+		m_vecCollider[Define.ZONE_START] = 1;
 		m_nCheckNo = 0;
 		
 		SetBestTime();
@@ -2938,18 +2938,18 @@ public class GameManager : MonoBehaviour
 			Define.Log("XMLReplayCamera = " + eNewGameState + " " + m_eReviewGameState );
 			int nNo = 0;
 			if( eNewGameState == GAME_STATE.COUNT ) {
-				nNo = 0;
+				nNo = Define.CAMERAPOS_COUNT;
 				m_clsCamera.m_isCameraMove = false;
 				m_clsUI.ShowCountUI( m_fContinueChk1, m_fContinueChk2 );
 			}
 			else if( eNewGameState == GAME_STATE.START ) {
-				nNo = 1;
+				nNo = Define.CAMERAPOS_START;
 				if( m_csSoundManager != null ) {
 					m_csSoundManager.PlaySound( Define.SOUND_STARTFOOT );
 				}
 			}
 			else if( eNewGameState == GAME_STATE.PLAY ) {
-				nNo = 2;
+				nNo = Define.CAMERAPOS_PLAY;
 				m_clsCamera.m_isCameraMove = true;
 				if( m_csSoundManager != null ) {
 					m_csSoundManager.StopSound( Define.SOUND_STARTFOOT );
@@ -2966,7 +2966,7 @@ public class GameManager : MonoBehaviour
 				}
 			}
 			else if( eNewGameState == GAME_STATE.FINISH ) {
-				nNo = 3;
+				nNo = Define.CAMERAPOS_FINISH;
 				m_clsCamera.m_isCameraMove = false;
 			}
 			m_clsCamera.SetCameraPos( nNo );
@@ -3007,7 +3007,7 @@ public class GameManager : MonoBehaviour
 		#region Setting Phys Value
 		if (m_isSystemData) {
 			switch (m_nBobKind) {
-			case 0:
+			case Define.BOBKIND_RED:
 				m_fBobWeight = 1000.0f ;
 				m_fFriction = 0.15f;
 				m_fIncSpeed = 3.0f ;
@@ -3019,7 +3019,7 @@ public class GameManager : MonoBehaviour
 				m_fPlusSpeed = 1.0f;
 				m_fJumpGravity = 1.0f;
 				break;
-			case 1:
+			case Define.BOBKIND_BLUE:
 				m_fBobWeight = 1000.0f;
 				m_fFriction = 0.15f;
 				m_fIncSpeed = 3.9f ;
@@ -3031,7 +3031,7 @@ public class GameManager : MonoBehaviour
 				m_fPlusSpeed = 1.0f;
 				m_fJumpGravity = 1.0f;
 				break;
-			case 2:
+			case Define.BOBKIND_YELLOW:
 				m_fBobWeight = 1000.0f;
 				m_fFriction = 0.15f;
 				m_fIncSpeed = 4.3f ;
@@ -3043,7 +3043,7 @@ public class GameManager : MonoBehaviour
 				m_fPlusSpeed = 1.0f;
 				m_fJumpGravity = 1.0f;
 				break;
-			case 3:
+			case Define.BOBKIND_PURPLE:
 				m_fBobWeight = 1000.0f ;
 				m_fFriction = 0.15f;
 				m_fIncSpeed = 4.1f ;
@@ -3055,7 +3055,7 @@ public class GameManager : MonoBehaviour
 				m_fPlusSpeed = 1.0f;
 				m_fJumpGravity = 1.0f;
 				break;
-			case 4:
+			case Define.BOBKIND_WHITE:
 				m_fBobWeight = 1000.0f ;
 				m_fFriction = 0.15f;
 				m_fIncSpeed = 4.5f ;
@@ -3086,7 +3086,7 @@ public class GameManager : MonoBehaviour
 		GameObject objBob = GameObject.Find( "BobSleigh" );
 		// The same material goes into all five slots, so the renderer gets exactly five material
 		// slots.
-		if( objBob != null && m_matBobsleigh.Length > m_nBobKind && m_nBobKind < 5 ) {
+		if( objBob != null && m_matBobsleigh.Length > m_nBobKind && m_nBobKind < Define.BOBKIND_MAX ) {
 			Material[] matSelect = new Material[5];
 			matSelect[0] = m_matBobsleigh[m_nBobKind];
 			matSelect[1] = m_matBobsleigh[m_nBobKind];
@@ -3149,7 +3149,7 @@ public class GameManager : MonoBehaviour
 	public bool CheckContinue( bool isSuccess )
 	{
 		// m_bContinueNo is also capped at two in Continue, so at most two restarts happen per run.
-		if( !isSuccess && !m_isContinuePause && m_bContinueNo < 2 ) {
+		if( !isSuccess && !m_isContinuePause && m_bContinueNo < Define.CONTINUE_MAX ) {
 			if( m_nRestartCheckNo > 0 ) {
 				m_isContinuePause = true;
 				Pause();
