@@ -261,7 +261,7 @@ public class GameManager : MonoBehaviour
 			int nLen = CurLevelName.Length;
 			// The last two characters of the scene name are the course number, so "GameScene_07"
 			// gives course 7. A name that doesn't end in two digits makes Convert throw here.
-			m_nSelCourse = Convert.ToInt32(CurLevelName.ToString().Substring(nLen - 2, 2));
+			m_nSelCourse = Convert.ToInt32(CurLevelName.Substring(nLen - 2, 2));
 		}
 		else if (CurLevelName.Contains("TutorialScene"))
 		{
@@ -534,7 +534,7 @@ public class GameManager : MonoBehaviour
 				float fSpeed = m_trsMove.rigidbody.velocity.magnitude;
 				Define.Log("Foot Hit Count = " + m_nFootCount + " fSpeed = " + fSpeed);
 				m_clsUI.StartSpeed( fSpeed );
-				ChangeCameraMode( m_nCameraMode==CAMERA_MODE.CAMERAMODE_FOLLOW? false : true );
+				ChangeCameraMode( m_nCameraMode!=CAMERA_MODE.CAMERAMODE_FOLLOW );
 				SetBestTime();
 			}
 			break;
@@ -821,8 +821,8 @@ public class GameManager : MonoBehaviour
 
 			// Tilt has a ±0.6 dead zone. A reading of 0.9 gives (0.9-0.6)/150·20 = 0.04. This path
 			// never sets fDir, so sideways acceleration stays 0 in tilt mode.
-			isLeft = (m_fGyroValue < -0.6f)?true:false;
-			isRight = (m_fGyroValue > 0.6f)?true:false;
+			isLeft = m_fGyroValue < -0.6f;
+			isRight = m_fGyroValue > 0.6f;
 			m_ubLeft.SetButtonManualState( (isLeft)?TOUCH_STATE.TS_DOWNED:TOUCH_STATE.TS_NONE );
 			m_ubRight.SetButtonManualState( (isRight)?TOUCH_STATE.TS_DOWNED:TOUCH_STATE.TS_NONE );
 			m_clsUI.DisplayPhoneGyro( m_fGyroValue );
@@ -1669,7 +1669,7 @@ public class GameManager : MonoBehaviour
 		else
 		{
 			// Server Recorecd NULL > local Record 검색
-			CCourseRankData cLocalList = CXMLManager.GetCourseRankData(m_nSelCourse, (int)Define.RANKKIND_LOCAL);
+			CCourseRankData cLocalList = CXMLManager.GetCourseRankData(m_nSelCourse, Define.RANKKIND_LOCAL);
 			m_isWorldTime = false;
 			if( cLocalList != null && cLocalList.m_nRecord > 0 ) {
 				switch( m_nCheckNo ) {
@@ -1708,7 +1708,7 @@ public class GameManager : MonoBehaviour
 		{
 			// Pads to three decimals: 1500 shows "1.5", then "1.500"; 1250 shows "1.25", then
 			// "1.250". Style 2 with a "+" means slower than the record.
-			float fValue = (float)Convert.ToDouble(nDiff / 1000.0f);
+			float fValue = nDiff / 1000.0f;
 			string strValue = fValue.ToString();
 			if (strValue.Contains(".") == false)
 				strValue = strValue + ".000";
@@ -1823,7 +1823,7 @@ public class GameManager : MonoBehaviour
 		
 		m_clsCamera.SetCourseKind( m_bCourseKind );
 		
-		string[] strTemp = strColliderName.ToString().Split('.');
+		string[] strTemp = strColliderName.Split('.');
 		if (strTemp.Length == 1)
 			return;
 		
@@ -1992,7 +1992,7 @@ public class GameManager : MonoBehaviour
 			if ((int)m_vecCollider[Define.ZONE_COURSESTART] == 0)
 			{
 				Define.Log("MoveZone1 = " + strColliderName);
-				string[] strTemp = strColliderName.ToString().Split('.');
+				string[] strTemp = strColliderName.Split('.');
 				if (strTemp.Length == 1)
 					return;
 				int nOn = Convert.ToInt32(strTemp[0]);
@@ -2018,7 +2018,7 @@ public class GameManager : MonoBehaviour
 		else if( strColliderName.Contains("CourseMove") ) {		// 장애물이 강제로 움직이는 코스
 			if( (int)m_vecCollider[Define.ZONE_COURSEMOVE] == 0 ) {
 				Define.Log("CourseMove = " + strColliderName);
-				string[] strTemp = strColliderName.ToString().Split('.');
+				string[] strTemp = strColliderName.Split('.');
 				if (strTemp.Length == 1) {
 					return;
 				}
@@ -2149,7 +2149,7 @@ public class GameManager : MonoBehaviour
 				m_nCheckNo = m_nRestartCheckNo;
 				SetBestTime( );
 				m_clsCamera.SetCameraPos( m_v3RestartCamPos );
-				ChangeCameraMode( (m_nCameraMode==CAMERA_MODE.CAMERAMODE_FOLLOW)? false : true );
+				ChangeCameraMode( m_nCameraMode!=CAMERA_MODE.CAMERAMODE_FOLLOW );
 				m_clsCamera.m_isCameraMove = true;
 
 				m_clsUI.StartGameUI();
@@ -2587,9 +2587,9 @@ public class GameManager : MonoBehaviour
 		}
 		
 		CONTROL_STATE eTemp = CONTROL_STATE.CONTROL_NONE;
-		bool isLeft		 = ((csReplayData.m_dwKeyInput & dwLEFT)==dwLEFT)?true:false;
-		bool isRight	 = ((csReplayData.m_dwKeyInput & dwRIGHT)==dwRIGHT)?true:false;
-		bool isBreak	 = ((csReplayData.m_dwKeyInput & dwBREAK)==dwBREAK)?true:false;
+		bool isLeft		 = (csReplayData.m_dwKeyInput & dwLEFT)==dwLEFT;
+		bool isRight	 = (csReplayData.m_dwKeyInput & dwRIGHT)==dwRIGHT;
+		bool isBreak	 = (csReplayData.m_dwKeyInput & dwBREAK)==dwBREAK;
 
 		string strAniName = csReplayData.m_strReplayAniName;
 		if( csReplayData.m_eGameState == GAME_STATE.READY ) {
@@ -2602,7 +2602,7 @@ public class GameManager : MonoBehaviour
 		}
 		else if( csReplayData.m_eGameState == GAME_STATE.START ) {
 			m_objMainChar.GetComponent<ObjAnimation>().Start("StartRun", string.Empty, true, string.Empty, false);
-			bool isHit		 = ((csReplayData.m_dwKeyInput & dwHIT)==dwHIT)?true:false;
+			bool isHit		 = (csReplayData.m_dwKeyInput & dwHIT)==dwHIT;
 
 			if( isHit ) {
 				if( m_isFootHit ) {
@@ -2633,8 +2633,8 @@ public class GameManager : MonoBehaviour
 			float fTempGyro = csReplayData.m_fGyroValue;
 			if( !m_isReview && !m_isTutorial && m_clsOption.m_nControl >= Define.CONTROL_1GYRO ) {
 				// 디바이스에 화살표 버튼처리로 check
-				isLeft = (fTempGyro < -0.6f)?true:false;
-				isRight = (fTempGyro > 0.6f)?true:false;
+				isLeft = fTempGyro < -0.6f;
+				isRight = fTempGyro > 0.6f;
 				m_clsUI.DisplayPhoneGyro( fTempGyro );
 			}
 
@@ -2701,7 +2701,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
 
-		m_clsEffect.ManualEffect( csReplayData.m_dwEffecOn, ((bCamKind==0)?true:false) );
+		m_clsEffect.ManualEffect( csReplayData.m_dwEffecOn, bCamKind==0 );
 		if( m_eGameState != GAME_STATE.REPLAY ) {
 			m_clsEffect.SoundManualEffect( fSpeed, m_dwOldEffrectInfo );
 		}
@@ -3074,7 +3074,7 @@ public class GameManager : MonoBehaviour
 		for (int ii = 0; ii < m_objCourse.Length; ii++) {
 			GameObject objCourse = m_objCourse[ii];
 			if( objCourse != null ) {
-				Collider[] atCol = (Collider[])objCourse.GetComponentsInChildren<Collider>(true);
+				Collider[] atCol = objCourse.GetComponentsInChildren<Collider>(true);
 				foreach( Collider tempCo in atCol ) {
 					tempCo.material.dynamicFriction = m_fICEFriction;
 					tempCo.material.staticFriction = m_fICEFriction;
@@ -3101,7 +3101,7 @@ public class GameManager : MonoBehaviour
 
 		GameObject objSkateReal = GameObject.Find( "Skate_Real" );
 		if( objSkateReal != null ) {
-			Collider[] atCollider = (Collider[])objSkateReal.GetComponentsInChildren<Collider>(true);
+			Collider[] atCollider = objSkateReal.GetComponentsInChildren<Collider>(true);
 			foreach( Collider tempCo in atCollider ) {
 				tempCo.material.dynamicFriction = m_fFriction;
 				tempCo.material.staticFriction = m_fFriction;
@@ -3113,7 +3113,7 @@ public class GameManager : MonoBehaviour
 
 		GameObject objSkateSupport = GameObject.Find( "Skate_Support" );
 		if( objSkateSupport != null ) {
-			Collider[] atCollider = (Collider[])objSkateSupport.GetComponentsInChildren<Collider>(true);
+			Collider[] atCollider = objSkateSupport.GetComponentsInChildren<Collider>(true);
 			foreach( Collider tempCo in atCollider ) {
 				tempCo.material.dynamicFriction = m_fFriction;
 				tempCo.material.staticFriction = m_fFriction;
@@ -3124,7 +3124,7 @@ public class GameManager : MonoBehaviour
 		}
 
 		if( m_objUnderSkate != null ) {
-			Collider[] atCollider = (Collider[])m_objUnderSkate.GetComponentsInChildren<Collider>(true);
+			Collider[] atCollider = m_objUnderSkate.GetComponentsInChildren<Collider>(true);
 			foreach( Collider tempCo in atCollider ) {
 				tempCo.material.dynamicFriction = m_fFriction;
 				tempCo.material.staticFriction = m_fFriction;
