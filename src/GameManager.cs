@@ -244,7 +244,7 @@ public class GameManager : MonoBehaviour
 	private float m_fGyroValue = 0.0f;
 	private bool m_isContinuePause = false;
 	private Vector3 m_v3PausePos = new Vector3(0.0f, 0.0f, 0.0f);
-	private Quaternion m_v3PauseRot = new Quaternion();
+	private Quaternion m_rotPauseRot = new Quaternion();
 	private Vector3 m_v3PauseSpeed = new Vector3(0.0f, 0.0f, 0.0f);
 	#endregion
 
@@ -966,10 +966,10 @@ public class GameManager : MonoBehaviour
 			float fValue = m_fArrowForce/3.5f;
 			if (m_clsEffect.IsAllLandSkate() && !m_isCrashing) {
 				float fAngularValue = 3.0f;
-				Vector3 Temp3 = Vector3.Cross(m_trsMove.forward, m_trsMove.rigidbody.velocity.normalized);
-				m_trsMove.rigidbody.velocity += Temp3 * fAccelation * fSpeed * fixedDeltaTime * fAngularValue * m_fArrowForce;
+				Vector3 v3Cross = Vector3.Cross(m_trsMove.forward, m_trsMove.rigidbody.velocity.normalized);
+				m_trsMove.rigidbody.velocity += v3Cross * fAccelation * fSpeed * fixedDeltaTime * fAngularValue * m_fArrowForce;
 				
-				Quaternion rotTemp = Quaternion.LookRotation(m_trsMove.forward, -Vector3.Cross(m_trsMove.forward, Temp3 * fAccelation * fValue));
+				Quaternion rotTemp = Quaternion.LookRotation(m_trsMove.forward, -Vector3.Cross(m_trsMove.forward, v3Cross * fAccelation * fValue));
 				float fDirectValue = 0.2f;
 				float fVal = fixedDeltaTime * fDirectValue;
 				m_trsMove.rotation = Quaternion.Slerp(m_trsMove.rotation, rotTemp, fVal);
@@ -977,23 +977,23 @@ public class GameManager : MonoBehaviour
 
 			// Front skates, supports and visible skates tilt by ±12° times the held value times
 			// ArrowForce/3.5.
-			float nRotate = (-12f * fAccelation) * fValue;
+			float fRotate = (-12f * fAccelation) * fValue;
 			
 			//좌,우 앞바퀴 축들을 회전시킨다.
-			Quaternion QBend = Quaternion.Euler(nRotate, 90f, 0f);
+			Quaternion QBend = Quaternion.Euler(fRotate, 90f, 0f);
 			m_objLeftSkate.transform.localRotation = QBend;
 			m_objRightSkate.transform.localRotation = QBend;
 
-			nRotate = (12f * fAccelation) * fValue;
+			fRotate = (12f * fAccelation) * fValue;
 
-			Quaternion v3SupQBend = Quaternion.Euler(0f, 0f, nRotate);
+			Quaternion QSupBend = Quaternion.Euler(0f, 0f, fRotate);
 			
-			m_objLeftSkateSupport.transform.localRotation = v3SupQBend;
-			m_objRightSkateSupport.transform.localRotation = v3SupQBend;
+			m_objLeftSkateSupport.transform.localRotation = QSupBend;
+			m_objRightSkateSupport.transform.localRotation = QSupBend;
 
-			nRotate = (-12f * fAccelation) * fValue;
+			fRotate = (-12f * fAccelation) * fValue;
 			
-			Quaternion QViewBend = Quaternion.Euler(0f, 180f, nRotate);
+			Quaternion QViewBend = Quaternion.Euler(0f, 180f, fRotate);
 			m_objLeftSkateView.transform.localRotation = QViewBend;
 			m_objRightSkateView.transform.localRotation = QViewBend;
 		}
@@ -1003,10 +1003,10 @@ public class GameManager : MonoBehaviour
 			m_objLeftSkate.transform.localRotation = QBend;
 			m_objRightSkate.transform.localRotation = QBend;
 
-			Quaternion v3SupQBend = Quaternion.Euler(0f, 0f, 0f);
+			Quaternion QSupBend = Quaternion.Euler(0f, 0f, 0f);
 			
-			m_objLeftSkateSupport.transform.localRotation = v3SupQBend;
-			m_objRightSkateSupport.transform.localRotation = v3SupQBend;
+			m_objLeftSkateSupport.transform.localRotation = QSupBend;
+			m_objRightSkateSupport.transform.localRotation = QSupBend;
 
 			Quaternion QViewBend = Quaternion.Euler(0f, 180f, 0f);
 			m_objLeftSkateView.transform.localRotation = QViewBend;
@@ -1168,7 +1168,7 @@ public class GameManager : MonoBehaviour
 	private void PauseProcess()
 	{
 		m_trsMove.position = m_v3PausePos;
-		m_trsMove.rotation = m_v3PauseRot;
+		m_trsMove.rotation = m_rotPauseRot;
 	}
 	#endregion
 
@@ -1874,17 +1874,17 @@ public class GameManager : MonoBehaviour
 		}
 		
 		m_isCourseGravity = false;
-		int nValue = 0;
+		int nJumpIndex = 0;
 		// m_naJumpCourse and m_faJumpGravity are parallel arrays matched by index. Gravity set
 		// here also blocks SetGravity until the next segment.
 		foreach (int nCommand in m_naJumpCourse) {
 			if (nCourseUnit == nCommand)
 			{
-				Physics.gravity = new Vector3 (0, -9.8f * m_faJumpGravity[nValue], 0);
+				Physics.gravity = new Vector3 (0, -9.8f * m_faJumpGravity[nJumpIndex], 0);
 				m_isCourseGravity = true;
 				break;
 			}
-			nValue++;
+			nJumpIndex++;
 		}
 		
 		if( m_objUnderSkate != null ) {
@@ -1995,8 +1995,8 @@ public class GameManager : MonoBehaviour
 				string[] strTemp = strColliderName.Split('.');
 				if (strTemp.Length == 1)
 					return;
-				int nOn = Convert.ToInt32(strTemp[0]);
-				m_objMoveCourse = m_objCourse[nOn-1];
+				int nCourseUnit = Convert.ToInt32(strTemp[0]);
+				m_objMoveCourse = m_objCourse[nCourseUnit-1];
 
                 if (m_objMoveCourse == null)
                 {
@@ -2022,8 +2022,8 @@ public class GameManager : MonoBehaviour
 				if (strTemp.Length == 1) {
 					return;
 				}
-				int nOn = Convert.ToInt32(strTemp[0]);
-				m_objMoveCourse = m_objCourse[nOn-1];
+				int nCourseUnit = Convert.ToInt32(strTemp[0]);
+				m_objMoveCourse = m_objCourse[nCourseUnit-1];
 				
 				if (m_objMoveCourse == null) {
 					return;
@@ -2243,7 +2243,7 @@ public class GameManager : MonoBehaviour
 					m_csSoundManager.PauseAllSound( true );
 				}
 				m_v3PausePos = m_trsMove.position;
-				m_v3PauseRot = m_trsMove.rotation;
+				m_rotPauseRot = m_trsMove.rotation;
 				m_v3PauseSpeed = m_trsMove.rigidbody.velocity;
 
 				// The huge drag plus Sleep holds the sled in place. The velocity saved above is
@@ -2431,9 +2431,9 @@ public class GameManager : MonoBehaviour
 				mainCam.nearClipPlane = 0.05f;
 			}
 			
-			Camera mainCam2 = m_objFocusCamera.GetComponent<Camera>();
-			if( null != mainCam2 ) {
-				mainCam2.nearClipPlane = 0.01f;
+			Camera focusCam = m_objFocusCamera.GetComponent<Camera>();
+			if( null != focusCam ) {
+				focusCam.nearClipPlane = 0.01f;
 			}
 		}
 		else
@@ -2492,9 +2492,9 @@ public class GameManager : MonoBehaviour
 			mainCam.nearClipPlane = 1.5f;
 		}
 		
-		Camera mainCam2 = m_objFocusCamera.GetComponent<Camera>();
-		if( null != mainCam2 ) {
-			mainCam2.nearClipPlane = 1.0f;
+		Camera focusCam = m_objFocusCamera.GetComponent<Camera>();
+		if( null != focusCam ) {
+			focusCam.nearClipPlane = 1.0f;
 		}
 	}
 
