@@ -885,8 +885,7 @@ public class GameManager : MonoBehaviour
 	{
 		float fSpeed = m_trsMove.rigidbody.velocity.magnitude;
 		
-		float fBreakValue;
-		fBreakValue = (isBreak) ? m_fBreakValue : m_fPlusSpeed;
+		float fBreakValue = (isBreak) ? m_fBreakValue : m_fPlusSpeed;
 		
 		if (true == m_clsEffect.IsLandSkate()) {
 			Vector3 v3Dir = m_trsMove.rigidbody.velocity.normalized;
@@ -2546,15 +2545,13 @@ public class GameManager : MonoBehaviour
 		if( !isFollowCam ) {
 			m_objNormalCamera.transform.parent = m_clsCamera.transform;
 			m_objNormalCamera.transform.position = v3ReplayCamPos;
-			Quaternion rotTemp = Quaternion.Euler( v3ReplayCamRot );
-			m_objNormalCamera.transform.rotation = rotTemp;
+			m_objNormalCamera.transform.rotation = Quaternion.Euler( v3ReplayCamRot );
 			m_objNormalCamera.transform.LookAt(m_trsMove);
 		}
 		else {
 			m_objNormalCamera.transform.parent = m_trsMove;
 			m_objNormalCamera.transform.localPosition = v3ReplayCamPos;
-			Quaternion rotTemp = Quaternion.Euler( v3ReplayCamRot );
-			m_objNormalCamera.transform.localRotation = rotTemp;
+			m_objNormalCamera.transform.localRotation = Quaternion.Euler( v3ReplayCamRot );
 		}
 	}
 		
@@ -2565,9 +2562,7 @@ public class GameManager : MonoBehaviour
 		m_trsMove.rotation = csReplayData.m_rotReplayRotation;
 		m_fTime = csReplayData.m_nRecordTime / 1000.0f;
 		if( m_eGameState == GAME_STATE.REPLAY ) {
-			bool isWorldTime = csReplayData.m_isWorldTime;
-			int nCheckTime = csReplayData.m_nBestTime;
-			m_clsUI.SetBestTime( isWorldTime, nCheckTime );
+			m_clsUI.SetBestTime( csReplayData.m_isWorldTime, csReplayData.m_nBestTime );
 		}
 		// Display
 		float fSpeed = csReplayData.m_fSpeed;
