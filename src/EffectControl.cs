@@ -101,15 +101,15 @@ public uint CrashProcess(float fDeltaTime)
     float num = 0f;
     // The mask is built before the crash renderers are cleared further down, so it captures this
     // step's contacts.
-    m_dwEffectOn = 0u;
-    m_dwEffectOn |= ((!m_partLeftCrash.enabled) ? 0u : 1u);
-    m_dwEffectOn |= ((!m_partRightCrash.enabled) ? 0u : 2u);
-    m_dwEffectOn |= ((!m_partTopCrash.enabled) ? 0u : 4u);
-    m_dwEffectOn |= ((!m_trailLeft.enabled) ? 0u : 8u);
-    m_dwEffectOn |= ((!m_trailRight.enabled) ? 0u : 16u);
-    m_dwEffectOn |= ((!m_partFinishCrash.enabled) ? 0u : 32u);
-    m_dwEffectOn |= ((!m_partCenterRearLeft.enabled) ? 0u : 64u);
-    m_dwEffectOn |= ((!m_partCenterRearRight.enabled) ? 0u : 128u);
+    m_dwEffectOn = Define.EFFECTINFO_NONE;
+    m_dwEffectOn |= ((!m_partLeftCrash.enabled) ? Define.EFFECTINFO_NONE : Define.EFFECTINFO_LEFT);
+    m_dwEffectOn |= ((!m_partRightCrash.enabled) ? Define.EFFECTINFO_NONE : Define.EFFECTINFO_RIGHT);
+    m_dwEffectOn |= ((!m_partTopCrash.enabled) ? Define.EFFECTINFO_NONE : Define.EFFECTINFO_TOP);
+    m_dwEffectOn |= ((!m_trailLeft.enabled) ? Define.EFFECTINFO_NONE : Define.EFFECTINFO_LEFTTRAIL);
+    m_dwEffectOn |= ((!m_trailRight.enabled) ? Define.EFFECTINFO_NONE : Define.EFFECTINFO_RIGHTTRAIL);
+    m_dwEffectOn |= ((!m_partFinishCrash.enabled) ? Define.EFFECTINFO_NONE : Define.EFFECTINFO_FINISH);
+    m_dwEffectOn |= ((!m_partCenterRearLeft.enabled) ? Define.EFFECTINFO_NONE : Define.EFFECTINFO_REARLEFT);
+    m_dwEffectOn |= ((!m_partCenterRearRight.enabled) ? Define.EFFECTINFO_NONE : Define.EFFECTINFO_REARRIGHT);
     // A roof crash overrides the side-crash slowdown factor, because it is checked second.
     if (m_partLeftCrash.enabled || m_partRightCrash.enabled || m_partTopCrash.enabled)
     {
@@ -118,11 +118,11 @@ public uint CrashProcess(float fDeltaTime)
             num = 0.005f;
             if (m_partLeftCrash.enabled)
             {
-                m_clsGameManager.ReduceSpeed(3);
+                m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_RIGHT);
             }
             else
             {
-                m_clsGameManager.ReduceSpeed(2);
+                m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_LEFT);
             }
         }
         if (m_partTopCrash.enabled)
@@ -137,12 +137,12 @@ public uint CrashProcess(float fDeltaTime)
                 }
                 m_clsGameManager.Finish(false);
             }
-            m_clsGameManager.ReduceSpeed(1);
+            m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_TOP);
         }
     }
     else
     {
-        m_clsGameManager.ReduceSpeed(0);
+        m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_NONE);
     }
     // A nonzero factor means some crash was active this step.
     if (Math.Abs(num) > 1E-05f)
@@ -189,7 +189,7 @@ public uint CrashProcess(float fDeltaTime)
         }
         // Gravity is forced on while a crash happens with a skate down, or while fewer than two
         // skates touch.
-        bool flag2 = Math.Abs(num) > 1E-05f && ((m_dwEffectOn & 0x10) == 16 || (m_dwEffectOn & 8) == 8);
+        bool flag2 = Math.Abs(num) > 1E-05f && ((m_dwEffectOn & Define.EFFECTINFO_RIGHTTRAIL) == Define.EFFECTINFO_RIGHTTRAIL || (m_dwEffectOn & Define.EFFECTINFO_LEFTTRAIL) == Define.EFFECTINFO_LEFTTRAIL);
         if (flag2 || !IsAllLandSkate())
         {
             m_clsGameManager.SetGravity(true);
@@ -467,7 +467,7 @@ public uint CrashProcess(float fDeltaTime)
     public uint GetEffectInfo()
     {
         uint dwEffectOn = m_dwEffectOn;
-        m_dwEffectOn = 0u;
+        m_dwEffectOn = Define.EFFECTINFO_NONE;
         return dwEffectOn;
     }
 
@@ -480,7 +480,7 @@ public uint CrashProcess(float fDeltaTime)
         m_partLeftCrash.enabled = false;
         m_partRightCrash.enabled = false;
         m_partTopCrash.enabled = false;
-        if ((dwEffecInfo & 1) == 1)
+        if ((dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT)
         {
             m_partLeftCrash.enabled = true;
             m_isSideCrash = true;
@@ -488,45 +488,45 @@ public uint CrashProcess(float fDeltaTime)
             // other states.
             if (m_clsGameManager.m_eGameState == GAME_STATE.TUTORIAL || m_clsGameManager.m_eGameState == GAME_STATE.REVIEW)
             {
-                m_clsGameManager.ReduceSpeed(3);
+                m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_RIGHT);
             }
             else
             {
-                m_clsGameManager.ReduceSpeed(2);
+                m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_LEFT);
             }
         }
         else
         {
             m_isSideCrash = false;
         }
-        if ((dwEffecInfo & 2) == 2)
+        if ((dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT)
         {
             m_partRightCrash.enabled = true;
             m_isSideCrash = true;
             if (m_clsGameManager.m_eGameState == GAME_STATE.TUTORIAL || m_clsGameManager.m_eGameState == GAME_STATE.REVIEW)
             {
-                m_clsGameManager.ReduceSpeed(2);
+                m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_LEFT);
             }
             else
             {
-                m_clsGameManager.ReduceSpeed(3);
+                m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_RIGHT);
             }
         }
-        else if ((dwEffecInfo & 1) != 1)
+        else if ((dwEffecInfo & Define.EFFECTINFO_LEFT) != Define.EFFECTINFO_LEFT)
         {
             m_isSideCrash = false;
         }
-        if ((dwEffecInfo & 4) == 4)
+        if ((dwEffecInfo & Define.EFFECTINFO_TOP) == Define.EFFECTINFO_TOP)
         {
             m_partTopCrash.enabled = true;
             m_isTopCrash = true;
-            m_clsGameManager.ReduceSpeed(1);
+            m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_TOP);
         }
         else
         {
             m_isTopCrash = false;
         }
-        if ((dwEffecInfo & 8) == 8)
+        if ((dwEffecInfo & Define.EFFECTINFO_LEFTTRAIL) == Define.EFFECTINFO_LEFTTRAIL)
         {
             m_trailLeft.enabled = true;
             m_partFrontLeft.enabled = isNearFollow ? true : false;
@@ -536,7 +536,7 @@ public uint CrashProcess(float fDeltaTime)
             m_trailLeft.enabled = false;
             m_partFrontLeft.enabled = false;
         }
-        if ((dwEffecInfo & 0x10) == 16)
+        if ((dwEffecInfo & Define.EFFECTINFO_RIGHTTRAIL) == Define.EFFECTINFO_RIGHTTRAIL)
         {
             m_trailRight.enabled = true;
             m_partFrontRight.enabled = isNearFollow ? true : false;
@@ -546,7 +546,7 @@ public uint CrashProcess(float fDeltaTime)
             m_trailRight.enabled = false;
             m_partFrontRight.enabled = false;
         }
-        if ((dwEffecInfo & 0x20) == 32)
+        if ((dwEffecInfo & Define.EFFECTINFO_FINISH) == Define.EFFECTINFO_FINISH)
         {
             m_partFinishCrash.enabled = true;
         }
@@ -554,7 +554,7 @@ public uint CrashProcess(float fDeltaTime)
         {
             m_partFinishCrash.enabled = false;
         }
-        if ((dwEffecInfo & 0x40) == 64)
+        if ((dwEffecInfo & Define.EFFECTINFO_REARLEFT) == Define.EFFECTINFO_REARLEFT)
         {
             m_partCenterRearLeft.enabled = true;
         }
@@ -562,7 +562,7 @@ public uint CrashProcess(float fDeltaTime)
         {
             m_partCenterRearLeft.enabled = false;
         }
-        if ((dwEffecInfo & 0x80) == 128)
+        if ((dwEffecInfo & Define.EFFECTINFO_REARRIGHT) == Define.EFFECTINFO_REARRIGHT)
         {
             m_partCenterRearRight.enabled = true;
         }
@@ -579,10 +579,10 @@ public uint CrashProcess(float fDeltaTime)
     public void SoundManualEffect(float fSpeed, uint dwEffecInfo)
     {
         bool flag = false;
-        if ((dwEffecInfo & 1) == 1 || (dwEffecInfo & 2) == 2 || (dwEffecInfo & 4) == 4)
+        if ((dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT || (dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT || (dwEffecInfo & Define.EFFECTINFO_TOP) == Define.EFFECTINFO_TOP)
         {
             flag = true;
-            if ((dwEffecInfo & 2) == 2 || (dwEffecInfo & 1) == 1)
+            if ((dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT || (dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT)
             {
                 if (null != m_csSoundManager)
                 {
@@ -637,7 +637,7 @@ public uint CrashProcess(float fDeltaTime)
                 }
                 m_isTopCrash = false;
             }
-            m_clsGameManager.ReduceSpeed(0);
+            m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_NONE);
         }
         m_fWindTime -= num;
         if (m_fWindTime < 0f)
@@ -661,10 +661,10 @@ public uint CrashProcess(float fDeltaTime)
         float num2 = (300f - fCamDistance) / 300f * 0.8f;
         float num3 = 0.1f + fSpeed / 1500f + num2;
         bool flag = false;
-        if ((dwEffecInfo & 1) == 1 || (dwEffecInfo & 2) == 2 || (dwEffecInfo & 4) == 4)
+        if ((dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT || (dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT || (dwEffecInfo & Define.EFFECTINFO_TOP) == Define.EFFECTINFO_TOP)
         {
             flag = true;
-            if ((dwEffecInfo & 2) == 2 || (dwEffecInfo & 1) == 1)
+            if ((dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT || (dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT)
             {
                 if (null != m_csSoundManager)
                 {
@@ -719,7 +719,7 @@ public uint CrashProcess(float fDeltaTime)
                 }
                 m_isTopCrash = false;
             }
-            m_clsGameManager.ReduceSpeed(0);
+            m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_NONE);
         }
         m_fWindTime -= num;
         if (m_fWindTime < 0f)

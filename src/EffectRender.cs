@@ -36,31 +36,31 @@ public class EffectRender : MonoBehaviour
 		m_partCenterRearRight.enabled = false;
 		m_trailLeft.enabled = false;
 		m_trailRight.enabled = false;
-		if ((dwEffecInfo & 1) == 1)
+		if ((dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT)
 		{
 			m_partLeftCrash.enabled = true;
 		}
-		if ((dwEffecInfo & 2) == 2)
+		if ((dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT)
 		{
 			m_partRightCrash.enabled = true;
 		}
-		if ((dwEffecInfo & 4) == 4)
+		if ((dwEffecInfo & Define.EFFECTINFO_TOP) == Define.EFFECTINFO_TOP)
 		{
 			m_partTopCrash.enabled = true;
 		}
-		if ((dwEffecInfo & 16) == 16)
+		if ((dwEffecInfo & Define.EFFECTINFO_RIGHTTRAIL) == Define.EFFECTINFO_RIGHTTRAIL)
 		{
 			m_trailRight.enabled = true;
 		}
-		if ((dwEffecInfo & 8) == 8)
+		if ((dwEffecInfo & Define.EFFECTINFO_LEFTTRAIL) == Define.EFFECTINFO_LEFTTRAIL)
 		{
 			m_trailLeft.enabled = true;
 		}
-		if ((dwEffecInfo & 64) == 64)
+		if ((dwEffecInfo & Define.EFFECTINFO_REARLEFT) == Define.EFFECTINFO_REARLEFT)
 		{
 			m_partCenterRearLeft.enabled = true;
 		}
-		if ((dwEffecInfo & 128) == 128)
+		if ((dwEffecInfo & Define.EFFECTINFO_REARRIGHT) == Define.EFFECTINFO_REARRIGHT)
 		{
 			m_partCenterRearRight.enabled = true;
 		}
