@@ -97,8 +97,8 @@ public class EffectControl : MonoBehaviour
 /// </summary>
 public uint CrashProcess(float fDeltaTime)
 {
-    float f = m_Rigidbody.velocity.magnitude;
-    float num = 0f;
+    float fSpeed = m_Rigidbody.velocity.magnitude;
+    float fSlowFactor = 0f;
     // The mask is built before the crash renderers are cleared further down, so it captures this
     // step's contacts.
     m_dwEffectOn = Define.EFFECTINFO_NONE;
@@ -115,7 +115,7 @@ public uint CrashProcess(float fDeltaTime)
     {
         if (m_partLeftCrash.enabled || m_partRightCrash.enabled)
         {
-            num = 0.005f;
+            fSlowFactor = 0.005f;
             if (m_partLeftCrash.enabled)
             {
                 m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_RIGHT);
@@ -127,9 +127,9 @@ public uint CrashProcess(float fDeltaTime)
         }
         if (m_partTopCrash.enabled)
         {
-            num = 0.03f;
+            fSlowFactor = 0.03f;
             // A roof crash below speed 20 ends the run as a failure.
-            if (f < 20f)
+            if (fSpeed < 20f)
             {
                 if (m_clsGameManager.m_eGameState == GAME_STATE.FINISH)
                 {
@@ -145,7 +145,7 @@ public uint CrashProcess(float fDeltaTime)
         m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_NONE);
     }
     // A nonzero factor means some crash was active this step.
-    if (Math.Abs(num) > 1E-05f)
+    if (Math.Abs(fSlowFactor) > 1E-05f)
     {
         // Vibration is skipped in the editor and when the vibrate option is not 0. The 0.4 s gap
         // matches the 400 ms pulse, so pulses do not stack.
@@ -158,7 +158,7 @@ public uint CrashProcess(float fDeltaTime)
         {
             // Removes a fraction of the speed each step. For example, at 30 units/s a side crash
             // (0.005) takes off 0.15, and a roof crash (0.03) takes off 0.9.
-            m_Rigidbody.velocity -= m_Rigidbody.velocity.normalized * f * num;
+            m_Rigidbody.velocity -= m_Rigidbody.velocity.normalized * fSpeed * fSlowFactor;
             m_clsGameManager.SetCrashAction(true);
         }
     }
@@ -189,8 +189,8 @@ public uint CrashProcess(float fDeltaTime)
         }
         // Gravity is forced on while a crash happens with a skate down, or while fewer than two
         // skates touch.
-        bool flag2 = Math.Abs(num) > 1E-05f && ((m_dwEffectOn & Define.EFFECTINFO_RIGHTTRAIL) == Define.EFFECTINFO_RIGHTTRAIL || (m_dwEffectOn & Define.EFFECTINFO_LEFTTRAIL) == Define.EFFECTINFO_LEFTTRAIL);
-        if (flag2 || !IsAllLandSkate())
+        bool isSkateCrash = Math.Abs(fSlowFactor) > 1E-05f && ((m_dwEffectOn & Define.EFFECTINFO_RIGHTTRAIL) == Define.EFFECTINFO_RIGHTTRAIL || (m_dwEffectOn & Define.EFFECTINFO_LEFTTRAIL) == Define.EFFECTINFO_LEFTTRAIL);
+        if (isSkateCrash || !IsAllLandSkate())
         {
             m_clsGameManager.SetGravity(true);
         }
@@ -199,7 +199,7 @@ public uint CrashProcess(float fDeltaTime)
             m_clsGameManager.SetGravity(false);
         }
         // Volume grows with speed. For example, at 60 units/s it is 0.1 + 0.4 = 0.5.
-        float num2 = 0.1f + f / 150f;
+        float fVolume = 0.1f + fSpeed / 150f;
         m_fRunVolumnTime -= fDeltaTime;
         if (IsLandSkate())
         {
@@ -207,7 +207,7 @@ public uint CrashProcess(float fDeltaTime)
             {
                 if (m_csSoundManager)
                 {
-                    m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBRUN, num2);
+                    m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBRUN, fVolume);
                 }
                 // The run loop is refreshed at a random 4–7 s interval rather than every step.
                 m_fRunVolumnTime = UnityEngine.Random.Range(4f, 7f);
@@ -226,12 +226,12 @@ public uint CrashProcess(float fDeltaTime)
         {
             if (m_csSoundManager)
             {
-                m_csSoundManager.PlaySoundGroupVolumn(Define.SOUND_WIND1, Define.SOUND_WIND3, num2);
+                m_csSoundManager.PlaySoundGroupVolumn(Define.SOUND_WIND1, Define.SOUND_WIND3, fVolume);
             }
             m_fWindTime = UnityEngine.Random.Range(2f, 4f);
         }
         // With no crash this step, only one looping crash sound is stopped, the side one first.
-        if (Math.Abs(num) <= 1E-05f)
+        if (Math.Abs(fSlowFactor) <= 1E-05f)
         {
             CSoundManager csSoundManager;
             if (m_isSideCrash)
@@ -578,10 +578,10 @@ public uint CrashProcess(float fDeltaTime)
     /// </summary>
     public void SoundManualEffect(float fSpeed, uint dwEffecInfo)
     {
-        bool flag = false;
+        bool isCrash = false;
         if ((dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT || (dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT || (dwEffecInfo & Define.EFFECTINFO_TOP) == Define.EFFECTINFO_TOP)
         {
-            flag = true;
+            isCrash = true;
             if ((dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT || (dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT)
             {
                 if (null != m_csSoundManager)
@@ -594,16 +594,16 @@ public uint CrashProcess(float fDeltaTime)
                 m_csSoundManager.PlayLoopSound(Define.SOUND_BOBCRASH);
             }
         }
-        float num = 0.02f;
-        float num2 = 0.1f + fSpeed / 150f;
-        m_fRunVolumnTime -= num;
+        float fDeltaTime = 0.02f;
+        float fVolume = 0.1f + fSpeed / 150f;
+        m_fRunVolumnTime -= fDeltaTime;
         if (IsLandSkate())
         {
             if (m_fRunVolumnTime < 0f)
             {
                 if (null != m_csSoundManager)
                 {
-                    m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBRUN, num2);
+                    m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBRUN, fVolume);
                 }
                 m_fRunVolumnTime = UnityEngine.Random.Range(4f, 7f);
             }
@@ -616,7 +616,7 @@ public uint CrashProcess(float fDeltaTime)
             }
             m_fRunVolumnTime = 0f;
         }
-        if (!flag)
+        if (!isCrash)
         {
             CSoundManager csSoundManager;
             if (m_isSideCrash)
@@ -639,12 +639,12 @@ public uint CrashProcess(float fDeltaTime)
             }
             m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_NONE);
         }
-        m_fWindTime -= num;
+        m_fWindTime -= fDeltaTime;
         if (m_fWindTime < 0f)
         {
             if (null != m_csSoundManager)
             {
-                m_csSoundManager.PlaySoundGroupVolumn(Define.SOUND_WIND1, Define.SOUND_WIND3, num2);
+                m_csSoundManager.PlaySoundGroupVolumn(Define.SOUND_WIND1, Define.SOUND_WIND3, fVolume);
             }
             m_fWindTime = UnityEngine.Random.Range(2f, 4f);
         }
@@ -656,34 +656,34 @@ public uint CrashProcess(float fDeltaTime)
     /// </summary>
     public void ReplaySoundEffect(float fSpeed, float fCamDistance, uint dwEffecInfo)
     {
-        float num = 0.02f;
+        float fDeltaTime = 0.02f;
         fCamDistance = ((fCamDistance > 300f) ? 300f : fCamDistance);
-        float num2 = (300f - fCamDistance) / 300f * 0.8f;
-        float num3 = 0.1f + fSpeed / 1500f + num2;
-        bool flag = false;
+        float fDistanceVolume = (300f - fCamDistance) / 300f * 0.8f;
+        float fVolume = 0.1f + fSpeed / 1500f + fDistanceVolume;
+        bool isCrash = false;
         if ((dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT || (dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT || (dwEffecInfo & Define.EFFECTINFO_TOP) == Define.EFFECTINFO_TOP)
         {
-            flag = true;
+            isCrash = true;
             if ((dwEffecInfo & Define.EFFECTINFO_RIGHT) == Define.EFFECTINFO_RIGHT || (dwEffecInfo & Define.EFFECTINFO_LEFT) == Define.EFFECTINFO_LEFT)
             {
                 if (null != m_csSoundManager)
                 {
-                    m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBSIDECRASH, num3);
+                    m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBSIDECRASH, fVolume);
                 }
             }
             else if (null != m_csSoundManager)
             {
-                m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBCRASH, num3);
+                m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBCRASH, fVolume);
             }
         }
-        m_fRunVolumnTime -= num;
+        m_fRunVolumnTime -= fDeltaTime;
         if (IsLandSkate())
         {
             if (m_fRunVolumnTime < 0f)
             {
                 if (null != m_csSoundManager)
                 {
-                    m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBRUN, num3);
+                    m_csSoundManager.PlayLoopSoundVolumn(Define.SOUND_BOBRUN, fVolume);
                 }
                 // A much shorter 0.1–0.2 s refresh keeps the run volume tracking the camera
                 // distance.
@@ -698,7 +698,7 @@ public uint CrashProcess(float fDeltaTime)
             }
             m_fRunVolumnTime = 0f;
         }
-        if (!flag)
+        if (!isCrash)
         {
             CSoundManager csSoundManager;
             if (m_isSideCrash)
@@ -721,13 +721,13 @@ public uint CrashProcess(float fDeltaTime)
             }
             m_clsGameManager.ReduceSpeed(Define.REDUCESPEED_NONE);
         }
-        m_fWindTime -= num;
+        m_fWindTime -= fDeltaTime;
         if (m_fWindTime < 0f)
         {
             if (null != m_csSoundManager)
             {
                 // Wind plays at half the replay volume.
-                m_csSoundManager.PlaySoundGroupVolumn(Define.SOUND_WIND1, Define.SOUND_WIND3, num3 / 2f);
+                m_csSoundManager.PlaySoundGroupVolumn(Define.SOUND_WIND1, Define.SOUND_WIND3, fVolume / 2f);
             }
             m_fWindTime = UnityEngine.Random.Range(2f, 4f);
         }
