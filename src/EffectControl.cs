@@ -173,8 +173,7 @@ public uint CrashProcess(float fDeltaTime)
     m_partTopCrash.enabled = false;
     if (m_clsGameManager.m_eGameState == GAME_STATE.PLAY)
     {
-        bool flag = IsLandSkate();
-        if (flag)
+        if (IsLandSkate())
         {
             m_fFlyTime = 0f;
         }
@@ -233,13 +232,11 @@ public uint CrashProcess(float fDeltaTime)
         // With no crash this step, only one looping crash sound is stopped, the side one first.
         if (Math.Abs(fSlowFactor) <= 1E-05f)
         {
-            CSoundManager csSoundManager;
             if (m_isSideCrash)
             {
                 if (m_csSoundManager)
                 {
-                    csSoundManager = m_csSoundManager;
-                    csSoundManager.StopLoopSound(Define.SOUND_BOBSIDECRASH);
+                    m_csSoundManager.StopLoopSound(Define.SOUND_BOBSIDECRASH);
                 }
                 m_isSideCrash = false;
             }
@@ -247,8 +244,7 @@ public uint CrashProcess(float fDeltaTime)
             {
                 if (m_csSoundManager)
                 {
-                    csSoundManager = m_csSoundManager;
-                    csSoundManager.StopLoopSound(Define.SOUND_BOBCRASH);
+                    m_csSoundManager.StopLoopSound(Define.SOUND_BOBCRASH);
                 }
                 m_isTopCrash = false;
             }
@@ -618,13 +614,11 @@ public uint CrashProcess(float fDeltaTime)
         }
         if (!isCrash)
         {
-            CSoundManager csSoundManager;
             if (m_isSideCrash)
             {
                 if (null != m_csSoundManager)
                 {
-                    csSoundManager = m_csSoundManager;
-                    csSoundManager.StopLoopSound(Define.SOUND_BOBSIDECRASH);
+                    m_csSoundManager.StopLoopSound(Define.SOUND_BOBSIDECRASH);
                 }
                 m_isSideCrash = false;
             }
@@ -632,8 +626,7 @@ public uint CrashProcess(float fDeltaTime)
             {
                 if (null != m_csSoundManager)
                 {
-                    csSoundManager = m_csSoundManager;
-                    csSoundManager.StopLoopSound(Define.SOUND_BOBCRASH);
+                    m_csSoundManager.StopLoopSound(Define.SOUND_BOBCRASH);
                 }
                 m_isTopCrash = false;
             }
@@ -700,13 +693,11 @@ public uint CrashProcess(float fDeltaTime)
         }
         if (!isCrash)
         {
-            CSoundManager csSoundManager;
             if (m_isSideCrash)
             {
                 if (null != m_csSoundManager)
                 {
-                    csSoundManager = m_csSoundManager;
-                    csSoundManager.StopLoopSound(Define.SOUND_BOBSIDECRASH);
+                    m_csSoundManager.StopLoopSound(Define.SOUND_BOBSIDECRASH);
                 }
                 m_isSideCrash = false;
             }
@@ -714,8 +705,7 @@ public uint CrashProcess(float fDeltaTime)
             {
                 if (null != m_csSoundManager)
                 {
-                    csSoundManager = m_csSoundManager;
-                    csSoundManager.StopLoopSound(Define.SOUND_BOBCRASH);
+                    m_csSoundManager.StopLoopSound(Define.SOUND_BOBCRASH);
                 }
                 m_isTopCrash = false;
             }
@@ -739,7 +729,7 @@ public uint CrashProcess(float fDeltaTime)
     /// </summary>
     public void SuddenEffect()
     {
-        if ((bool)m_partSuddenEffect && (UnityEngine.Object)null != (UnityEngine.Object)m_objSuddenEffect.transform.parent)
+        if (m_partSuddenEffect && null != m_objSuddenEffect.transform.parent)
         {
             m_trsSuddenParent = m_objSuddenEffect.transform.parent;
             m_objSuddenEffect.transform.parent = null;
@@ -758,8 +748,7 @@ public uint CrashProcess(float fDeltaTime)
         m_objSuddenEffect.transform.parent = m_trsSuddenParent;
         // Reparents the effect and restores its fixed local placement under the sled.
         m_objSuddenEffect.transform.localPosition = new Vector3(-0.05914651f, -0.08742937f, -0.4749875f);
-        Quaternion quaternion = Quaternion.Euler(0f, 0f, 270f);
-        m_objSuddenEffect.transform.localRotation = quaternion;
+        m_objSuddenEffect.transform.localRotation = Quaternion.Euler(0f, 0f, 270f);
         m_partSuddenEffect.enabled = false;
     }
 
