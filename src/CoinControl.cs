@@ -46,11 +46,11 @@ public class CoinControl : MonoBehaviour
         // Entries already destroyed elsewhere test false and are skipped.
         for( int i=0; i<m_alCreateCoin.Count; i++ )
         {
-            GameObject obj  = (GameObject)m_alCreateCoin[i];
+            GameObject objCoin  = (GameObject)m_alCreateCoin[i];
 
-            if( obj )
+            if( objCoin )
             {
-                Destroy( obj );
+                Destroy( objCoin );
             }
         }
 
@@ -63,26 +63,26 @@ public class CoinControl : MonoBehaviour
         {
             CoinData data = (CoinData)m_alCoinData[i];
 
-            GameObject obj = (GameObject)GameObject.Instantiate(m_objCoinData) as GameObject;
+            GameObject objCoin = (GameObject)GameObject.Instantiate(m_objCoinData);
 
-            if (obj)
+            if (objCoin)
             {
-                obj.transform.position      = data.m_v3Position;
-                obj.transform.rotation      = data.m_rotRotation;
+                objCoin.transform.position      = data.m_v3Position;
+                objCoin.transform.rotation      = data.m_rotRotation;
                 // Parenting under this object keeps all coins grouped; positions were set in world
                 // space first.
-                obj.transform.parent        = this.transform;
+                objCoin.transform.parent        = this.transform;
 
-                CoinTrigger objT            = obj.GetComponent<CoinTrigger>();
+                CoinTrigger clsTrigger            = objCoin.GetComponent<CoinTrigger>();
 
                 // A clone without a trigger is still kept in the list and cleared later, but never
                 // counts as collected.
-                if( objT )
+                if( clsTrigger )
                 {
-                    objT.Init(m_clsSoundManager, m_clsUIControl);
+                    clsTrigger.Init(m_clsSoundManager, m_clsUIControl);
                 }
 
-                m_alCreateCoin.Add(obj);
+                m_alCreateCoin.Add(objCoin);
             }
         }
     }
