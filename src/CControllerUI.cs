@@ -24,9 +24,9 @@ class CControllerUI : MonoBehaviour {
 	{
 		m_vecUIList.Clear ();
 		CUIBase[] UILst = GetComponentsInChildren<CUIBase> (true);
-		foreach (CUIBase obj in UILst) 
+		foreach (CUIBase objUI in UILst) 
 		{
-			m_vecUIList.Add (obj);
+			m_vecUIList.Add (objUI);
 		}
 		// Sort uses CUIBase.CompareTo, which orders by descending z, so the front-most element is
 		// tested first.
@@ -130,17 +130,17 @@ class CControllerUI : MonoBehaviour {
 		}
 
 		bool isControlHit = false;
-		foreach(CUIBase obj in m_vecUIList)
+		foreach(CUIBase objUI in m_vecUIList)
 		{
-			if (obj.HitTest (v2NewTouchPos) && eInputState == INPUT_STATE.DOWNED) 
+			if (objUI.HitTest (v2NewTouchPos) && eInputState == INPUT_STATE.DOWNED) 
 			{
-				if(null == m_objUIMove || m_objUIMove == obj)
+				if(null == m_objUIMove || m_objUIMove == objUI)
 				{
-					ControllerMoveTouch(obj);
+					ControllerMoveTouch(objUI);
 				}
-				else if(m_objUIMove != obj)
+				else if(m_objUIMove != objUI)
 				{
-					ControllerTargetBall(obj);
+					ControllerTargetBall(objUI);
 					isControlHit = true;
 				}
 			}
@@ -156,9 +156,9 @@ class CControllerUI : MonoBehaviour {
 			}
 		}
 
-		foreach(CUIBase obj in m_vecUIList)
+		foreach(CUIBase objUI in m_vecUIList)
 		{
-			if(obj == m_objUIMove)
+			if(objUI == m_objUIMove)
 			{
 				// Returns true only when the held ball's touch ends, so the caller can act on a
 				// release.
