@@ -172,9 +172,9 @@ class XMLPlayData
 			return false;
 		
 		// FileMode.Create truncates any existing file at this path.
-		using( FileStream strFileStream = File.Open( strPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None ) ) 
+		using( FileStream curFileStream = File.Open( strPath, FileMode.Create, FileAccess.ReadWrite, FileShare.None ) ) 
 		{
-		    using( StreamWriter strStreamWriter = new StreamWriter( strFileStream, Encoding.UTF8 ) )
+		    using( StreamWriter curStreamWriter = new StreamWriter( curFileStream, Encoding.UTF8 ) )
 			{
 				try
 				{
@@ -182,7 +182,7 @@ class XMLPlayData
 					xsnNameSpaces.Add("", "" );
 					
 					XmlSerializer curXMLSerializer = new XmlSerializer( type );
-					curXMLSerializer.Serialize( strStreamWriter, obj, xsnNameSpaces );
+					curXMLSerializer.Serialize( curStreamWriter, obj, xsnNameSpaces );
 					
 					isResult = true;
 				}
@@ -193,8 +193,8 @@ class XMLPlayData
 				}
 				finally
 				{
-					strStreamWriter.Close();
-					strFileStream.Close();
+					curStreamWriter.Close();
+					curFileStream.Close();
 				}
 			}
 		}

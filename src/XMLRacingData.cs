@@ -42,11 +42,11 @@ public class XMLRacingData
 
             if (txt != null)
             {
-                string text = txt.text;
+                string strText = txt.text;
 
-                if (text.Length > 0)
+                if (strText.Length > 0)
                 {
-                    byte[] _Bytes = System.Text.Encoding.UTF8.GetBytes(text);
+                    byte[] _Bytes = System.Text.Encoding.UTF8.GetBytes(strText);
 
                     System.IO.MemoryStream stream = new System.IO.MemoryStream(_Bytes);
 
