@@ -399,11 +399,7 @@ class CXMLManager {
 
 	public static string GetIdentity()
 	{
-		string szPhoneID = string.Empty;
-
-		szPhoneID = m_clsOptionData.m_szIdentity;
-
-		return szPhoneID;
+		return m_clsOptionData.m_szIdentity;
 	}
 
 	public static string GetPhoneIdentity()
@@ -609,7 +605,7 @@ class CXMLManager {
 				nValue = nCheckTime - (int)clsRankData.m_vecTime[2];
 				break;
 			case 4:
-				nValue = nCheckTime - (int)clsRankData.m_nRecord;
+				nValue = nCheckTime - clsRankData.m_nRecord;
 				break;
 			}
 		}

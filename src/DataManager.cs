@@ -142,9 +142,7 @@ internal class DataManager : MonoBehaviour
 			CServerRank stTemp = (CServerRank)m_alTopRecord [i];
 			
 			if (stTemp.m_dwCourseID == nSelCourse) {
-				CServerRank stRet = new CServerRank (stTemp);
-				
-				return stRet;
+				return new CServerRank (stTemp);
 			}
 		}
 		

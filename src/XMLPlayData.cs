@@ -443,7 +443,7 @@ class XMLPlayData
 		}
 		
 		// Returns true only if at least one replay entry was read.
-		return ( m_alXMLData.Count > 0 ) ? true : false;
+		return m_alXMLData.Count > 0;
 	}
 	/// <returns>The tutorial help data.</returns>
 	public static ArrayList GetTutorialHelpData()
@@ -546,9 +546,7 @@ class XMLPlayData
 	/// </summary>
 	public static ArrayList LoadCoinData()
 	{
-		string strPath = string.Empty;
-		
-		strPath = PathForDocumentsFile( "_Coin_" + m_nCourseID.ToString() );
+		string strPath = PathForDocumentsFile( "_Coin_" + m_nCourseID.ToString() );
 		
 		return LoadXMLData2( strPath );
 	}
@@ -680,6 +678,6 @@ class XMLPlayData
 		}
 		
 		Define.Log( "Coin Replay Count = " + m_alXMLData.Count );
-		return ( m_alXMLData.Count > 0 ) ? true : false;
+		return m_alXMLData.Count > 0;
 	}
 }

@@ -22,10 +22,9 @@ public class XMLRacingData
     #region - Load Xml Data
     public ArrayList LoadFileData(int nCourseID, int nKind)
     {
-        string strPath = string.Empty;
         // The load name has no file number, while SaveXMLData always appends one, e.g. load reads
         // "_Racing_3_1" but save writes "_Racing_3_1_0.xml".
-        strPath = PathForDocumentsFile("_Racing_" + nCourseID.ToString() + "_" + nKind.ToString());
+        string strPath = PathForDocumentsFile("_Racing_" + nCourseID.ToString() + "_" + nKind.ToString());
         return LoadXMLData(strPath);
     }
 
@@ -160,7 +159,7 @@ public class XMLRacingData
 
         Define.Log("LoadXML RacingData Count = " + m_alXMLData.Count);
 
-        return m_alXMLData.Count > 0 ? true : false;
+        return m_alXMLData.Count > 0;
     }
 
     public string PathForDocumentsFile(string fileName)
@@ -209,9 +208,7 @@ public class XMLRacingData
         else
             strPath = Application.dataPath + "/Resources/_Racing_";
 
-        bool bRes = SaveXMLData(strPath, alRacingData, nCourseID, nKind);
-
-        return bRes;
+        return SaveXMLData(strPath, alRacingData, nCourseID, nKind);
     }
 
     public bool SaveXMLData(string strPath, ArrayList alData, int nCourseID, int nKind)
