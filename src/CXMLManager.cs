@@ -444,9 +444,9 @@ class CXMLManager {
     	XmlElement saveDataElement = doc.CreateElement("SaveData");
 
     	// 15코스
-    	for(int i=0;i<15;i++)
+    	for(int i=0;i<Define.MAX_COURSE;i++)
     	{
-    		for(int j=0;j<100;j++)
+    		for(int j=0;j<Define.MAX_RANKDATA;j++)
     		{
     			string szLevel = "Level_" + (i+1).ToString();
 

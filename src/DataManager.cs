@@ -28,7 +28,7 @@ internal class DataManager : MonoBehaviour
 	/// </summary>
 	void CreateNationTexture ()
 	{
-		const int MAX_NATION = (100);
+		const int MAX_NATION = Define.NATION_NUM;
 		const int NATION_IN_LINE = (10);
 		
 		m_texNation = new Texture2D[MAX_NATION];
@@ -54,7 +54,7 @@ internal class DataManager : MonoBehaviour
 		Texture2D texRet = null;
 		
 		// Codes of 100 and above all map to the last flag, index 99.
-		if (dwNationCode < 100)
+		if (dwNationCode < Define.NATION_NUM)
 			texRet = m_texNation [dwNationCode];
 		else
 			texRet = m_texNation [99];	// if All

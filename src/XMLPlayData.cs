@@ -249,7 +249,7 @@ class XMLPlayData
 
 		// Load kind 1000 means the full run file, _Full_<course>, which has no index. Any other
 		// value picks part file _Part_<course>_<kind>.
-		if( dwLoadKind == 1000 )
+		if( dwLoadKind == Define.LOADKIND_REVIEWFULL )
 			strPath = PathForDocumentsFile( "_Full_" + m_nCourseID.ToString() );
 		else
 			strPath = PathForDocumentsFile( "_Part_" + m_nCourseID.ToString() + "_" + dwLoadKind.ToString() );
@@ -368,7 +368,7 @@ class XMLPlayData
 		int		nHelpCount = 0;
 		// Only part files carry HelpCount, and one fresh from the recorder has none yet: then no
 		// help data is read.
-		if( m_dwLoadKind != 1000 && attributes["HelpCount"] != null )
+		if( m_dwLoadKind != Define.LOADKIND_REVIEWFULL && attributes["HelpCount"] != null )
 			nHelpCount = int.Parse( attributes["HelpCount"].Value );
 		
 		// Elements are found by the names Data_0 to Data_(Count-1). If one is missing, the index
