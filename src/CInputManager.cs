@@ -39,7 +39,7 @@ class CInputManager : MonoBehaviour
 		// Screen never dims because tilt play gives no touches that would reset the sleep timer.
 		Application.targetFrameRate = 50;
 		Application.backgroundLoadingPriority = ThreadPriority.High;
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		m_v2TouchPostion = new Vector2 ();
 		m_fFPSTimeCheck = 0;
 		m_dwFPSframes = 0;
@@ -142,7 +142,7 @@ class CInputManager : MonoBehaviour
 
 	public float GetGyroValue ()
 	{
-		float fGyroValue = (float)0;
+		float fGyroValue = 0;
 		
 		// m_nControl picks the axis: 1 is Y, 2 is X, anything above 2 is Z, and 0 or below returns
 		// 0. Values are rounded to two decimals.
@@ -196,7 +196,7 @@ class CInputManager : MonoBehaviour
 			m_eInputState = INPUT_STATE.NO_TOUCH;
 		}
 
-		m_v2TouchPostion = (Vector2)Input.mousePosition;
+		m_v2TouchPostion = Input.mousePosition;
 		UIProcess ();
 	}
 

@@ -67,7 +67,7 @@ public class CMsgRouter : MonoBehaviour {
 			{
 				CMsgData msg = (CMsgData)MessageQ.Dequeue();
 				// Messages whose target name finds no active object are dropped, not requeued.
-				GameObject go = (GameObject)GameObject.Find(msg.Target);
+				GameObject go = GameObject.Find(msg.Target);
 				if(go)
 				{
 					go.SendMessage(msg.Message, msg.Data);

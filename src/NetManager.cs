@@ -21,8 +21,8 @@ public class NetManager : MonoBehaviour
 	public static Network.NetSender m_NetSend = new Network.NetSender();
 	
 	public static System.Net.Sockets.Socket m_socket = null;
-	public static string[] m_szIPAddress	= new string[(int)Define.MAX_SERVER_NUM];
-	public static int[] m_nPort				= new int[(int)Define.MAX_SERVER_NUM];
+	public static string[] m_szIPAddress	= new string[Define.MAX_SERVER_NUM];
+	public static int[] m_nPort				= new int[Define.MAX_SERVER_NUM];
 	
 	public static byte[] m_baRecvBuf 			= new byte[65535];
 	public static AsyncCallback m_pfnCallBack 	= null;
@@ -393,7 +393,7 @@ public class NetManager : MonoBehaviour
 		m_isConnect			= false;
 		m_isLogIn			= false;
 
-		bool bret = Connect(m_szIPAddress[(int)m_bConnectSeq], m_nPort[(int)m_bConnectSeq]);
+		bool bret = Connect(m_szIPAddress[m_bConnectSeq], m_nPort[m_bConnectSeq]);
         // The next call tries the next port, wrapping to 0, whether or not this attempt succeeded.
         m_bConnectSeq++;
         if (m_bConnectSeq >= Define.MAX_SERVER_NUM)

@@ -10,7 +10,7 @@ namespace Network
 		public bool SendMessage(PacketMsg msg)
 		{
 			bool bret = false;
-			int size = (int)msg.GetSize();
+			int size = msg.GetSize();
 
 			msg.SetIsEncrypt(1);
 
