@@ -89,7 +89,7 @@ class LoadingManager : MonoBehaviour
 			// m_fLoadingTime is zero only before SetLoading has run for this load, so the loading
 			// screen is shown once per load; SetLoading then fixes the minimum display time at 2
 			// seconds.
-			if (0.00001f > System.Math.Abs(m_fLoadingTime))
+			if (Define.FLOAT_ZERO > System.Math.Abs(m_fLoadingTime))
 				SetLoading();
 
 			m_fTime += Time.deltaTime;

@@ -27,7 +27,7 @@ public class NetManager : MonoBehaviour
 	public static byte[] m_baRecvBuf 			= new byte[65535];
 	public static AsyncCallback m_pfnCallBack 	= null;
 	public static uint m_dwRead 				= 0;
-	public static uint m_dwRecvBuffer			= 4096;
+	public static uint m_dwRecvBuffer			= Define.MSG_DEFAULT_SIZE;
 	
 	
 	public static byte[] m_pBuf					= null;
@@ -78,7 +78,7 @@ public class NetManager : MonoBehaviour
 		m_msg.Clear();
 		m_pBuf = m_msg.m_buf;
 		m_dwRead			= 0;
-		m_dwRecvBuffer		= 4096;
+		m_dwRecvBuffer		= Define.MSG_DEFAULT_SIZE;
 		m_szIdentity		= string.Empty;
 		
 		m_bFirstKey			= 0 ;
@@ -231,7 +231,7 @@ public class NetManager : MonoBehaviour
 		m_msg.Clear();
 		m_pBuf				= m_msg.m_buf;
 		m_dwRead			= 0;
-		m_dwRecvBuffer		= 4096;
+		m_dwRecvBuffer		= Define.MSG_DEFAULT_SIZE;
     }
     
 	protected static void WaitForData()
@@ -334,7 +334,7 @@ public class NetManager : MonoBehaviour
     {		
 		// No complete message can be parsed until at least 10 bytes are buffered, so returning 0
 		// ends the dispatch loop and waits for more data.
-		if (m_dwRead < 10 || m_dwRead>65535 )
+		if (m_dwRead < Define.MSG_HEADER_SIZE || m_dwRead>65535 )
 		{			
 			return 0;
 		}
@@ -343,7 +343,7 @@ public class NetManager : MonoBehaviour
 		
 		// Sizes above 4096 cannot fit the 4096-byte copy in m_pBuf, so parsing stops here rather
 		// than reading past it.
-		if (4096u < sSize)
+		if (Define.MSG_DEFAULT_SIZE < sSize)
 		{			
 			return 0;
 		}

@@ -15,7 +15,7 @@ namespace Network
         {
             m_nRdOff = 0;
             m_nWrOff = 0;
-            m_nSize = 10;
+            m_nSize = Protocol.HEADER_SIZE;
         }
 
         public PacketMsg(byte[] buf)
@@ -27,7 +27,7 @@ namespace Network
         {
             m_nRdOff = 0;
             m_nWrOff = 0;
-            m_nSize = 10;
+            m_nSize = Protocol.HEADER_SIZE;
         }
 
         #region 기본정보 설정
@@ -35,7 +35,7 @@ namespace Network
 		public ushort GetSize()
 		{
 			ushort data = BitConverter.ToUInt16(m_buf, 0);
-			return (ushort)(data + 10);
+			return (ushort)(data + Protocol.HEADER_SIZE);
 		}
 		
         // ushort : 프로토콜 ID
@@ -43,12 +43,12 @@ namespace Network
         {
 			byte[] numArray = new byte[2];
 			numArray = BitConverter.GetBytes(uID);
-			System.Buffer.BlockCopy(numArray, 0, m_buf, 3, 2);
+			System.Buffer.BlockCopy(numArray, 0, m_buf, Define.MSG_ID_OFFSET, 2);
         }
 
         public ushort GetID()
         {
-			ushort sID = BitConverter.ToUInt16(m_buf, 3);
+			ushort sID = BitConverter.ToUInt16(m_buf, Define.MSG_ID_OFFSET);
 			return sID;
         }
 
@@ -71,7 +71,7 @@ namespace Network
 
 		public void Write(byte[] buf, ushort nSize)
 		{
-			System.Buffer.BlockCopy(buf, 0, m_buf, m_nWrOff + 10, nSize);
+			System.Buffer.BlockCopy(buf, 0, m_buf, m_nWrOff + Protocol.HEADER_SIZE, nSize);
             m_nWrOff += (ushort)nSize;
 
 			byte[] numArray = new byte[2];
@@ -167,55 +167,55 @@ namespace Network
 		#region Read
 		public void Read(ref byte arg)
 		{
-			arg = (byte)BitConverter.ToChar(m_buf, m_nRdOff + 10);
+			arg = (byte)BitConverter.ToChar(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)1;
 		}
 
 		public void Read(ref double arg)
 		{
-			arg = BitConverter.ToDouble(m_buf, m_nRdOff + 10);
+			arg = BitConverter.ToDouble(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)8;
 		}
 
 		public void Read(ref short arg)
 		{
-			arg = BitConverter.ToInt16(m_buf, m_nRdOff + 10);
+			arg = BitConverter.ToInt16(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)2;
 		}
 
 		public void Read(ref int arg)
 		{
-			arg = BitConverter.ToInt32(m_buf, m_nRdOff + 10);
+			arg = BitConverter.ToInt32(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)4;
 		}
 
 		public void Read(ref long arg)
 		{
-			arg = BitConverter.ToInt64(m_buf, m_nRdOff + 10);
+			arg = BitConverter.ToInt64(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)8;
 		}
 
 		public void Read(ref float arg)
 		{
-			arg = BitConverter.ToSingle(m_buf, m_nRdOff + 10);
+			arg = BitConverter.ToSingle(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)4;
 		}
 
 		public void Read(ref ushort arg)
 		{
-			arg = BitConverter.ToUInt16(m_buf, m_nRdOff + 10);
+			arg = BitConverter.ToUInt16(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)2;
 		}
 
 		public void Read(ref uint arg)
 		{
-			arg = BitConverter.ToUInt32(m_buf, m_nRdOff + 10);
+			arg = BitConverter.ToUInt32(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)4;
 		}
 
 		public void Read(ref ulong arg)
 		{
-			arg = BitConverter.ToUInt64(m_buf, m_nRdOff + 10);
+			arg = BitConverter.ToUInt64(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
 			m_nRdOff += (ushort)8;
 		}
 
@@ -226,7 +226,7 @@ namespace Network
 
 			byte[] arr = new byte[Len];
 
-			System.Buffer.BlockCopy(m_buf, m_nRdOff + 10, arr, 0, Len);
+			System.Buffer.BlockCopy(m_buf, m_nRdOff + Protocol.HEADER_SIZE, arr, 0, Len);
 			m_nRdOff += Len;
 
 			UnicodeEncoding encoding = new UnicodeEncoding();
