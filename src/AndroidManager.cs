@@ -197,8 +197,7 @@ public class AndroidManager
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            float f = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
-            fRt = f;
+            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
         }
         return fRt;
     }
@@ -218,8 +217,7 @@ public class AndroidManager
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            float f = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
-            fRt = f;
+            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
         }
         return fRt;
     }
@@ -238,8 +236,7 @@ public class AndroidManager
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            float f = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
-            fRt = f;
+            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
         }
         return fRt;
     }
@@ -476,9 +473,8 @@ public class AndroidManager
 
         // Map values are cast to int and then to uint. For example, a stored 8 for "KR" returns
         // 8u. A value boxed as some other type would make the int unbox throw.
-        uint unCode = (uint)((m_mapNationCode.ContainsKey(szCountry) == true) ? (int)m_mapNationCode[szCountry] : Define.NATION_CODE_UN);
 
-        return unCode;
+        return (uint)((m_mapNationCode.ContainsKey(szCountry) == true) ? (int)m_mapNationCode[szCountry] : Define.NATION_CODE_UN);
     }
     /// <summary>
     /// nKind is forwarded as one int to setInstallPage; the meaning of its values is decided on the

@@ -67,8 +67,8 @@ class LoadingManager : MonoBehaviour
 		{
 			COptionData tempOption = CXMLManager.GetOptionData();
 
-			m_SoundManager.GetComponent<CSoundManager>().m_isBGM_On = tempOption.m_nBGM > 0 ? true : false;
-			m_SoundManager.GetComponent<CSoundManager>().m_isSound_On = tempOption.m_nEffect > 0 ? true : false;
+			m_SoundManager.GetComponent<CSoundManager>().m_isBGM_On = tempOption.m_nBGM > 0;
+			m_SoundManager.GetComponent<CSoundManager>().m_isSound_On = tempOption.m_nEffect > 0;
 		}
 
 		Define.SetActiveRecursively(m_LodingImage, false);
@@ -234,8 +234,7 @@ class LoadingManager : MonoBehaviour
 		int nStartTick = System.Environment.TickCount & Int32.MaxValue;
 		bool isConnect = NetManager._ServerConnect();
 		int nEndTick = System.Environment.TickCount & Int32.MaxValue;
-		float fTime = System.Math.Abs(nEndTick - nStartTick) / 1000f;
-		m_fConnectTime = fTime;
+		m_fConnectTime = System.Math.Abs(nEndTick - nStartTick) / 1000f;
 
 		if (isConnect)
 		{

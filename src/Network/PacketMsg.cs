@@ -48,14 +48,12 @@ namespace Network
 
         public ushort GetID()
         {
-			ushort sID = BitConverter.ToUInt16(m_buf, Define.MSG_ID_OFFSET);
-			return sID;
+			return BitConverter.ToUInt16(m_buf, Define.MSG_ID_OFFSET);
         }
 
         public byte IsEncryptMsg()
         {
-			byte bEncrypt = (byte)BitConverter.ToChar(m_buf, 2);
-			return bEncrypt;
+			return (byte)BitConverter.ToChar(m_buf, 2);
         }
 
         public void SetIsEncrypt(byte bEncrypt)
@@ -231,8 +229,7 @@ namespace Network
 
 			UnicodeEncoding encoding = new UnicodeEncoding();
 			var str = encoding.GetString(arr);
-			var str1 = str.Replace("\0", String.Empty);
-			arg = str1;
+			arg = str.Replace("\0", String.Empty);
 		}
 		#endregion
 
