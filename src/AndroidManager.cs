@@ -37,7 +37,7 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "StartActivity", "()V");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "StartActivity", "()V");
 
         // The method ID is looked up before this check but used only inside it, so a non-matching
         // activity never receives the call.
@@ -46,7 +46,7 @@ public class AndroidManager
             // A void Java method takes no arguments, but a one-element array is still passed; the
             // Java side ignores it.
             jvalue[] parameters = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, method_helloworld, parameters);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_external, parameters);
         }
     }
     /// <summary>
@@ -63,12 +63,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "GetCountry", "()Ljava/lang/String;");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "GetCountry", "()Ljava/lang/String;");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_helloworld, parameters);
+            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_external, parameters);
             // The Java string is converted to a managed UTF-8 string here; the returned handle is
             // not kept past this line.
             szRt = AndroidJNI.GetStringUTFChars(szGetString);
@@ -93,12 +93,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "GetDeviceID", "()Ljava/lang/String;");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "GetDeviceID", "()Ljava/lang/String;");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_helloworld, parameters);
+            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_external, parameters);
             szRt = AndroidJNI.GetStringUTFChars(szGetString);
         }
         return szRt;
@@ -115,12 +115,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "GetMacAddress", "()Ljava/lang/String;");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "GetMacAddress", "()Ljava/lang/String;");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_helloworld, parameters);
+            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_external, parameters);
             szRt = AndroidJNI.GetStringUTFChars(szGetString);
         }
         return szRt;
@@ -138,12 +138,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "GetPhoneNumber", "()Ljava/lang/String;");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "GetPhoneNumber", "()Ljava/lang/String;");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_helloworld, parameters);
+            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_external, parameters);
             szRt = AndroidJNI.GetStringUTFChars(szGetString);
         }
         return szRt;
@@ -163,12 +163,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "GetAndroidID", "()Ljava/lang/String;");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "GetAndroidID", "()Ljava/lang/String;");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_helloworld, parameters);
+            System.IntPtr szGetString = AndroidJNI.CallObjectMethod(obj_Activity, method_external, parameters);
             szRt = AndroidJNI.GetStringUTFChars(szGetString);
         }
         else
@@ -192,12 +192,12 @@ public class AndroidManager
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
         // The JNI signature "()F" must match a no-argument Java method that returns a float, or
         // the lookup fails.
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "getX", "()F");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "getX", "()F");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
+            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_external, parameters);
         }
         return fRt;
     }
@@ -212,12 +212,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "getY", "()F");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "getY", "()F");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
+            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_external, parameters);
         }
         return fRt;
     }
@@ -231,12 +231,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "getZ", "()F");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "getZ", "()F");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_helloworld, parameters);
+            fRt = AndroidJNI.CallFloatMethod(obj_Activity, method_external, parameters);
         }
         return fRt;
     }
@@ -249,12 +249,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "startVibrator", "()V");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "startVibrator", "()V");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, method_helloworld, parameters);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_external, parameters);
         }
     }
     public static void StopVibrator()
@@ -266,12 +266,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "stopVibrator", "()V");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "stopVibrator", "()V");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, method_helloworld, parameters);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_external, parameters);
         }
     }
     public static void SetSOSVibrator()
@@ -283,12 +283,12 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "setSOSVibrator", "()V");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "setSOSVibrator", "()V");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
-            AndroidJNI.CallVoidMethod(obj_Activity, method_helloworld, parameters);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_external, parameters);
         }
     }
     /// <summary>
@@ -303,13 +303,13 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "setTimeVibrator", "(I)V");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "setTimeVibrator", "(I)V");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
             parameters[0].i = nMilliSeconds;
-            AndroidJNI.CallVoidMethod(obj_Activity, method_helloworld, parameters);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_external, parameters);
         }
     }
     /// <summary>
@@ -325,7 +325,7 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "setPatternVibrator", "(IIIIII)V");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "setPatternVibrator", "(IIIIII)V");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
@@ -336,7 +336,7 @@ public class AndroidManager
             parameters[3].i = n4th;
             parameters[4].i = n5th;
             parameters[5].i = n6th;
-            AndroidJNI.CallVoidMethod(obj_Activity, method_helloworld, parameters);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_external, parameters);
         }
     }
 
@@ -489,13 +489,13 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "setInstallPage", "(I)V");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "setInstallPage", "(I)V");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
             parameters[0].i = nKind;
-            AndroidJNI.CallVoidMethod(obj_Activity, method_helloworld, parameters);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_external, parameters);
         }
     }
     /// <summary>

@@ -65,10 +65,10 @@ class LoadingManager : MonoBehaviour
 
 		if (null != m_SoundManager)
 		{
-			COptionData tempOption = CXMLManager.GetOptionData();
+			COptionData clsOptionData = CXMLManager.GetOptionData();
 
-			m_SoundManager.GetComponent<CSoundManager>().m_isBGM_On = tempOption.m_nBGM > 0;
-			m_SoundManager.GetComponent<CSoundManager>().m_isSound_On = tempOption.m_nEffect > 0;
+			m_SoundManager.GetComponent<CSoundManager>().m_isBGM_On = clsOptionData.m_nBGM > 0;
+			m_SoundManager.GetComponent<CSoundManager>().m_isSound_On = clsOptionData.m_nEffect > 0;
 		}
 
 		Define.SetActiveRecursively(m_LodingImage, false);
