@@ -41,9 +41,8 @@ namespace Network
         // ushort : 프로토콜 ID
         public void SetID(ushort uID)
         {
-			byte[] numArray = new byte[2];
-			numArray = BitConverter.GetBytes(uID);
-			System.Buffer.BlockCopy(numArray, 0, m_buf, Define.MSG_ID_OFFSET, 2);
+			byte[] baID = BitConverter.GetBytes(uID);
+			System.Buffer.BlockCopy(baID, 0, m_buf, Define.MSG_ID_OFFSET, 2);
         }
 
         public ushort GetID()
@@ -58,9 +57,8 @@ namespace Network
 
         public void SetIsEncrypt(byte bEncrypt)
         {
-			byte[] numArray = new byte[1];
-			numArray = BitConverter.GetBytes((UInt16)bEncrypt);
-			System.Buffer.BlockCopy(numArray, 0, m_buf, 2, 1);
+			byte[] baEncrypt = BitConverter.GetBytes((UInt16)bEncrypt);
+			System.Buffer.BlockCopy(baEncrypt, 0, m_buf, 2, 1);
         }
 
         #endregion
@@ -72,93 +70,83 @@ namespace Network
 			System.Buffer.BlockCopy(buf, 0, m_buf, m_nWrOff + Protocol.HEADER_SIZE, nSize);
             m_nWrOff += (ushort)nSize;
 
-			byte[] numArray = new byte[2];
-            numArray = BitConverter.GetBytes(m_nWrOff);
-            System.Buffer.BlockCopy(numArray, 0, m_buf, 0, 2);
+			byte[] baSize = BitConverter.GetBytes(m_nWrOff);
+            System.Buffer.BlockCopy(baSize, 0, m_buf, 0, 2);
 		}
 
 		public void Write(byte arg)
 		{
-			byte[] numArray = new byte[1];
-			numArray = BitConverter.GetBytes((UInt16)arg);
-			this.Write(numArray, (ushort)1);
+			byte[] baArg = BitConverter.GetBytes((UInt16)arg);
+			this.Write(baArg, (ushort)1);
 		}
 
 		public void Write(double arg)
 		{
-			byte[] numArray = new byte[8];
-			numArray = BitConverter.GetBytes(arg);
-			this.Write(numArray, (ushort)8);
+			byte[] baArg = BitConverter.GetBytes(arg);
+			this.Write(baArg, (ushort)8);
 		}
 
 		public void Write(short arg)
 		{
-			byte[] numArray = new byte[2];
-			numArray = BitConverter.GetBytes(arg);
-			this.Write(numArray, (ushort)2);
+			byte[] baArg = BitConverter.GetBytes(arg);
+			this.Write(baArg, (ushort)2);
 		}
 
 		public void Write(int arg)
 		{
-			byte[] numArray = new byte[4];
-			numArray = BitConverter.GetBytes(arg);
-			this.Write(numArray, (ushort)4);
+			byte[] baArg = BitConverter.GetBytes(arg);
+			this.Write(baArg, (ushort)4);
 		}
 
 		public void Write(long arg)
 		{
-			byte[] numArray = new byte[8];
-			numArray = BitConverter.GetBytes(arg);
-			this.Write(numArray, (ushort)8);
+			byte[] baArg = BitConverter.GetBytes(arg);
+			this.Write(baArg, (ushort)8);
 		}
 
 		public void Write(float arg)
 		{
-			byte[] numArray = new byte[4];
-			numArray = BitConverter.GetBytes(arg);
-			this.Write(numArray, (ushort)4);
+			byte[] baArg = BitConverter.GetBytes(arg);
+			this.Write(baArg, (ushort)4);
 		}
 
 		public void Write(ushort arg)
 		{
-			byte[] numArray = new byte[2];
-			numArray = BitConverter.GetBytes(arg);
-			this.Write(numArray, (ushort)2);
+			byte[] baArg = BitConverter.GetBytes(arg);
+			this.Write(baArg, (ushort)2);
 		}
 
 		public void Write(uint arg)
 		{
-			byte[] numArray = new byte[4];
-			numArray = BitConverter.GetBytes(arg);
-			this.Write(numArray, (ushort)4);
+			byte[] baArg = BitConverter.GetBytes(arg);
+			this.Write(baArg, (ushort)4);
 		}
 
 		public void Write(ulong arg)
 		{
-			byte[] numArray = new byte[8];
-			numArray = BitConverter.GetBytes(arg);
-			this.Write(numArray, (ushort)8);
+			byte[] baArg = BitConverter.GetBytes(arg);
+			this.Write(baArg, (ushort)8);
 		}
 
 		public void Write(String arg)
 		{
 			UnicodeEncoding encoding = new UnicodeEncoding();
-			byte[] inArray = encoding.GetBytes(arg);
-			ushort len = (ushort)(inArray.Length + 2);
-			byte[] numArray = new byte[len];
+			byte[] baArg = encoding.GetBytes(arg);
+			ushort len = (ushort)(baArg.Length + 2);
+			byte[] baTerminated = new byte[len];
 
 			int i = 0;
-			foreach(byte bChar in inArray)
+			foreach(byte bChar in baArg)
 			{
-				numArray[i++] = bChar;
+				baTerminated[i++] = bChar;
 			}
 
 
-			numArray[len - 2] = 0;
-			numArray[len - 1] = 0;
+			baTerminated[len - 2] = 0;
+			baTerminated[len - 1] = 0;
 
 			this.Write(len);
-			this.Write(numArray, len);
+			this.Write(baTerminated, len);
 		}
 		#endregion
 
