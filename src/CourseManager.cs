@@ -171,12 +171,12 @@ public class CourseManager : MonoBehaviour
 		{
 			switch(m_bDlgKind)
 			{
-			case 1: 	PointOK();break;
-			case 2:	DlgCoinShopExit();break;
-			case 3:	DlgBobShopExit();break;
-			case 4: 	DlgFreePassExit();break;
-			case 5:	DlgTicketShopExit();break;
-			case 6:	GameStart();break;
+			case Define.DLGKIND_COININFO: 	PointOK();break;
+			case Define.DLGKIND_COINSHOP:	DlgCoinShopExit();break;
+			case Define.DLGKIND_BOBSHOP:	DlgBobShopExit();break;
+			case Define.DLGKIND_FREEPASS: 	DlgFreePassExit();break;
+			case Define.DLGKIND_TICKETSHOP:	DlgTicketShopExit();break;
+			case Define.DLGKIND_GHOSTRACER:	GameStart();break;
 			default:	ExitClick();break;
 			}
 		}
@@ -259,7 +259,7 @@ public class CourseManager : MonoBehaviour
 	{
 		if(null != LoadingManager.m_LodingProcess) return ;
 		SoundButton();
-		m_bDlgKind = 1;
+		m_bDlgKind = Define.DLGKIND_COININFO;
 		
 		m_objCoinInfo.SetActive(true);
 		m_csInputManager.SetStatus(m_objCoinInfo,true);
@@ -272,7 +272,7 @@ public class CourseManager : MonoBehaviour
 	void PointOK()
 	{
 		SoundButton();
-		m_bDlgKind = 0;
+		m_bDlgKind = Define.DLGKIND_NONE;
 		
 		m_csInputManager.SetStatus(m_objCoinInfo,false);
 		m_objCoinInfo.SetActive(false);
@@ -816,7 +816,7 @@ public class CourseManager : MonoBehaviour
 	{
 		if(null != LoadingManager.m_LodingProcess) return ;
 		SoundButton();
-		m_bDlgKind = 6;
+		m_bDlgKind = Define.DLGKIND_GHOSTRACER;
 		
 		m_ubGhostText.SetText(string.Empty);
 
@@ -840,34 +840,34 @@ public class CourseManager : MonoBehaviour
 		int nSelectRacing = 0; 
 		switch(nUserBobInfo)
 		{
-		case 0:	
+		case Define.BOBKIND_RED:	
 			if(nRacing<60) nSelectRacing = 0;
 			else if(nRacing<80)	nSelectRacing = 1;
 			else if(nRacing<95)	nSelectRacing = 2;
 			else if(nRacing<98)	nSelectRacing = 3;
 			else nSelectRacing = 4;break;
-		case 1:
+		case Define.BOBKIND_BLUE:
 			if(nRacing<50) nSelectRacing = 0;
 			else if(nRacing<80)	nSelectRacing = 1;
 			else if(nRacing<92)	nSelectRacing = 2;
 			else if(nRacing<97)	nSelectRacing = 3;
 			else nSelectRacing = 4;
 			break;
-		case 2:
+		case Define.BOBKIND_YELLOW:
 			if(nRacing<30) nSelectRacing = 0;
 			else if(nRacing<55)	nSelectRacing = 1;
 			else if(nRacing<85)	nSelectRacing = 2;
 			else if(nRacing<95)	nSelectRacing = 3;
 			else nSelectRacing = 4;
 			break;
-		case 3:
+		case Define.BOBKIND_PURPLE:
 			if(nRacing<30) nSelectRacing = 0;
 			else if(nRacing<20)	nSelectRacing = 1;
 			else if(nRacing<20)	nSelectRacing = 2;
 			else if(nRacing<20)	nSelectRacing = 3;
 			else nSelectRacing = 4;			
 			break;
-		case 4:
+		case Define.BOBKIND_WHITE:
 			if(nRacing<20) nSelectRacing = 0;
 			else if(nRacing<40)	nSelectRacing = 1;
 			else if(nRacing<60)	nSelectRacing = 2;

@@ -68,16 +68,16 @@ class OptionManager : MonoBehaviour
 				// Any other value shows the button text.
 				switch (optionData.m_nControl)
 				{
-					case 0:
+					case Define.CONTROL_BUTTON:
 						strTemp = Define.STRING_BUTTON;
 						break;
-					case 1:
+					case Define.CONTROL_1GYRO:
 						strTemp = Define.STRING_ANGLE1;
 						break;
-					case 2: 
+					case Define.CONTROL_2GYRO: 
 						strTemp = Define.STRING_ANGLE2;
 						break;
-					case 3: 
+					case Define.CONTROL_3GYRO: 
 						strTemp = Define.STRING_ANGLE3;
 						break;
 				}
@@ -144,7 +144,7 @@ class OptionManager : MonoBehaviour
 
 		// The phone tilt preview updates each physics step only in a tilt mode; PhoneCheck hides
 		// it in button mode.
-		if(0 != optionData.m_nControl)
+		if(Define.CONTROL_BUTTON != optionData.m_nControl)
 			DisplayPhoneGyro();
 	}
 
@@ -160,7 +160,7 @@ class OptionManager : MonoBehaviour
 		// optionData is read before SetOptionData, and the label and sound below use its m_nBGM.
 		// This only shows the new state if GetOptionData returns the same instance that
 		// SetOptionData changes. The same holds for the other toggles.
-		CXMLManager.SetOptionData(1, 0 < optionData.m_nBGM ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_BGM, 0 < optionData.m_nBGM ? (byte)0 : (byte)1);
 
 		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
@@ -188,7 +188,7 @@ class OptionManager : MonoBehaviour
 			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
 
 		COptionData optionData = CXMLManager.GetOptionData();
-		CXMLManager.SetOptionData(2, 0 < optionData.m_nEffect ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_EFFECT, 0 < optionData.m_nEffect ? (byte)0 : (byte)1);
 
 		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
@@ -218,9 +218,9 @@ class OptionManager : MonoBehaviour
 		COptionData optionData = CXMLManager.GetOptionData();
 		// The mode cycles 0, 1, 2, 3, 0. It changes the fetched object directly before saving.
 		++(optionData.m_nControl);
-		if (3 < optionData.m_nControl)
-			optionData.m_nControl = 0;
-		CXMLManager.SetOptionData(3, optionData.m_nControl);
+		if (Define.CONTROL_MAX < optionData.m_nControl)
+			optionData.m_nControl = Define.CONTROL_BUTTON;
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_CONTROL, optionData.m_nControl);
 
 		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
@@ -232,16 +232,16 @@ class OptionManager : MonoBehaviour
 
 				switch (optionData.m_nControl)
 				{
-					case 0:
+					case Define.CONTROL_BUTTON:
 						strTemp = Define.STRING_BUTTON;
 						break;
-					case 1:
+					case Define.CONTROL_1GYRO:
 						strTemp = Define.STRING_ANGLE1;
 						break;
-					case 2:
+					case Define.CONTROL_2GYRO:
 						strTemp = Define.STRING_ANGLE2;
 						break;
-					case 3:
+					case Define.CONTROL_3GYRO:
 						strTemp = Define.STRING_ANGLE3;
 						break;
 				}
@@ -262,7 +262,7 @@ class OptionManager : MonoBehaviour
 			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
 
 		COptionData optionData = CXMLManager.GetOptionData();
-		CXMLManager.SetOptionData(5, 0 < optionData.m_nCameraMode ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_CAMERAMODE, 0 < optionData.m_nCameraMode ? (byte)0 : (byte)1);
 
 		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
@@ -282,7 +282,7 @@ class OptionManager : MonoBehaviour
 			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
 
 		COptionData optionData = CXMLManager.GetOptionData();
-		CXMLManager.SetOptionData(6, 0 < optionData.m_nVibrateMode ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_VIBRATEMODE, 0 < optionData.m_nVibrateMode ? (byte)0 : (byte)1);
 		// The device vibrates as a preview when vibration becomes on, judged by the same
 		// shared-instance rule. The editor is skipped because it has no handheld vibration.
 		if (!Application.isEditor && 0 == optionData.m_nVibrateMode)
@@ -317,7 +317,7 @@ class OptionManager : MonoBehaviour
 	{
 		COptionData optionData = CXMLManager.GetOptionData();
 
-		if (0 == optionData.m_nControl)
+		if (Define.CONTROL_BUTTON == optionData.m_nControl)
 			m_objGyroObject.SetActive(false);
 		else
 		{

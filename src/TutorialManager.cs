@@ -60,7 +60,7 @@ public class TutorialManager : MonoBehaviour
 		m_isReplaying	= false;
 		m_isPause		= false;
 		m_eTutoState	= TUTO_STATE.INIT_VIEW;
-		m_dwLoadKind	= 0;
+		m_dwLoadKind	= Define.LOADKIND_NONE;
 		
 		if(GameObject.Find("UITutorial"))
 		{		 
@@ -104,7 +104,7 @@ public class TutorialManager : MonoBehaviour
 				if(m_alTutorialData.Count > m_nZoneStep)
 				{
 					ReplayData csReplayData = (ReplayData)m_alTutorialData[m_nZoneStep];
-					m_clsGameManager.ReplayGameData(csReplayData, 2);
+					m_clsGameManager.ReplayGameData(csReplayData, Define.REPLAYCAM_TUTORIAL);
 					
 					m_nZoneStep++;					
 				}
@@ -143,7 +143,7 @@ public class TutorialManager : MonoBehaviour
 	{
 		// A non-zero load kind means a load is pending, so further taps are ignored until
 		// EndTutorial or a failed load resets it to 0.
-		if(m_dwLoadKind != 0)
+		if(m_dwLoadKind != Define.LOADKIND_NONE)
 		{
 			return;
 		}
@@ -157,7 +157,7 @@ public class TutorialManager : MonoBehaviour
 		// value throws.
 		m_dwLoadKind	= Convert.ToUInt32(Value.ToString().Substring(0,2));
 
-		m_clsUITut.ScreenFade(0);
+		m_clsUITut.ScreenFade(Define.SCREEN_FADEOUT);
 		// The one-second delay lets the fade-out play before loading.
 		Invoke("TutorialLoad", 1.0f);
 
@@ -178,16 +178,16 @@ public class TutorialManager : MonoBehaviour
 			m_eTutoState = TUTO_STATE.PART_VIEW;		
 			m_clsUITut.SetUIActive(m_eTutoState);		
 					
-			m_clsGameManager.TutorialPrepare( (m_dwLoadKind == 1) ? true : false );
+			m_clsGameManager.TutorialPrepare( (m_dwLoadKind == Define.LOADKIND_STARTUI) ? true : false );
 		}
 		else
 		{
-			m_dwLoadKind	= 0;
+			m_dwLoadKind	= Define.LOADKIND_NONE;
 			
 			m_eTutoState = TUTO_STATE.INIT_VIEW;		
 			m_clsUITut.SetUIActive(m_eTutoState);		
 			
-			m_clsUITut.ScreenFade(1);
+			m_clsUITut.ScreenFade(Define.SCREEN_FADEIN);
 		}
 	}
 	#endregion
@@ -200,13 +200,13 @@ public class TutorialManager : MonoBehaviour
 	{
 		Define.Log("StartTutorial");
 		
-		m_clsUITut.ScreenFade(1);
+		m_clsUITut.ScreenFade(Define.SCREEN_FADEIN);
 		
 		m_nZoneStep = 0;			
 		
 		// Kind 1 skips to the first START frame. The data must hold one, or indexing runs past the
 		// end.
-		if(m_dwLoadKind == 1)	// 소개
+		if(m_dwLoadKind == Define.LOADKIND_STARTUI)	// 소개
 		{			
 			while(true)
 			{
@@ -222,7 +222,7 @@ public class TutorialManager : MonoBehaviour
 		{
 			// Other kinds show frame 0 at once and set the camera from its state.
 			ReplayData csReplayData = (ReplayData)m_alTutorialData[m_nZoneStep];		
-			m_clsGameManager.ReplayGameData(csReplayData, 2);
+			m_clsGameManager.ReplayGameData(csReplayData, Define.REPLAYCAM_TUTORIAL);
 			
 			m_clsGameManager.XMLReplayCamera(csReplayData.m_eGameState, 0.0f);
 		}
@@ -241,9 +241,9 @@ public class TutorialManager : MonoBehaviour
 	#region EndTutorial 
 	public void EndTutorial()
 	{
-		m_clsUITut.ScreenFade(0);
+		m_clsUITut.ScreenFade(Define.SCREEN_FADEOUT);
 	
-		m_dwLoadKind = 0;
+		m_dwLoadKind = Define.LOADKIND_NONE;
 		m_clsGameManager.TutorialEnd();
 		
 		m_alTutorialData.Clear();
@@ -253,7 +253,7 @@ public class TutorialManager : MonoBehaviour
 		m_eTutoState 		= TUTO_STATE.INIT_VIEW;
 		m_clsUITut.SetUIActive(m_eTutoState);
 		
-		m_clsUITut.ScreenFade(1);
+		m_clsUITut.ScreenFade(Define.SCREEN_FADEIN);
 		
 		if(m_csSoundManager)
 		{

@@ -601,27 +601,27 @@ public class UICourse : MonoBehaviour
 		// Only kinds 0 to 4 update the gauges; any other value leaves the previous bars.
 		switch(m_bBobSelect)
 		{
-		case 0:
+		case Define.BOBKIND_RED:
 			SetGaugeBar(0, Define.BobValue_Red[0]);			
 			SetGaugeBar(1, Define.BobValue_Red[1]);
 			SetGaugeBar(2, Define.BobValue_Red[2]);
 		break;
-		case 1:
+		case Define.BOBKIND_BLUE:
 			SetGaugeBar(0, Define.BobValue_Blue[0]);			
 			SetGaugeBar(1, Define.BobValue_Blue[1]);
 			SetGaugeBar(2, Define.BobValue_Blue[2]);
 		break;
-		case 2:
+		case Define.BOBKIND_YELLOW:
 			SetGaugeBar(0, Define.BobValue_Yellow[0]);			
 			SetGaugeBar(1, Define.BobValue_Yellow[1]);
 			SetGaugeBar(2, Define.BobValue_Yellow[2]);
 		break;
-		case 3:
+		case Define.BOBKIND_PURPLE:
 			SetGaugeBar(0, Define.BobValue_Purple[0]);			
 			SetGaugeBar(1, Define.BobValue_Purple[1]);
 			SetGaugeBar(2, Define.BobValue_Purple[2]);
 		break;
-		case 4:
+		case Define.BOBKIND_WHITE:
 			SetGaugeBar(0, Define.BobValue_White[0]);			
 			SetGaugeBar(1, Define.BobValue_White[1]);
 			SetGaugeBar(2, Define.BobValue_White[2]);
@@ -821,11 +821,11 @@ public class UICourse : MonoBehaviour
 			m_ubTicketImage[ii].SetButtonManualState(TOUCH_STATE.TS_NOUSE);
 		}
 		
-		if(CXMLManager.GetTicketNo() >= 5)
+		if(CXMLManager.GetTicketNo() >= Define.TICKET_MAX)
 		{
 			m_sptPointNotice[6].SetText("FULL");
 			
-			for(int ii = 0; ii < 5; ii++)
+			for(int ii = 0; ii < Define.TICKET_MAX; ii++)
 			{
 				m_ubTicketImage[ii].SetButtonManualState(TOUCH_STATE.TS_NONE);
 			}
@@ -841,10 +841,10 @@ public class UICourse : MonoBehaviour
 	
 	public void AutoTicketTime(int nAutoTicketSecond)
 	{
-		if(CXMLManager.GetTicketNo() < 5)
+		if(CXMLManager.GetTicketNo() < Define.TICKET_MAX)
 		{
 			// The recharge period is 480 seconds; 125 elapsed leaves 355, shown as "5:55".
-			int nSecond = 480 - nAutoTicketSecond;
+			int nSecond = Define.TICKET_AUTOCREATE - nAutoTicketSecond;
 			int nMinutes = nSecond / 60;
 			int nSecSecond = nSecond % 60;
 			

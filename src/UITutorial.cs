@@ -252,8 +252,8 @@ public class UITutorial : MonoBehaviour {
 		Define.SetActiveRecursively( m_objScreenFade, true );
 		m_ubScreenFade.SetUseStatus( true );
 		
-		// 0 fades the screen in. Any other value fades it out.
-		if( bFadeKind == 0 )
+		// SCREEN_FADEOUT fades the dimming overlay in. Any other value fades it out.
+		if( bFadeKind == Define.SCREEN_FADEOUT )
 		{
 			//..Fade In
 			m_ubScreenFade.FadeIn(1.0f);
