@@ -203,7 +203,7 @@ public class CourseManager : MonoBehaviour
 
 	public void SetStartButton(bool isActive)
 	{
-		m_ubStart.SetUseStatus(isActive == true ? true : false);
+		m_ubStart.SetUseStatus(isActive);
 	}
 	
 	public void StartClick(int nSelCourseID)

@@ -160,7 +160,7 @@ class OptionManager : MonoBehaviour
 		// optionData is read before SetOptionData, and the label and sound below use its m_nBGM.
 		// This only shows the new state if GetOptionData returns the same instance that
 		// SetOptionData changes. The same holds for the other toggles.
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_BGM, 0 < optionData.m_nBGM ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_BGM, 0 < optionData.m_nBGM ? 0 : 1);
 
 		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
@@ -188,7 +188,7 @@ class OptionManager : MonoBehaviour
 			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
 
 		COptionData optionData = CXMLManager.GetOptionData();
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_EFFECT, 0 < optionData.m_nEffect ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_EFFECT, 0 < optionData.m_nEffect ? 0 : 1);
 
 		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
@@ -262,7 +262,7 @@ class OptionManager : MonoBehaviour
 			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
 
 		COptionData optionData = CXMLManager.GetOptionData();
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_CAMERAMODE, 0 < optionData.m_nCameraMode ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_CAMERAMODE, 0 < optionData.m_nCameraMode ? 0 : 1);
 
 		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
@@ -282,7 +282,7 @@ class OptionManager : MonoBehaviour
 			m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
 
 		COptionData optionData = CXMLManager.GetOptionData();
-		CXMLManager.SetOptionData(Define.OPTIONTYPE_VIBRATEMODE, 0 < optionData.m_nVibrateMode ? (byte)0 : (byte)1);
+		CXMLManager.SetOptionData(Define.OPTIONTYPE_VIBRATEMODE, 0 < optionData.m_nVibrateMode ? 0 : 1);
 		// The device vibrates as a preview when vibration becomes on, judged by the same
 		// shared-instance rule. The editor is skipped because it has no handheld vibration.
 		if (!Application.isEditor && 0 == optionData.m_nVibrateMode)

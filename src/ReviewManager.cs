@@ -58,8 +58,7 @@ internal class ReviewManager : MonoBehaviour
 			{		
 				// The first character of the name must be a digit, the course number. For example,
 				// "3_x" shows course 3. Any other character throws.
-				string str	= spriteRenderer.name;
-				int	mnu		= System.Convert.ToInt32(str.ToString().Substring(0,1));			
+				int	mnu		= System.Convert.ToInt32(spriteRenderer.name.Substring(0,1));			
 				string strText = Define.STRING_COURSE + mnu.ToString() + Define.STRING_COMMITRUN;	
 				spriteRenderer.SetAlphaText(0.0f, strText);
 			}		
@@ -119,10 +118,9 @@ internal class ReviewManager : MonoBehaviour
 				
 		if( m_csSoundManager != null ) m_csSoundManager.GetComponent<CSoundManager>().PlaySound(Define.SOUND_BUTTON);
 		
-		string str		= value.ToString();
 		// Only one digit is read, and scenes are numbered from zero. Course 2 loads
 		// "ReviewScene_01".
-		int nStage		= System.Convert.ToInt32(str.ToString().Substring(0,1)) -1;
+		int nStage		= System.Convert.ToInt32(value.ToString().Substring(0,1)) -1;
 		string strName 	= "ReviewScene_0" + nStage.ToString();
 	
 		Define.Log( "Review = " + strName);

@@ -43,7 +43,7 @@ public class TutorialManager : MonoBehaviour
 		}
 		if(GameObject.Find("LoadingManager"))
 		{			
-			m_csLoadingManager = GameObject.Find("LoadingManager").GetComponent<LoadingManager>() as LoadingManager;
+			m_csLoadingManager = GameObject.Find("LoadingManager").GetComponent<LoadingManager>();
 		}
 	}
 	#endregion
@@ -64,7 +64,7 @@ public class TutorialManager : MonoBehaviour
 		
 		if(GameObject.Find("UITutorial"))
 		{		 
-			m_clsUITut = GameObject.Find("UITutorial").GetComponent<UITutorial>() as UITutorial;
+			m_clsUITut = GameObject.Find("UITutorial").GetComponent<UITutorial>();
 			m_clsUITut.InitManager(this);
 		}		
 	}
@@ -178,7 +178,7 @@ public class TutorialManager : MonoBehaviour
 			m_eTutoState = TUTO_STATE.PART_VIEW;		
 			m_clsUITut.SetUIActive(m_eTutoState);		
 					
-			m_clsGameManager.TutorialPrepare( (m_dwLoadKind == Define.LOADKIND_STARTUI) ? true : false );
+			m_clsGameManager.TutorialPrepare( m_dwLoadKind == Define.LOADKIND_STARTUI );
 		}
 		else
 		{

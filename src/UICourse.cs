@@ -276,9 +276,9 @@ public class UICourse : MonoBehaviour
 	
 	void DisplayScollStatus()
 	{
-		m_ubScrollUp.SetUseStatus(m_nTopIndex == 0 ? false : true);
+		m_ubScrollUp.SetUseStatus(m_nTopIndex != 0);
 			
-		m_ubScrollDown.SetUseStatus(m_nTopIndex == 7 ? false : true);
+		m_ubScrollDown.SetUseStatus(m_nTopIndex != 7);
 	}
 	
 	void ScrollUp()
@@ -422,11 +422,11 @@ public class UICourse : MonoBehaviour
 					}
 					else if(ubTemp.name.Contains("BobKind"))
 					{
-						ubTemp.SetTexture(TEXTURE_STATE.nouse, m_texBobIcon[(int)clsServerRank.m_bBobKind]);
+						ubTemp.SetTexture(TEXTURE_STATE.nouse, m_texBobIcon[clsServerRank.m_bBobKind]);
 					}	 	
 					else if(ubTemp.name.Contains("Device"))
 					{
-						ubTemp.SetTexture(TEXTURE_STATE.nouse, m_texDevice[(int)clsServerRank.m_bDeviceKind]);
+						ubTemp.SetTexture(TEXTURE_STATE.nouse, m_texDevice[clsServerRank.m_bDeviceKind]);
 					}	 	
 				}
 				
@@ -469,11 +469,11 @@ public class UICourse : MonoBehaviour
 					}
 					else if(ubTemp.name.Contains("BobKind"))	
 					{
-						ubTemp.SetTexture(TEXTURE_STATE.nouse, m_texBobIcon[(int)clsCourseRank.m_bBobKind]);		
+						ubTemp.SetTexture(TEXTURE_STATE.nouse, m_texBobIcon[clsCourseRank.m_bBobKind]);		
 					}
 					else if(ubTemp.name.Contains("Device"))	
 					{
-						ubTemp.SetTexture(TEXTURE_STATE.nouse, m_texDevice[(int)CXMLManager.m_bMyDevice]);		
+						ubTemp.SetTexture(TEXTURE_STATE.nouse, m_texDevice[CXMLManager.m_bMyDevice]);		
 					}
 				}
 				
