@@ -713,10 +713,10 @@ class Define
 		// The time is rounded to whole milliseconds before any digits are built. For example,
 		// 75.4321 s becomes 75432, which gives "75" whole seconds and "432" milliseconds below.
 		// Any value under 0.0005 s rounds to 0 and takes the early return.
-		int iSec = Convert.ToInt32(fTime*1000.0f);
+		int iMilliSec = Convert.ToInt32(fTime*1000.0f);
 		
 		// A zero millisecond count returns the full three-digit form whatever isTrue asks for.
-		if(iSec == 0){
+		if(iMilliSec == 0){
 			return "00:00.000";
 		}
 		
@@ -724,8 +724,8 @@ class Define
 		
 		// The remainder keeps no leading zeros here, so 5 ms arrives as "5". Each branch below
 		// restores the width it needs.
-		string strTemp1 = (iSec/1000).ToString();
-		string strTemp2 = (iSec%1000).ToString();
+		string strTemp1 = (iMilliSec/1000).ToString();
+		string strTemp2 = (iMilliSec%1000).ToString();
 		
 		//Min Sec Change
 		

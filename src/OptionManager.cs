@@ -330,13 +330,13 @@ class OptionManager : MonoBehaviour
 	{
 		if (Define.IsActive(m_objPhoneStatus))
 		{
-			float val = m_csInputManager.GetGyroValue();
+			float fGyroValue = m_csInputManager.GetGyroValue();
 
 			// The gyro value maps linearly to pitch: -10 gives 0°, 0 gives 90° and 10 gives 180°.
 			// Values outside ±10 go beyond that range.
-			float y = 90.0f + (90.0f * (val / 10.0f));
+			float fPitch = 90.0f + (90.0f * (fGyroValue / 10.0f));
 
-			Quaternion rot = Quaternion.Euler(y, 90.0f, 270.0f);
+			Quaternion rot = Quaternion.Euler(fPitch, 90.0f, 270.0f);
 			m_objPhoneStatus.transform.localRotation = rot;
 		}
 	}

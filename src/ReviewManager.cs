@@ -29,42 +29,42 @@ internal class ReviewManager : MonoBehaviour
 		
 		// Everything but BackGround is hidden first, then EnableComponents shows and fades it in.
 		GUITexture[] GUITextures = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
-		foreach(GUITexture biggerTexture in GUITextures)
+		foreach(GUITexture UITexture in GUITextures)
 		{
-			if( biggerTexture.name != "BackGround" )
+			if( UITexture.name != "BackGround" )
 			{
-				biggerTexture.enabled	= false;
+				UITexture.enabled	= false;
 			}
 		}		
 		
 		CUIBase[] UIs = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
-		foreach(CUIBase rendTextures in UIs)
+		foreach(CUIBase ubUI in UIs)
 		{
-			if( rendTextures.name != "BackGround" )
+			if( ubUI.name != "BackGround" )
 			{				
-				rendTextures.SetAlpha(0.0f);
+				ubUI.SetAlpha(0.0f);
 			}
 		}
 		
-		SpriteText[] spriteRenderers = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
-		foreach(SpriteText spriteRenderer in spriteRenderers)
+		SpriteText[] sptTexts = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		foreach(SpriteText sptText in sptTexts)
 		{
 			// "View" is checked before "_", so a name with both gets the review text.
-			if( spriteRenderer.name.Contains("View") )
+			if( sptText.name.Contains("View") )
 			{
-				spriteRenderer.SetAlphaText(0.0f, Define.STRING_REVIEW);
+				sptText.SetAlphaText(0.0f, Define.STRING_REVIEW);
 			}	
-			else if( spriteRenderer.name.Contains("_") )
+			else if( sptText.name.Contains("_") )
 			{		
 				// The first character of the name must be a digit, the course number. For example,
 				// "3_x" shows course 3. Any other character throws.
-				int	mnu		= System.Convert.ToInt32(spriteRenderer.name.Substring(0,1));			
-				string strText = Define.STRING_COURSE + mnu.ToString() + Define.STRING_COMMITRUN;	
-				spriteRenderer.SetAlphaText(0.0f, strText);
+				int	nCourse		= System.Convert.ToInt32(sptText.name.Substring(0,1));			
+				string strText = Define.STRING_COURSE + nCourse.ToString() + Define.STRING_COMMITRUN;	
+				sptText.SetAlphaText(0.0f, strText);
 			}		
-			else if( spriteRenderer.name.Contains("Exit") )
+			else if( sptText.name.Contains("Exit") )
 			{
-				spriteRenderer.SetAlphaText(0.0f, Define.STRING_EXIT);
+				sptText.SetAlphaText(0.0f, Define.STRING_EXIT);
 			}			
 		}
 		
@@ -83,18 +83,18 @@ internal class ReviewManager : MonoBehaviour
 		}
 		
 		CUIBase[] UIs = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
-		foreach(CUIBase rendTextures in UIs)
+		foreach(CUIBase ubUI in UIs)
 		{
-			if( rendTextures.name != "BackGround" )
+			if( ubUI.name != "BackGround" )
 			{
-				rendTextures.FadeIn(1.0f);
+				ubUI.FadeIn(1.0f);
 			}
 		}
 		
-		SpriteText[] spriteRenderers = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
-		foreach(SpriteText spriteRenderer in spriteRenderers)
+		SpriteText[] sptTexts = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		foreach(SpriteText sptText in sptTexts)
 		{			
-			spriteRenderer.SetAlpha(1.0f);
+			sptText.SetAlpha(1.0f);
 		}				
 	}
 	#endregion

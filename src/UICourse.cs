@@ -183,9 +183,9 @@ public class UICourse : MonoBehaviour
 		
 		// Swipes, scroll buttons and their cooldown share m_fSendTime, so any scroll blocks
 		// further scrolls for 0.4 seconds.
-		float dwElapsedTime = Time.time - m_fSendTime;	
+		float fElapsedTime = Time.time - m_fSendTime;	
 			
-		if(dwElapsedTime > 0.4f)			
+		if(fElapsedTime > 0.4f)			
 		{
 			if(Input.GetMouseButtonDown(0))
 			{
@@ -204,15 +204,15 @@ public class UICourse : MonoBehaviour
 					return;
 				}
 				
-				Vector3 v3Racordh = Input.mousePosition - m_v3DownPos;
-				if(Mathf.Abs(v3Racordh.y) > 20.0f)
+				Vector3 v3Drag = Input.mousePosition - m_v3DownPos;
+				if(Mathf.Abs(v3Drag.y) > 20.0f)
 				{
-					if(v3Racordh.y < 0.0f)
+					if(v3Drag.y < 0.0f)
 					{
 						// The drag distance is truncated toward zero per 20 pixels, so a 45-pixel
 						// drag moves 2 rows. Only the clamp on the side the drag moves toward is
 						// checked.
-						int nSpeed = (int)(v3Racordh.y / 20.0f);
+						int nSpeed = (int)(v3Drag.y / 20.0f);
 		
 						m_nTopIndex += nSpeed;	
 						
@@ -223,7 +223,7 @@ public class UICourse : MonoBehaviour
 					}
 					else
 					{
-						int nSpeed = (int)(v3Racordh.y / 20.0f);
+						int nSpeed = (int)(v3Drag.y / 20.0f);
 		
 						m_nTopIndex += nSpeed;	
 						
@@ -283,8 +283,8 @@ public class UICourse : MonoBehaviour
 	
 	void ScrollUp()
 	{
-		float dwElapsedTime = Time.time - m_fSendTime;	
-		if(dwElapsedTime > 0.4f)
+		float fElapsedTime = Time.time - m_fSendTime;	
+		if(fElapsedTime > 0.4f)
 		{
 			m_nTopIndex--;
 			if(m_nTopIndex < 0)
@@ -300,8 +300,8 @@ public class UICourse : MonoBehaviour
 	
 	void ScrollDown()
 	{
-		float dwElapsedTime = Time.time - m_fSendTime;	
-		if(dwElapsedTime > 0.4f)
+		float fElapsedTime = Time.time - m_fSendTime;	
+		if(fElapsedTime > 0.4f)
 		{
 			m_nTopIndex++;
 			if(m_nTopIndex > 7)
