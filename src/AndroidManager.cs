@@ -473,7 +473,6 @@ public class AndroidManager
 
         // Map values are cast to int and then to uint. For example, a stored 8 for "KR" returns
         // 8u. A value boxed as some other type would make the int unbox throw.
-
         return (uint)((m_mapNationCode.ContainsKey(szCountry) == true) ? (int)m_mapNationCode[szCountry] : Define.NATION_CODE_UN);
     }
     /// <summary>
@@ -511,13 +510,13 @@ public class AndroidManager
 
 
         System.IntPtr class_external = AndroidJNI.FindClass(m_szPackageName);
-        System.IntPtr method_helloworld = AndroidJNI.GetMethodID(class_external, "buyPoint", "(I)V");
+        System.IntPtr method_external = AndroidJNI.GetMethodID(class_external, "buyPoint", "(I)V");
 
         if (AndroidJNI.IsInstanceOf(obj_Activity, class_external))
         {
             jvalue[] parameters = new jvalue[1];
             parameters[0].i = nPoint;
-            AndroidJNI.CallVoidMethod(obj_Activity, method_helloworld, parameters);
+            AndroidJNI.CallVoidMethod(obj_Activity, method_external, parameters);
         }
     }
     /// <summary>
