@@ -289,7 +289,7 @@ public class CourseManager : MonoBehaviour
 	{
 		if(null != LoadingManager.m_LodingProcess) return ;
 		SoundButton();
-		m_bDlgKind = 2;
+		m_bDlgKind = Define.DLGKIND_COINSHOP;
 		m_objBuyCoin.SetActive(true);
 		m_csInputManager.SetStatus(m_objBuyCoin,true);
 		
@@ -331,7 +331,7 @@ public class CourseManager : MonoBehaviour
 	void DlgCoinShopExit()
 	{
 		SoundButton();
-		m_bDlgKind = 0;
+		m_bDlgKind = Define.DLGKIND_NONE;
 		m_isAutoStartNotice = false;
 
 		m_csInputManager.SetStatus(m_objBuyCoin,false);
@@ -527,7 +527,7 @@ public class CourseManager : MonoBehaviour
 	{
 		if(null != LoadingManager.m_LodingProcess) return ;
 		SoundButton();
-		m_bDlgKind = 3;
+		m_bDlgKind = Define.DLGKIND_BOBSHOP;
 		
 		m_objBuyBob.SetActive(true);
 		m_csInputManager.SetStatus(m_objBuyBob,true);
@@ -552,7 +552,7 @@ public class CourseManager : MonoBehaviour
 	void DlgBobShopExit()
 	{
 		SoundButton();
-		m_bDlgKind = 0;
+		m_bDlgKind = Define.DLGKIND_NONE;
 		
 		m_csInputManager.SetStatus(m_objBuyBob,false);
 		m_objBuyBob.SetActive(false);
@@ -643,7 +643,7 @@ public class CourseManager : MonoBehaviour
 	{
 		if(null != LoadingManager.m_LodingProcess) return ;
 		SoundButton();
-		m_bDlgKind = 4;
+		m_bDlgKind = Define.DLGKIND_FREEPASS;
 		m_nFreePassCourseID = nSelCourseID;
 		
 		m_objFreePass.SetActive(true);
@@ -667,7 +667,7 @@ public class CourseManager : MonoBehaviour
 	{
 		SoundButton();
 		
-		m_bDlgKind = 0;
+		m_bDlgKind = Define.DLGKIND_NONE;
 		m_csInputManager.SetStatus(m_objFreePass,false);
 		m_objFreePass.SetActive(false);
 		
@@ -724,7 +724,7 @@ public class CourseManager : MonoBehaviour
 	{
 		if(null != LoadingManager.m_LodingProcess) return ;
 		SoundButton();
-		m_bDlgKind = 5;
+		m_bDlgKind = Define.DLGKIND_TICKETSHOP;
 		
 		m_objBuyTicket.SetActive(true);
 		m_csInputManager.SetStatus(m_objBuyTicket,true);
@@ -740,7 +740,7 @@ public class CourseManager : MonoBehaviour
 	{
 		SoundButton();
 		
-		m_bDlgKind = 0;
+		m_bDlgKind = Define.DLGKIND_NONE;
 		
 		m_csInputManager.SetStatus(m_objBuyTicket,false);
 		m_objBuyTicket.SetActive(false);
