@@ -116,25 +116,25 @@ public class CameraControl : MonoBehaviour
 		
 		switch( nCameraPos )
 		{
-		case 6:	// 경기전 대기	
+		case Define.CAMERAPOS_INIT:	// 경기전 대기	
 			m_trsMainCam.position		= m_v3CameraInit;
 			Quaternion rot006 			= Quaternion.Euler( m_v3CameraInitLookAt );
 			m_trsMainCam.localRotation	= rot006;
 			break;
-		case 0:	// 경기전 카운트다운
+		case Define.CAMERAPOS_COUNT:	// 경기전 카운트다운
 			m_trsMainCam.position		= m_v3CameraCount;
 			Quaternion rot000 			= Quaternion.Euler( m_v3CameraCountLookAt );
 			m_trsMainCam.localRotation	= rot000;
 			break;
-		case 1: // 경기 시작
+		case Define.CAMERAPOS_START: // 경기 시작
 			m_trsMainCam.position = m_v3CameraStart;
 			m_trsMainCam.LookAt( m_trsChar );
 			break;
-		case 2: // 경기 중간
+		case Define.CAMERAPOS_PLAY: // 경기 중간
 			m_trsMainCam.position = m_v3CameraPlay;
 			SetCameraMove();
 			break;
-		case 3: // 경기 종료
+		case Define.CAMERAPOS_FINISH: // 경기 종료
 			m_trsMainCam.position = m_v3CameraFinish;
 			Quaternion rot003 = Quaternion.Euler( 0, 0, 0 );
 			m_trsMainCam.localRotation	= rot003;

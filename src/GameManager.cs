@@ -2573,7 +2573,7 @@ public class GameManager : MonoBehaviour
 		
 		m_clsUI.ReplayGameState( csReplayData.m_eGameState );
 		if( m_eGameState == GAME_STATE.REPLAY ) {
-			if( bCamKind == 1 ) {
+			if( bCamKind == Define.REPLAYCAM_FIXED ) {
 				m_objNormalCamera.transform.LookAt(m_trsMove);
 			}
 		}
@@ -2696,7 +2696,7 @@ public class GameManager : MonoBehaviour
 			}
 		}
 
-		m_clsEffect.ManualEffect( csReplayData.m_dwEffecOn, bCamKind==0 );
+		m_clsEffect.ManualEffect( csReplayData.m_dwEffecOn, bCamKind==Define.REPLAYCAM_FOLLOW );
 		if( m_eGameState != GAME_STATE.REPLAY ) {
 			m_clsEffect.SoundManualEffect( fSpeed, m_dwOldEffrectInfo );
 		}

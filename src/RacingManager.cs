@@ -183,7 +183,7 @@ public class RacingManager : MonoBehaviour
 				
 				// Bit 16 of the recorded input is the foot key. Speed rises only on a press after
 				// a release, so holding the key counts once.
-				bool isFoot = ((csReplayData.m_dwKeyInput & 16u) == 16u)?true:false;
+				bool isFoot = (csReplayData.m_dwKeyInput & Define.ARROWINFO_HIT) == Define.ARROWINFO_HIT;
 				
 				if( isFoot == true )
 				{

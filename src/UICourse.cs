@@ -805,7 +805,7 @@ public class UICourse : MonoBehaviour
 			CCourseRankData clsCourse = CXMLManager.GetCourseRankData(m_nSelCourseID, 0);
 			if(clsCourse != null)
 			{
-				NetManager._MyRankInfo(0, CXMLManager.GetIdentity(), m_nSelCourseID, (uint)clsCourse.m_nRecord, (uint)clsCourse.m_nSpeed, 0, clsCourse.m_bBobKind);			
+				NetManager._MyRankInfo(Define.MYRANK_GAMEINIT, CXMLManager.GetIdentity(), m_nSelCourseID, (uint)clsCourse.m_nRecord, (uint)clsCourse.m_nSpeed, 0, clsCourse.m_bBobKind);			
 			}
 		}
 	}
