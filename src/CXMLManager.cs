@@ -539,7 +539,7 @@ class CXMLManager {
 	}
 
 	// 해당 코스의 랭킹데이터
-	public static ArrayList GetCourseRankGroup(int nCourseID, byte bRankKind)
+	public static ArrayList GetCourseRankGroup(int nCourseID, byte bBobKind)
 	{
 		ArrayList arrData = new ArrayList();
 
@@ -557,7 +557,7 @@ class CXMLManager {
 
     		if(xmlAttrc != null && int.Parse(xmlAttrc["nRecord"].Value) > 0)
     		{
-	    		if(bRankKind == byte.Parse(xmlAttrc["bBobKind"].Value) || bRankKind == 5)
+	    		if(bBobKind == byte.Parse(xmlAttrc["bBobKind"].Value) || bBobKind == 5)
 	    		{
 	    			CCourseRankData clsRankData = new CCourseRankData();
 	    			clsRankData.m_nCourseID = nCourseID;
