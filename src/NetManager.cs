@@ -132,15 +132,15 @@ public class NetManager : MonoBehaviour
     {
 		switch (msg.GetID()) 
 		{
-			case (ushort)Network.Protocol.CS_BS_WELCOME_ACK:	m_NetRecv.OnCS_BS_WELCOME_ACK(msg);	break;
-			case (ushort)Network.Protocol.CS_BS_CONNECT_ACK:    m_NetRecv.OnCS_BS_CONNECT_ACK(msg); break;
-			case (ushort)Network.Protocol.CS_BS_NETCHECK_ACK:   m_NetRecv.OnCS_BS_NETCHECK_ACK(msg); break;
-			case (ushort)Network.Protocol.CS_BS_TOPRECORD_ACK:  m_NetRecv.OnCS_BS_TOPRECORD_ACK(msg); break;
-			case (ushort)Network.Protocol.CS_BS_RANKLIST_ACK:   m_NetRecv.OnCS_BS_RANKLIST_ACK(msg); break;
-			case (ushort)Network.Protocol.CS_BS_MYRANKINFO_ACK: m_NetRecv.OnCS_BS_MYRANKINFO_ACK(msg); break;
-			case (ushort)Network.Protocol.CS_BS_RECORDREG_ACK:	m_NetRecv.OnCS_BS_RECORDREG_ACK(msg); break;
-			case (ushort)Network.Protocol.CS_BS_PAID_ACK:		m_NetRecv.OnCS_BS_PAID_ACK(msg);	break;
-			case (ushort)Network.Protocol.CS_BS_REWARD_ACK:		m_NetRecv.OnCS_BS_REWARD_ACK(msg);	break;
+			case Network.Protocol.CS_BS_WELCOME_ACK:	m_NetRecv.OnCS_BS_WELCOME_ACK(msg);	break;
+			case Network.Protocol.CS_BS_CONNECT_ACK:    m_NetRecv.OnCS_BS_CONNECT_ACK(msg); break;
+			case Network.Protocol.CS_BS_NETCHECK_ACK:   m_NetRecv.OnCS_BS_NETCHECK_ACK(msg); break;
+			case Network.Protocol.CS_BS_TOPRECORD_ACK:  m_NetRecv.OnCS_BS_TOPRECORD_ACK(msg); break;
+			case Network.Protocol.CS_BS_RANKLIST_ACK:   m_NetRecv.OnCS_BS_RANKLIST_ACK(msg); break;
+			case Network.Protocol.CS_BS_MYRANKINFO_ACK: m_NetRecv.OnCS_BS_MYRANKINFO_ACK(msg); break;
+			case Network.Protocol.CS_BS_RECORDREG_ACK:	m_NetRecv.OnCS_BS_RECORDREG_ACK(msg); break;
+			case Network.Protocol.CS_BS_PAID_ACK:		m_NetRecv.OnCS_BS_PAID_ACK(msg);	break;
+			case Network.Protocol.CS_BS_REWARD_ACK:		m_NetRecv.OnCS_BS_REWARD_ACK(msg);	break;
 		}
     }
     

@@ -38,7 +38,7 @@ namespace Network
 		public bool SendCS_BS_CONNECT_REQ(byte bConnectKind, string szIdentity, string szPhoneIdentity, uint dwNationCode)
 		{
 			PacketMsg msg = new PacketMsg();
-			msg.SetID((ushort)Protocol.CS_BS_CONNECT_REQ);
+			msg.SetID(Protocol.CS_BS_CONNECT_REQ);
 			msg.Write(bConnectKind);
 			msg.Write(szIdentity);
 			msg.Write(szPhoneIdentity);
@@ -55,7 +55,7 @@ namespace Network
 		public bool SendCS_BS_NETCHECK_REQ()
 		{
 			PacketMsg msg = new PacketMsg();
-			msg.SetID((ushort)Protocol.CS_BS_NETCHECK_REQ);
+			msg.SetID(Protocol.CS_BS_NETCHECK_REQ);
 
 			return SendMessage(msg);
 		}
@@ -63,7 +63,7 @@ namespace Network
 		public bool SendCS_BS_TOPRECORD_REQ()
 		{
 			PacketMsg msg = new PacketMsg();
-			msg.SetID((ushort)Protocol.CS_BS_TOPRECORD_REQ);
+			msg.SetID(Protocol.CS_BS_TOPRECORD_REQ);
 
 			return SendMessage(msg);
 		}
@@ -73,7 +73,7 @@ namespace Network
 			NetManager.Log("SendCS_BS_RANKLIST_REQ = " + bRankKind.ToString() + " " + dwNationCode.ToString());
 
 			PacketMsg msg = new PacketMsg();
-			msg.SetID((ushort)Protocol.CS_BS_RANKLIST_REQ);
+			msg.SetID(Protocol.CS_BS_RANKLIST_REQ);
 			msg.Write(bRankKind);
 			msg.Write(nCourseID);
 			msg.Write(dwNationCode);
@@ -84,7 +84,7 @@ namespace Network
 		public bool SendCS_BS_MYRANKINFO_REQ(byte bKind, string szIdentity, int nCourseID, uint dwResult, uint dwSpeed, uint dwStarGain, uint dwNationCode)
 		{
 			PacketMsg msg = new PacketMsg();
-			msg.SetID((ushort)Protocol.CS_BS_MYRANKINFO_REQ);
+			msg.SetID(Protocol.CS_BS_MYRANKINFO_REQ);
 			msg.Write(bKind);
 			msg.Write(szIdentity);
 			msg.Write(nCourseID);
@@ -100,7 +100,7 @@ namespace Network
 											uint dwStarGain, uint dwChkTime1, uint dwChkTime2, uint dwChkTime3, uint dwNationCode, byte bBobKind)
 		{
 			PacketMsg msg = new PacketMsg();
-			msg.SetID((ushort)Protocol.CS_BS_RECORDREG_REQ);
+			msg.SetID(Protocol.CS_BS_RECORDREG_REQ);
 			msg.Write(szRegName);
 			msg.Write(nCourseID);
 			msg.Write(dwResult);
@@ -119,7 +119,7 @@ namespace Network
 		public bool SendCS_BS_PAID_REQ(int nAppStore, int nResult, int nBuyPoint, string szRegName)
 		{
 			PacketMsg msg = new PacketMsg();
-			msg.SetID((ushort)Protocol.CS_BS_PAID_REQ);
+			msg.SetID(Protocol.CS_BS_PAID_REQ);
 			msg.Write(nAppStore);
 			msg.Write(nResult);
 			msg.Write(nBuyPoint);

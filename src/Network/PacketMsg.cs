@@ -68,7 +68,7 @@ namespace Network
 		public void Write(byte[] buf, ushort nSize)
 		{
 			System.Buffer.BlockCopy(buf, 0, m_buf, m_nWrOff + Protocol.HEADER_SIZE, nSize);
-            m_nWrOff += (ushort)nSize;
+            m_nWrOff += nSize;
 
 			byte[] baSize = BitConverter.GetBytes(m_nWrOff);
             System.Buffer.BlockCopy(baSize, 0, m_buf, 0, 2);
@@ -77,55 +77,55 @@ namespace Network
 		public void Write(byte arg)
 		{
 			byte[] baArg = BitConverter.GetBytes((UInt16)arg);
-			this.Write(baArg, (ushort)1);
+			this.Write(baArg, 1);
 		}
 
 		public void Write(double arg)
 		{
 			byte[] baArg = BitConverter.GetBytes(arg);
-			this.Write(baArg, (ushort)8);
+			this.Write(baArg, 8);
 		}
 
 		public void Write(short arg)
 		{
 			byte[] baArg = BitConverter.GetBytes(arg);
-			this.Write(baArg, (ushort)2);
+			this.Write(baArg, 2);
 		}
 
 		public void Write(int arg)
 		{
 			byte[] baArg = BitConverter.GetBytes(arg);
-			this.Write(baArg, (ushort)4);
+			this.Write(baArg, 4);
 		}
 
 		public void Write(long arg)
 		{
 			byte[] baArg = BitConverter.GetBytes(arg);
-			this.Write(baArg, (ushort)8);
+			this.Write(baArg, 8);
 		}
 
 		public void Write(float arg)
 		{
 			byte[] baArg = BitConverter.GetBytes(arg);
-			this.Write(baArg, (ushort)4);
+			this.Write(baArg, 4);
 		}
 
 		public void Write(ushort arg)
 		{
 			byte[] baArg = BitConverter.GetBytes(arg);
-			this.Write(baArg, (ushort)2);
+			this.Write(baArg, 2);
 		}
 
 		public void Write(uint arg)
 		{
 			byte[] baArg = BitConverter.GetBytes(arg);
-			this.Write(baArg, (ushort)4);
+			this.Write(baArg, 4);
 		}
 
 		public void Write(ulong arg)
 		{
 			byte[] baArg = BitConverter.GetBytes(arg);
-			this.Write(baArg, (ushort)8);
+			this.Write(baArg, 8);
 		}
 
 		public void Write(String arg)
@@ -154,55 +154,55 @@ namespace Network
 		public void Read(ref byte arg)
 		{
 			arg = (byte)BitConverter.ToChar(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)1;
+			m_nRdOff += 1;
 		}
 
 		public void Read(ref double arg)
 		{
 			arg = BitConverter.ToDouble(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)8;
+			m_nRdOff += 8;
 		}
 
 		public void Read(ref short arg)
 		{
 			arg = BitConverter.ToInt16(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)2;
+			m_nRdOff += 2;
 		}
 
 		public void Read(ref int arg)
 		{
 			arg = BitConverter.ToInt32(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)4;
+			m_nRdOff += 4;
 		}
 
 		public void Read(ref long arg)
 		{
 			arg = BitConverter.ToInt64(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)8;
+			m_nRdOff += 8;
 		}
 
 		public void Read(ref float arg)
 		{
 			arg = BitConverter.ToSingle(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)4;
+			m_nRdOff += 4;
 		}
 
 		public void Read(ref ushort arg)
 		{
 			arg = BitConverter.ToUInt16(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)2;
+			m_nRdOff += 2;
 		}
 
 		public void Read(ref uint arg)
 		{
 			arg = BitConverter.ToUInt32(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)4;
+			m_nRdOff += 4;
 		}
 
 		public void Read(ref ulong arg)
 		{
 			arg = BitConverter.ToUInt64(m_buf, m_nRdOff + Protocol.HEADER_SIZE);
-			m_nRdOff += (ushort)8;
+			m_nRdOff += 8;
 		}
 
 		public void Read(ref string arg)
