@@ -427,8 +427,8 @@ public uint CrashProcess(float fDeltaTime)
     {
         if (isOn)
         {
-            m_partCenterRearLeft.enabled = (m_trailLeft.enabled ? true : false);
-            m_partCenterRearRight.enabled = (m_trailRight.enabled ? true : false);
+            m_partCenterRearLeft.enabled = m_trailLeft.enabled;
+            m_partCenterRearRight.enabled = m_trailRight.enabled;
         }
         else
         {
@@ -525,7 +525,7 @@ public uint CrashProcess(float fDeltaTime)
         if ((dwEffecInfo & Define.EFFECTINFO_LEFTTRAIL) == Define.EFFECTINFO_LEFTTRAIL)
         {
             m_trailLeft.enabled = true;
-            m_partFrontLeft.enabled = isNearFollow ? true : false;
+            m_partFrontLeft.enabled = isNearFollow;
         }
         else
         {
@@ -535,7 +535,7 @@ public uint CrashProcess(float fDeltaTime)
         if ((dwEffecInfo & Define.EFFECTINFO_RIGHTTRAIL) == Define.EFFECTINFO_RIGHTTRAIL)
         {
             m_trailRight.enabled = true;
-            m_partFrontRight.enabled = isNearFollow ? true : false;
+            m_partFrontRight.enabled = isNearFollow;
         }
         else
         {

@@ -122,13 +122,7 @@ public class RacingControl : MonoBehaviour
 	private void LoadRacingData()
 	{
 		this.m_alRacingData = this.m_clsXMLRacing.LoadFileData(this.m_nSelCourse, this.m_nRacingKind);
-		Define.Log(string.Concat(new object[]
-		{
-			"RacingData Load Kind = ",
-			this.m_nRacingKind,
-			" Count = ",
-			this.m_alRacingData.Count
-		}));
+		Define.Log("RacingData Load Kind = " + this.m_nRacingKind + " Count = " + this.m_alRacingData.Count);
 		if (this.m_alRacingData.Count > 0)
 		{
 			this.SetStartDataMove();

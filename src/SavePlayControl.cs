@@ -47,7 +47,7 @@ public class SavePlayControl : MonoBehaviour
 				else if (this.m_nSaveKind > 0)
 				{
 					// true marks a full-course save; false marks a part-course save.
-					XMLPlayData.SaveFileData((this.m_nSaveKind != 1) ? false : true, this.m_alTutorialData);
+					XMLPlayData.SaveFileData(this.m_nSaveKind == 1, this.m_alTutorialData);
 					this.m_alTutorialData.Clear();
 					this.m_nSaveKind = 0;
 				}

@@ -21,13 +21,7 @@ public class SpriteCamera : MonoBehaviour
 		Define.Log("Screen width  = " + fScreenWidth + " Height = " + fScreenHeight);
 		this.m_fScaleX = fScreenWidth / Define.SCREEN_WIDTH;
 		this.m_fScaleY = fScreenHeight / Define.SCREEN_HEIGHT;
-		Define.Log(string.Concat(new object[]
-		{
-			"Screen ScaleX = ",
-			this.m_fScaleX,
-			" ScaleY = ",
-			this.m_fScaleY
-		}));
+		Define.Log("Screen ScaleX = " + this.m_fScaleX + " ScaleY = " + this.m_fScaleY);
 		Vector3 position = new Vector3(fScreenWidth / 2f, fScreenHeight / 2f, this.m_trsPosition.position.z);
 		this.m_trsPosition.position = position;
 		this.m_camParent.orthographicSize = fScreenHeight / 2f;
