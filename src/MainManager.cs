@@ -24,30 +24,30 @@ class MainManager : MonoBehaviour
 
         // UI starts hidden except the BackGround element; EnableComponents fades it in 0.5 seconds
         // later.
-        GUITexture[] comp = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
+        GUITexture[] aChildrenGUI = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
 
-        foreach (GUITexture dummy in comp)
+        foreach (GUITexture subChild in aChildrenGUI)
         {
-            if (dummy.name != "BackGround")
-                dummy.enabled = false;
+            if (subChild.name != "BackGround")
+                subChild.enabled = false;
         }
 
-        CUIBase[] comp2 = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
+        CUIBase[] aChildren = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
 
-        foreach (CUIBase dummy in comp2)
+        foreach (CUIBase subChild in aChildren)
         {
-            if (dummy.name != "BackGround")
-                dummy.SetAlpha(0.0f);
+            if (subChild.name != "BackGround")
+                subChild.SetAlpha(0.0f);
         }
 
-        SpriteText[] comp3 = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+        SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-        foreach (SpriteText dummy in comp3)
+        foreach (SpriteText subChild in aChildText)
         {
             // Only SpriteTexts whose names contain "_" are menu labels. The fade-in and the exit
             // dialog dimming match the same pattern.
-            if (dummy.name.Contains("_"))
-                dummy.SetAlphaText(0.0f, string.Empty);
+            if (subChild.name.Contains("_"))
+                subChild.SetAlphaText(0.0f, string.Empty);
         }
 
 		// PlayBGM runs before StopAllSound, so whether the lobby music survives depends on what
@@ -83,35 +83,35 @@ class MainManager : MonoBehaviour
         if (null == GameObject.Find("UISet"))
             return;
 
-        GUITexture[] comp = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
+        GUITexture[] aChildrenGUI = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
 
-        foreach (GUITexture dummy in comp)
+        foreach (GUITexture subChild in aChildrenGUI)
         {
-            dummy.enabled = true;
+            subChild.enabled = true;
         }
 
-        CUIBase[] comp2 = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
+        CUIBase[] aChildren = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
 
-        foreach (CUIBase dummy in comp2)
+        foreach (CUIBase subChild in aChildren)
         {
-            if (dummy.name != "BackGround")
-                dummy.FadeIn(1.0f);
+            if (subChild.name != "BackGround")
+                subChild.FadeIn(1.0f);
         }
 
-        SpriteText[] comp3 = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+        SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-        foreach (SpriteText dummy in comp3)
+        foreach (SpriteText subChild in aChildText)
         {
             // The prefixes 1_ to 4_ choose the label text, so each label name must contain exactly
             // one of them.
-            if (dummy.name.Contains("1_"))
-                dummy.SetAlphaText(1.0f, Define.STRING_START);
-            if (dummy.name.Contains("2_"))
-                dummy.SetAlphaText(1.0f, Define.STRING_TUTORIAL);
-            if (dummy.name.Contains("3_"))
-                dummy.SetAlphaText(1.0f, Define.STRING_REVIEW);
-            if (dummy.name.Contains("4_"))
-                dummy.SetAlphaText(1.0f, Define.STRING_OPTION);
+            if (subChild.name.Contains("1_"))
+                subChild.SetAlphaText(1.0f, Define.STRING_START);
+            if (subChild.name.Contains("2_"))
+                subChild.SetAlphaText(1.0f, Define.STRING_TUTORIAL);
+            if (subChild.name.Contains("3_"))
+                subChild.SetAlphaText(1.0f, Define.STRING_REVIEW);
+            if (subChild.name.Contains("4_"))
+                subChild.SetAlphaText(1.0f, Define.STRING_OPTION);
         }
 
         if (null != m_objMainChar)
@@ -189,10 +189,10 @@ class MainManager : MonoBehaviour
 		{
 			SpriteText[] spt = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-			foreach (SpriteText dummy in spt)
+			foreach (SpriteText subChild in spt)
 			{
-				if (dummy.name.Contains("_"))
-					dummy.SetAlpha(0.2f);
+				if (subChild.name.Contains("_"))
+					subChild.SetAlpha(0.2f);
 			}
 
 			UIControl uiControl = uiGame.GetComponent<UIControl>();
@@ -217,10 +217,10 @@ class MainManager : MonoBehaviour
 
 		SpriteText[] spt = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-		foreach (SpriteText dummy in spt)
+		foreach (SpriteText subChild in spt)
 		{
-			if (dummy.name.Contains("_"))
-				dummy.SetAlpha(1.0f);
+			if (subChild.name.Contains("_"))
+				subChild.SetAlpha(1.0f);
 		}
 	}
 }

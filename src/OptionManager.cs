@@ -34,33 +34,33 @@ class OptionManager : MonoBehaviour
 			m_csInputManager.SetUIList();
 		}
 
-		GUITexture[] comp = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
+		GUITexture[] aChildrenGUI = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
 
-		foreach(GUITexture dummy in comp)
+		foreach(GUITexture subChild in aChildrenGUI)
 		{
-			if(dummy.name != "BackGround")
-				dummy.enabled = false;
+			if(subChild.name != "BackGround")
+				subChild.enabled = false;
 		}
 
-		CUIBase[] comp2 = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
+		CUIBase[] aChildren = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
 
-		foreach (CUIBase dummy in comp2)
+		foreach (CUIBase subChild in aChildren)
 		{
-			if (dummy.name != "BackGround")
-				dummy.SetAlpha(0.0f);
+			if (subChild.name != "BackGround")
+				subChild.SetAlpha(0.0f);
 		}
 
 		COptionData optionData = CXMLManager.GetOptionData();
 
-		SpriteText[] comp3 = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-		foreach (SpriteText dummy in comp3)
+		foreach (SpriteText subChild in aChildText)
 		{
-			if(dummy.name.Contains("BGM"))
-				dummy.SetAlphaText(0.0f, optionData.m_nBGM > 0 ? Define.STRING_ON : Define.STRING_OFF);
-			else if(dummy.name.Contains("Effect"))
-				dummy.SetAlphaText(0.0f, optionData.m_nEffect > 0 ? Define.STRING_ON : Define.STRING_OFF);
-			else if (dummy.name.Contains("Control"))
+			if(subChild.name.Contains("BGM"))
+				subChild.SetAlphaText(0.0f, optionData.m_nBGM > 0 ? Define.STRING_ON : Define.STRING_OFF);
+			else if(subChild.name.Contains("Effect"))
+				subChild.SetAlphaText(0.0f, optionData.m_nEffect > 0 ? Define.STRING_ON : Define.STRING_OFF);
+			else if (subChild.name.Contains("Control"))
 			{
 				string strTemp = Define.STRING_BUTTON;
 
@@ -82,16 +82,16 @@ class OptionManager : MonoBehaviour
 						break;
 				}
 				
-				dummy.SetAlphaText(0.0f, strTemp);
+				subChild.SetAlphaText(0.0f, strTemp);
 			}
-			else if (dummy.name.Contains("Camera"))
-				dummy.SetAlphaText(0.0f, optionData.m_nCameraMode == 0 ? Define.STRING_CAMERAREAL : Define.STRING_CAMERAFOLLOW);
-			else if (dummy.name.Contains("Crash"))
-				dummy.SetAlphaText(0.0f, optionData.m_nVibrateMode == 0 ? Define.STRING_VIBRATION : Define.STRING_NONEVIBRATION);
-			else if (dummy.name.Contains("OKText"))
-				dummy.SetAlphaText(0.0f, Define.STRING_BACK);
-			else if (dummy.name.Contains("BackText"))
-				dummy.SetAlphaText(0.0f, Define.STRING_BACK);
+			else if (subChild.name.Contains("Camera"))
+				subChild.SetAlphaText(0.0f, optionData.m_nCameraMode == 0 ? Define.STRING_CAMERAREAL : Define.STRING_CAMERAFOLLOW);
+			else if (subChild.name.Contains("Crash"))
+				subChild.SetAlphaText(0.0f, optionData.m_nVibrateMode == 0 ? Define.STRING_VIBRATION : Define.STRING_NONEVIBRATION);
+			else if (subChild.name.Contains("OKText"))
+				subChild.SetAlphaText(0.0f, Define.STRING_BACK);
+			else if (subChild.name.Contains("BackText"))
+				subChild.SetAlphaText(0.0f, Define.STRING_BACK);
 		}
 
 		EnableComponents();
@@ -102,37 +102,37 @@ class OptionManager : MonoBehaviour
 		if (null == GameObject.Find("UISet"))
 			return;
 
-		GUITexture[] comp = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
+		GUITexture[] aChildrenGUI = GameObject.Find("UISet").GetComponentsInChildren<GUITexture>(true);
 
-		foreach (GUITexture dummy in comp)
+		foreach (GUITexture subChild in aChildrenGUI)
 		{
-			dummy.enabled = true;
+			subChild.enabled = true;
 		}
 
-		CUIBase[] comp2 = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
+		CUIBase[] aChildren = GameObject.Find("UISet").GetComponentsInChildren<CUIBase>(true);
 
-		foreach (CUIBase dummy in comp2)
+		foreach (CUIBase subChild in aChildren)
 		{
-			if (dummy.name != "BackGround")
-				dummy.FadeIn(1.0f);
+			if (subChild.name != "BackGround")
+				subChild.FadeIn(1.0f);
 
 			// Every CUIBase whose name contains "Back" is moved to (400, 400), including elements
 			// such as BackGround.
-			if (dummy.name.Contains("Back"))
-				dummy.SetPosition(new Vector2(400.0f, 400.0f));
+			if (subChild.name.Contains("Back"))
+				subChild.SetPosition(new Vector2(400.0f, 400.0f));
 		}
 
-		SpriteText[] comp3 = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-		foreach (SpriteText dummy in comp3)
+		foreach (SpriteText subChild in aChildText)
 		{
 			// OKText stays hidden, so only the back label shows, even though both use STRING_BACK.
-			if (dummy.name.Contains("BackText"))
-				dummy.SetAlpha(1.0f);
-			else if (dummy.name.Contains("OKText"))
-				dummy.SetAlpha(0.0f);
+			if (subChild.name.Contains("BackText"))
+				subChild.SetAlpha(1.0f);
+			else if (subChild.name.Contains("OKText"))
+				subChild.SetAlpha(0.0f);
 			else
-				dummy.SetAlpha(1.0f);
+				subChild.SetAlpha(1.0f);
 		}
 
 		PhoneCheck();
@@ -162,12 +162,12 @@ class OptionManager : MonoBehaviour
 		// SetOptionData changes. The same holds for the other toggles.
 		CXMLManager.SetOptionData(Define.OPTIONTYPE_BGM, 0 < optionData.m_nBGM ? 0 : 1);
 
-		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-		foreach (SpriteText dummy in comp)
+		foreach (SpriteText subChild in aChildText)
 		{
-			if (dummy.name.Contains("BGM"))
-				dummy.SetText(optionData.m_nBGM > 0 ? Define.STRING_ON : Define.STRING_OFF);
+			if (subChild.name.Contains("BGM"))
+				subChild.SetText(optionData.m_nBGM > 0 ? Define.STRING_ON : Define.STRING_OFF);
 		}
 
 		if (m_csSoundManager)
@@ -190,12 +190,12 @@ class OptionManager : MonoBehaviour
 		COptionData optionData = CXMLManager.GetOptionData();
 		CXMLManager.SetOptionData(Define.OPTIONTYPE_EFFECT, 0 < optionData.m_nEffect ? 0 : 1);
 
-		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-		foreach (SpriteText dummy in comp)
+		foreach (SpriteText subChild in aChildText)
 		{
-			if (dummy.name.Contains("Effect"))
-				dummy.SetText(optionData.m_nEffect > 0 ? Define.STRING_ON : Define.STRING_OFF);
+			if (subChild.name.Contains("Effect"))
+				subChild.SetText(optionData.m_nEffect > 0 ? Define.STRING_ON : Define.STRING_OFF);
 		}
 
 		if (m_csSoundManager)
@@ -222,11 +222,11 @@ class OptionManager : MonoBehaviour
 			optionData.m_nControl = Define.CONTROL_BUTTON;
 		CXMLManager.SetOptionData(Define.OPTIONTYPE_CONTROL, optionData.m_nControl);
 
-		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-		foreach (SpriteText dummy in comp)
+		foreach (SpriteText subChild in aChildText)
 		{
-			if (dummy.name.Contains("Control"))
+			if (subChild.name.Contains("Control"))
 			{
 				string strTemp = Define.STRING_BUTTON;
 
@@ -246,7 +246,7 @@ class OptionManager : MonoBehaviour
 						break;
 				}
 				
-				dummy.SetText(strTemp);
+				subChild.SetText(strTemp);
 			}
 		}
 
@@ -264,12 +264,12 @@ class OptionManager : MonoBehaviour
 		COptionData optionData = CXMLManager.GetOptionData();
 		CXMLManager.SetOptionData(Define.OPTIONTYPE_CAMERAMODE, 0 < optionData.m_nCameraMode ? 0 : 1);
 
-		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-		foreach (SpriteText dummy in comp)
+		foreach (SpriteText subChild in aChildText)
 		{
-			if (dummy.name.Contains("Camera"))
-				dummy.SetText(optionData.m_nCameraMode == 0 ? Define.STRING_CAMERAREAL : Define.STRING_CAMERAFOLLOW);
+			if (subChild.name.Contains("Camera"))
+				subChild.SetText(optionData.m_nCameraMode == 0 ? Define.STRING_CAMERAREAL : Define.STRING_CAMERAFOLLOW);
 		}
 	}
 
@@ -288,12 +288,12 @@ class OptionManager : MonoBehaviour
 		if (!Application.isEditor && 0 == optionData.m_nVibrateMode)
 			Handheld.Vibrate();
 
-		SpriteText[] comp = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
+		SpriteText[] aChildText = GameObject.Find("UISet").GetComponentsInChildren<SpriteText>(true);
 
-		foreach (SpriteText dummy in comp)
+		foreach (SpriteText subChild in aChildText)
 		{
-			if (dummy.name.Contains("Crash"))
-				dummy.SetText(optionData.m_nVibrateMode == 0 ? Define.STRING_VIBRATION : Define.STRING_NONEVIBRATION);
+			if (subChild.name.Contains("Crash"))
+				subChild.SetText(optionData.m_nVibrateMode == 0 ? Define.STRING_VIBRATION : Define.STRING_NONEVIBRATION);
 		}
 	}
 
