@@ -6,7 +6,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J11, the ghost racer on courses 1-5, and J35, the developer's ghost recorder. The shipped ghost
+/// The ghost racer on courses 1-5, and the developer's ghost recorder. The shipped ghost
 /// runs were recorded with each ghost's own bob, so the player's bob 4 (the fastest) outruns ghosts
 /// 0-3 unless the player brakes. Seed makes the pick ghost 1, the blue one.
 /// </summary>

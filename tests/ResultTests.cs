@@ -5,7 +5,7 @@ using Host;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J22 coins on the track, J26 results and rankings, J27 record registration, J34 the
+/// <summary>Coins on the track, results and rankings, record registration, the
 /// coin recorder, and the local rank list's rules.</summary>
 public class ResultTests
 {

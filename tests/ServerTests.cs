@@ -3,8 +3,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// J3, J4 and the server's pushes, with the ranking server started in this process and frames at
-/// the wall clock's pace, since the replies arrive in wall-clock time.
+/// The server link (login, records, keep-alive) and the server's pushes, with the ranking server
+/// started in this process and frames at the wall clock's pace, since the replies arrive in
+/// wall-clock time.
 /// </summary>
 public class ServerTests
 {
